@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+
+public static class SGCountryOmitter
+{
+	/// <summary>
+	/// Returns true when the country number is in the list, so the check is kept, not skipped.
+	/// </summary>
+	public static bool isOmit(Country country){
+		int[] removeArray = {119,
+			43,
+			101,
+			19,
+			5,
+			26,
+			167,
+			14,
+			141,
+			4,
+			140,
+			31,
+			139,
+			56,
+			100,
+			192,
+			149,
+			103,
+			126,
+			120,
+		};
+		
+		// Note the negation: listed numbers return false.
+		return !(Array.Exists(removeArray,id=>{ return id==country.countryNumber;}));
+	}
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+
+
+/// <summary>
+/// Lazily created, process-wide settings: one CommonSettings and three UserSettings, each loaded
+/// from disk on first access.
+/// </summary>
+public class SharedSettings
+{
+	private static CommonSettings _commonInstance = null;
+	private static UserSettings[] _userInstance = null;
+	private static System.Object _sync = new System.Object();
+
+	public static CommonSettings common
+	{
+		get
+		{
+			if (_commonInstance == null)
+			{
+				lock(_sync)
+				{
+					if (_commonInstance == null)
+					{
+						_commonInstance = new CommonSettings(true);
+					}
+				}
+			}
+			return _commonInstance;
+		}
+	}
+
+	/// <summary>
+	/// Returns null for an index outside 0 to 2, so currentUser is null if loginUserID is out of
+	/// range.
+	/// </summary>
+	public static UserSettings UserWithId(int index)
+	{
+		CreateUserSettings();
+		if (index >= 0 && index < _userInstance.Length)
+		{
+			return _userInstance[index];
+		}
+		return null;
+	}
+
+	public static UserSettings currentUser
+	{
+		get
+		{
+			int loginUserId = common.loginUserID;
+			return UserWithId(loginUserId);
+		}
+	}
+
+	/// <summary>
+	/// Returns a copy of the array; the UserSettings objects in it are still the shared instances.
+	/// </summary>
+	public static UserSettings[] users
+	{
+		get
+		{
+			CreateUserSettings();
+			var instance = new UserSettings[_userInstance.Length];
+			_userInstance.CopyTo(instance, 0);
+			return instance;
+		}
+	}
+
+	/// <summary>
+	/// Double-checked lock: _userInstance is assigned only after all three profiles are built.
+	/// </summary>
+	static void CreateUserSettings()
+	{
+		if (_userInstance == null)
+		{
+			lock(_sync)
+			{
+				if (_userInstance == null)
+				{
+					_userInstance = new UserSettings[3];
+					for (int i=0;i<_userInstance.Length;i++)
+					{
+						_userInstance[i] = new UserSettings(i, true);
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+namespace SpinningGlobe {
+    /// <summary>
+    /// Turns this collider off while the country detail window is open and back on when it closes
+    /// or is gone.
+    /// </summary>
+    public class SpinningGlobeBannerEnable : MonoBehaviour {
+        bool _prevActive = false;
+
+        // Use this for initialization
+        void Start () {
+            gameObject.collider.enabled = ! _prevActive;
+        }
+        
+        // Update is called once per frame
+        void Update () {
+            GameObject youCanSkipWindow = CountryDetailDialogAction.GetInstance ();
+            // A destroyed or missing window counts as closed.
+            bool activeStatus = ! youCanSkipWindow ? false : youCanSkipWindow.activeSelf;
+
+            if ( activeStatus == _prevActive ) {
+                return;
+            }
+
+            _prevActive = activeStatus;
+            gameObject.collider.enabled = !_prevActive;
+        }
+    }
+}
