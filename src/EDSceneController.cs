@@ -184,7 +184,7 @@ public class EDSceneController : MonoBehaviour {
 			// With no face photo the default picture is chosen by gender; any gender other than
 			// Male gets the G image.
 			if (texture == null) {
-				if (user.userId.gender == UserSettings.Gender.Male) {
+				if (user.userId.gender == UserSettings.UserId.Gender.Boy) {
 					texture = ResourcesEx.Load ("FaceDefault/FaceImageB") as Texture;
 				} else {
 					texture = ResourcesEx.Load ("FaceDefault/FaceImageG") as Texture;

@@ -153,6 +153,7 @@ public class SceneChange : MonoBehaviour {
 		GameObject prefabs = GameObject.Find(path);
 		
 		if (prefabs != null) {
+			DontDestroyOnLoad(prefabs);
 			string	uiPath = "Loding UI Root(2D)";
 			Transform tr = prefabs.transform.Find(uiPath);
 	

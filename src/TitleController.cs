@@ -1,8 +1,5 @@
 using Title;
 using UnityEngine;
-using commons;
-using BRITETIX.Sound;
-using BRITETIX.TitleXMLData;
 
 
 /// <summary>

@@ -548,7 +548,8 @@ public class UserSettings
 			ALL_AFRICA,		// アフリカ全部.
 			ALL_AMERICA,	// アメリカ全部.
 			ALL_OCEANIA,	// オセアニア全部.
-			MAX				// パズルのカテゴリ数.
+			MAX,				// パズルのカテゴリ数.
+			ASIA_CFP_ALL = ALL_ASIA,	// 全部の最初（ALL_ASIA と同じ）.
 		}
 
 		/// ステージの状態.
@@ -556,7 +557,8 @@ public class UserSettings
 		{
 			UnAccomplished,	// 未達成.
 			Accomplished,	// 達成.
-			Challenging		// 挑戦中.
+			Challenging,		// 挑戦中.
+			LockedWithPuzzle = UnAccomplished,	// 未達成（UnAccomplished と同じ）.
 		}
 
 		
@@ -823,7 +825,9 @@ public class UserSettings
 			ALL_AFRICA,		// アフリカ全部.
 			ALL_AMERICA,	// アメリカ全部.
 			ALL_OCEANIA,	// オセアニア全部.
-			MAX				// パズルのカテゴリ数.
+			MAX,				// パズルのカテゴリ数.
+			AsiaRank1 = ASIA_CFP1,	// 部の最初（ASIA_CFP1 と同じ）.
+			AsiaCompleteReward = ALL_ASIA,	// 全部の最初（ALL_ASIA と同じ）.
 		}
 		
 		/// ステージの状態.

@@ -227,4 +227,26 @@ public static class TweenD {
     }
 }
 
+/// <summary>
+/// The float twin of TweenD, for the curves that the float callers use.
+/// </summary>
+public static class TweenF {
+    public delegate float InterpFunc(float t);
+    public static float Linear(float t) {
+        return t;
+    }
+    public static float CurveSineEaseInOut(float t) {
+        return (float)TweenD.CurveSineEaseInOut(t);
+    }
+    public static float CurveCubicEaseIn(float t) {
+        return (float)TweenD.CurveCubicEaseIn(t);
+    }
+    public static float CurveQuarticEaseIn(float t) {
+        return (float)TweenD.CurveQuarticEaseIn(t);
+    }
+    public static float CurveBackEaseOut(float t) {
+        return (float)TweenD.CurveBackEaseOut(t);
+    }
+}
+
 } // namespace CYREVIK

@@ -4,6 +4,12 @@ using System;
 /// #6884 全てのステッカーを取ったかどうか
 /// #6894 全てのステッカーステージをクリアしたかどうか
 namespace Stamp {
+	public enum GameCode {
+		MP,
+		MQ,
+		FQ,
+	}
+
 	public class StampCompleteChecker {
 		public static bool IsCompleteAll() {
 			// Returns true only if every game code reports completion for each area that passes
