@@ -1,0 +1,30 @@
+// Stands in for the engine's UnityEngine.Bounds (an axis-aligned box: centre and size).
+namespace UnityEngine
+{
+	public struct Bounds
+	{
+		Vector3 _center;
+		Vector3 _extents;
+
+		public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
+
+		public Vector3 center { get { return _center; } set { _center = value; } }
+		public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
+		public Vector3 extents { get { return _extents; } set { _extents = value; } }
+		public Vector3 min { get { return _center - _extents; } }
+		public Vector3 max { get { return _center + _extents; } }
+
+		// True when the point is inside or on the surface.
+		public bool Contains(Vector3 point)
+		{
+			Vector3 lo = min, hi = max;
+			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y
+				&& point.z >= lo.z && point.z <= hi.z;
+		}
+
+		public override string ToString()
+		{
+			return "Center: " + _center + ", Extents: " + _extents;
+		}
+	}
+}

@@ -1,0 +1,61 @@
+// Stands in for the engine's UnityEngine.Vector4 (4D vector value type; matrix rows and columns).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Vector4
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public float this[int index]
+		{
+			get
+			{
+				switch (index) { case 0: return x; case 1: return y; case 2: return z; case 3: return w; }
+				throw new IndexOutOfRangeException("Invalid Vector4 index!");
+			}
+			set
+			{
+				switch (index)
+				{
+					case 0: x = value; return;
+					case 1: y = value; return;
+					case 2: z = value; return;
+					case 3: w = value; return;
+				}
+				throw new IndexOutOfRangeException("Invalid Vector4 index!");
+			}
+		}
+
+		public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }
+
+		public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
+
+		// Approximate, as in the engine: equal when the squared distance is below 1e-10.
+		public static bool operator ==(Vector4 a, Vector4 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
+		public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Vector4)) return false;
+			Vector4 o = (Vector4)other;
+			return x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+		}
+	}
+}
