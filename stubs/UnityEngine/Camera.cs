@@ -145,3 +145,12 @@ namespace UnityEngine
 		}
 	}
 }
+
+namespace UnityEngine
+{
+	public partial struct RaycastHit
+	{
+		public Collider collider;
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+	}
+}
