@@ -268,6 +268,7 @@ public class CountriesInfo
 					option.isCharacterExists = int.Parse( strLineItem[j++] ) != 0 ? true : false;			// キャラ有無
 				} else {
 					option.isCharacterExists = false;
+					j++;
 				}
 
 				if(!string.IsNullOrEmpty( strLineItem[j] )) { // もし、データが無ければstring.Emptyで無ければ代入して進む
