@@ -58,16 +58,22 @@ namespace UnityEngine
 		/// <summary>A prefab that Resources.Load hands out under this path, built on first use.</summary>
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; }
 
-		internal static GameObject Prefab(string path)
+		internal static GameObject LoadPrefab(string path)
 		{
 			if (prefabs.TryGetValue(path, out GameObject go)) return go;
 			if (!prefabBuilders.TryGetValue(path, out Func<GameObject> build)) return null;
-			bool before = buildingPrefab;
-			buildingPrefab = true;
-			try { go = build(); }
-			finally { buildingPrefab = before; }
+			go = Prefab(build);
 			prefabs[path] = go;
 			return go;
+		}
+
+		/// <summary>A prefab: objects built outside the scene, which only copies of it join.</summary>
+		public static GameObject Prefab(Func<GameObject> build)
+		{
+			bool before = buildingPrefab;
+			buildingPrefab = true;
+			try { return build(); }
+			finally { buildingPrefab = before; }
 		}
 
 		/// <summary>Destroys every object and clears time, input, loads and records: a new start.</summary>

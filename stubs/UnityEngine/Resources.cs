@@ -32,7 +32,7 @@ namespace UnityEngine
 			return op;
 		}
 
-		static Object Prefab(string path) { return Host.Prefab(path); }
+		static Object Prefab(string path) { return Host.LoadPrefab(path); }
 
 		static Object File(string path)
 		{

@@ -1,0 +1,46 @@
+// The scene builders that the player knows, by the names the game loads, and the host's taps.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		Host.RegisterScene("Title", TitleScene.Create);
+		Host.RegisterScene("Title#SelectLangDialog", TitleScene.CreateSelectLangDialog);
+		TitleScene.RegisterPrefabs();
+	}
+
+	/// <summary>A start of the program: the Common Objects, then the named scene.</summary>
+	public static void Start(string scene)
+	{
+		using (Host.Building()) CommonObjects.Create();
+		Host.LoadScene(scene);
+	}
+
+	/// <summary>A tap on the active object at the path, as NGUI delivers it.</summary>
+	public static bool Tap(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		if (go == null) return false;
+		UICamera.Tap(go);
+		return true;
+	}
+
+	/// <summary>The text of every active label, with its path.</summary>
+	public static List<string> Labels()
+	{
+		List<string> list = new List<string>();
+		foreach (Object o in Object.FindObjectsOfType(typeof(UILabel)))
+		{
+			UILabel label = (UILabel)o;
+			if (label.enabled) list.Add(PathOf(label.transform) + ": " + label.text);
+		}
+		return list;
+	}
+
+	public static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+}

@@ -1,0 +1,67 @@
+// Each test starts the game anew: a clean engine, the game's statics as at start, and an empty
+// folder for the saved files. Tests run one at a time, as the engine is one per process.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	static readonly List<KeyValuePair<FieldInfo, object>> initialStatics = Snapshot();
+	protected readonly string dataPath;
+
+	protected GameTest()
+	{
+		Host.Reset();
+		foreach (KeyValuePair<FieldInfo, object> pair in initialStatics) pair.Key.SetValue(null, pair.Value);
+		dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+		TitleScene.freeEdition = true;
+		Scenes.Register();
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+	}
+
+	// The writable statics of the game's own types, as they are before any test runs.
+	static List<KeyValuePair<FieldInfo, object>> Snapshot()
+	{
+		List<KeyValuePair<FieldInfo, object>> list = new List<KeyValuePair<FieldInfo, object>>();
+		foreach (Type type in typeof(TitleController).Assembly.GetTypes())
+		{
+			if (type.IsGenericTypeDefinition) continue;
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsInitOnly || f.IsLiteral) continue;
+				list.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+			}
+		}
+		return list;
+	}
+
+	/// <summary>Starts the program at the scene, as the player does, and lets it settle.</summary>
+	protected static void Start(string scene)
+	{
+		Scenes.Start(scene);
+		Host.Wait(2f);
+	}
+
+	/// <summary>A tap on the active object at the path, then a second of play.</summary>
+	protected static void Tap(string path)
+	{
+		Assert.True(Scenes.Tap(path), "no active object at " + path);
+		Host.Wait(1f);
+	}
+
+	protected static void WaitForScene(string scene)
+	{
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == scene && !Application.isLoadingLevel, 10f), "scene " + scene + " did not load; now " + Application.loadedLevelName);
+	}
+}
