@@ -453,10 +453,18 @@ namespace UnityEngine
 		}
 
 		// Sends the event to the object's scripts with the parameter that the receiving method takes.
+		// Where the animated object has no receiver, the nearest parent that has one gets it: scene
+		// builders hang an animated button under the script that handles its clip's events.
 		void Send(AnimationEvent e)
 		{
 			if (string.IsNullOrEmpty(e.functionName)) return;
-			MethodInfo receiver = Receiver(gameObject, e.functionName);
+			MethodInfo receiver = null;
+			GameObject target = gameObject;
+			for (Transform t = transform; t != null && receiver == null; t = t.parent)
+			{
+				target = t.gameObject;
+				receiver = Receiver(target, e.functionName);
+			}
 			if (receiver == null)
 			{
 				Debug.LogError("AnimationEvent '" + e.functionName + "' has no receiver! Are you missing a component?");
@@ -473,7 +481,7 @@ namespace UnityEngine
 				else if (t == typeof(AnimationEvent)) value = e;
 				else if (typeof(Object).IsAssignableFrom(t)) value = e.objectReferenceParameter;
 			}
-			Messages.Send(gameObject, e.functionName, value, SendMessageOptions.DontRequireReceiver);
+			Messages.Send(target, e.functionName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		static MethodInfo Receiver(GameObject go, string name)
