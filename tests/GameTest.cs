@@ -60,8 +60,10 @@ public abstract class GameTest : IDisposable
 		Host.Wait(1f);
 	}
 
+	/// <summary>Plays until the scene is loaded and the scene change has faded in.</summary>
 	protected static void WaitForScene(string scene)
 	{
-		Assert.True(Host.RunUntil(() => Application.loadedLevelName == scene && !Application.isLoadingLevel, 10f), "scene " + scene + " did not load; now " + Application.loadedLevelName);
+		SceneChange sceneChange = SceneChange.GetGlobalThisComponent();
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == scene && !Application.isLoadingLevel && !sceneChange.isActive, 10f), "scene " + scene + " did not load; now " + Application.loadedLevelName);
 	}
 }

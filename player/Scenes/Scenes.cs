@@ -11,11 +11,14 @@ public static class Scenes
 		TitleScene.RegisterPrefabs();
 	}
 
-	/// <summary>A start of the program: the Common Objects, then the named scene.</summary>
+	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
 	public static void Start(string scene)
 	{
-		using (Host.Building()) CommonObjects.Create();
-		Host.LoadScene(scene);
+		using (Host.Building())
+		{
+			Host.LoadScene(scene);
+			CommonObjects.Create();
+		}
 	}
 
 	/// <summary>A tap on the active object at the path, as NGUI delivers it.</summary>
