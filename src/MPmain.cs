@@ -984,8 +984,8 @@ public class MPmain : MonoBehaviour
         piecesTweens[1] = pieceObject.AddComponent<TweenPosition>();
     	for(int i = 0; i < 2; i++){
             Keyframe[] keys = tpList[i].animationCurve.keys;
-            AnimationCurve ac = new AnimationCurve(keys);
-            piecesTweens[i].animationCurve = ac;
+            AnimationCurve curve = new AnimationCurve(keys);
+            piecesTweens[i].animationCurve = curve;
 		    piecesTweens[i].eventReceiver = _sceneManageObject;
 		    piecesTweens[i].callWhenFinished = "tweensEnd";
     	}

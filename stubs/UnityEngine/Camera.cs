@@ -57,6 +57,13 @@ namespace UnityEngine
 			return new Vector3(r.x + (nx + 1f) * 0.5f * r.width, r.y + (ny + 1f) * 0.5f * r.height, local.z);
 		}
 
+		public Vector3 WorldToViewportPoint(Vector3 w)
+		{
+			Rect r = pixelRect;
+			Vector3 s = WorldToScreenPoint(w);
+			return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
+		}
+
 		public Vector3 ViewportToWorldPoint(Vector3 v)
 		{
 			Rect r = pixelRect;

@@ -17,6 +17,8 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
+		public Vector2 mainTextureScale { get; set; } = Vector2.one;
+		public Vector2 mainTextureOffset { get; set; }
 		public bool SetPass(int pass) { return true; }
 	}
 
@@ -61,12 +63,18 @@ namespace UnityEngine
 		public Color[] colors { get; set; } = new Color[0];
 		public int[] triangles { get; set; } = new int[0];
 		public void RecalculateNormals() { }
+		public void Optimize() { }
 	}
 
 	public class MeshFilter : Component
 	{
 		public Mesh mesh { get; set; } = new Mesh();
 		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+	}
+
+	public class TextMesh : Component
+	{
+		public string text { get; set; } = "";
 	}
 
 	public class GUIText : Behaviour
