@@ -34,6 +34,8 @@ public class PassportCropPage : PassportPopupPageBase
 
     void OnEnable()
     {
+        current = this;
+
         DebugUtil.Assert(PassportTemporarySettings.shared.rawTexture);
         CameraCanvas.renderer.material.mainTexture = PassportTemporarySettings.shared.rawTexture;
 

@@ -15,8 +15,9 @@ public class PhotoFrame : MonoBehaviour
 
             if (value == null)
             {
-                // A null photo shows the default picture for the current language code; the Photo
-                // child is left as it was.
+                // A null photo shows the default picture for the current language code instead of
+                // the Photo child.
+                transform.FindChild("Photo").gameObject.SetActive(false);
                 transform.FindChild("DefaultPhoto" + SharedSettings.common.common.languageCode).gameObject.SetActive(true);
                 return;
             }

@@ -9,6 +9,7 @@ public static class Scenes
 		Host.RegisterScene("Title", TitleScene.Create);
 		Host.RegisterScene("Title#SelectLangDialog", TitleScene.CreateSelectLangDialog);
 		TitleScene.RegisterPrefabs();
+		Host.RegisterScene("Passport", PassportScene.Create);
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
