@@ -1,0 +1,148 @@
+// Stand-in for the SimpleSQL plugin (connection, query, generic data table), handing on to sqlite-net-pcl.
+using System;
+using System.Collections.Generic;
+using SQLitePCL;
+
+namespace SimpleSQL
+{
+	/// <summary>An open SQLite database file, read through sqlite-net (namespace SQLite).</summary>
+	public class SQLiteConnection
+	{
+		readonly SQLite.SQLiteConnection connection;
+
+		/// <summary>Opens an existing database file for reading; a file that cannot be opened throws SQLiteException.</summary>
+		public SQLiteConnection(string path)
+		{
+			try
+			{
+				connection = new SQLite.SQLiteConnection(path, SQLite.SQLiteOpenFlags.ReadOnly | SQLite.SQLiteOpenFlags.FullMutex);
+			}
+			catch (Exception e) when (!(e is SQLiteException))
+			{
+				throw new SQLiteException(e.Message, e);
+			}
+		}
+
+		/// <summary>Runs a query and maps each row onto a new T: columns to public properties of the same name
+		/// (case ignored); columns without a property, such as rowid, are skipped.</summary>
+		public List<T> Query<T>(string sql, params object[] args) where T : new()
+		{
+			try { return connection.Query<T>(sql, args); }
+			catch (SQLite.SQLiteException e) { throw new SQLiteException(e.Message, e); }
+		}
+
+		public SQLiteCommand CreateCommand(string sql, params object[] args)
+		{
+			return new SQLiteCommand(connection, sql, args);
+		}
+	}
+
+	/// <summary>A statement with its arguments, bound to '?' parameters in order.</summary>
+	public class SQLiteCommand
+	{
+		readonly SQLite.SQLiteConnection connection;
+		readonly string sql;
+		readonly object[] args;
+
+		internal SQLiteCommand(SQLite.SQLiteConnection connection, string sql, object[] args)
+		{
+			this.connection = connection;
+			this.sql = sql;
+			this.args = args ?? new object[0];
+		}
+
+		/// <summary>Runs the query and returns every row as untyped values: INTEGER as Int32, REAL as double,
+		/// TEXT as string, BLOB as byte[], NULL as null. Column names are kept as the statement names them.</summary>
+		public SimpleDataTable ExecuteQueryGeneric()
+		{
+			sqlite3 db = connection.Handle;
+			int rc = raw.sqlite3_prepare_v2(db, sql, out sqlite3_stmt stmt);
+			if (rc != raw.SQLITE_OK) throw new SQLiteException(raw.sqlite3_errmsg(db).utf8_to_string());
+			try
+			{
+				for (int i = 0; i < args.Length; i++) Bind(db, stmt, i + 1, args[i]);
+				SimpleDataTable table = new SimpleDataTable();
+				int count = raw.sqlite3_column_count(stmt);
+				for (int c = 0; c < count; c++)
+				{
+					table.columns.Add(new SimpleDataColumn(raw.sqlite3_column_name(stmt, c).utf8_to_string()));
+				}
+				while (true)
+				{
+					rc = raw.sqlite3_step(stmt);
+					if (rc == raw.SQLITE_DONE) break;
+					if (rc != raw.SQLITE_ROW) throw new SQLiteException(raw.sqlite3_errmsg(db).utf8_to_string());
+					SimpleDataRow row = new SimpleDataRow();
+					for (int c = 0; c < count; c++) row.fields.Add(Value(stmt, c));
+					table.rows.Add(row);
+				}
+				return table;
+			}
+			finally
+			{
+				raw.sqlite3_finalize(stmt);
+			}
+		}
+
+		static object Value(sqlite3_stmt stmt, int column)
+		{
+			switch (raw.sqlite3_column_type(stmt, column))
+			{
+				case raw.SQLITE_INTEGER: return raw.sqlite3_column_int(stmt, column);
+				case raw.SQLITE_FLOAT: return raw.sqlite3_column_double(stmt, column);
+				case raw.SQLITE_TEXT: return raw.sqlite3_column_text(stmt, column).utf8_to_string();
+				case raw.SQLITE_BLOB: return raw.sqlite3_column_blob(stmt, column).ToArray();
+				default: return null;
+			}
+		}
+
+		static void Bind(sqlite3 db, sqlite3_stmt stmt, int index, object value)
+		{
+			int rc;
+			switch (value)
+			{
+				case null: rc = raw.sqlite3_bind_null(stmt, index); break;
+				case bool b: rc = raw.sqlite3_bind_int(stmt, index, b ? 1 : 0); break;
+				case int n: rc = raw.sqlite3_bind_int(stmt, index, n); break;
+				case long l: rc = raw.sqlite3_bind_int64(stmt, index, l); break;
+				case short s: rc = raw.sqlite3_bind_int(stmt, index, s); break;
+				case byte u: rc = raw.sqlite3_bind_int(stmt, index, u); break;
+				case float f: rc = raw.sqlite3_bind_double(stmt, index, f); break;
+				case double d: rc = raw.sqlite3_bind_double(stmt, index, d); break;
+				case byte[] bytes: rc = raw.sqlite3_bind_blob(stmt, index, bytes); break;
+				case Enum e: rc = raw.sqlite3_bind_int64(stmt, index, Convert.ToInt64(e)); break;
+				default: rc = raw.sqlite3_bind_text(stmt, index, value.ToString()); break;
+			}
+			if (rc != raw.SQLITE_OK) throw new SQLiteException(raw.sqlite3_errmsg(db).utf8_to_string());
+		}
+	}
+
+	/// <summary>The rows and columns of a generic query.</summary>
+	public class SimpleDataTable
+	{
+		public List<SimpleDataColumn> columns = new List<SimpleDataColumn>();
+		public List<SimpleDataRow> rows = new List<SimpleDataRow>();
+	}
+
+	public class SimpleDataColumn
+	{
+		public string name;
+		public SimpleDataColumn(string name) { this.name = name; }
+	}
+
+	public class SimpleDataRow
+	{
+		public List<object> fields = new List<object>();
+		public object this[int index] { get { return fields[index]; } }
+	}
+
+	public class SQLiteException : Exception
+	{
+		public SQLiteException(string message) : base(message) { }
+		public SQLiteException(string message, Exception inner) : base(message, inner) { }
+	}
+
+	/// <summary>Marks a mapped class's key property; queries here only read, so it changes nothing.</summary>
+	[AttributeUsage(AttributeTargets.Property)]
+	public class PrimaryKeyAttribute : Attribute { }
+}
