@@ -87,12 +87,10 @@ public class PGParentalGate : MonoBehaviour
 		
 		// Find child labels
 		_inputNumberLabel = _transform.Find("PGInputTextArea").GetComponent<UILabel>();
-		// Each saved colour comes from the other label, so the later reset gives each label the
-		// colour the other one started with.
-		_colorRequestNumberLabel = _inputNumberLabel.color;
+		_colorInputNumberLabel = _inputNumberLabel.color;
 		
 		_requestNumberLabel = _transform.Find("PGRequestNumberTxt").GetComponent<UILabel>();
-		_colorInputNumberLabel = _requestNumberLabel.color;
+		_colorRequestNumberLabel = _requestNumberLabel.color;
 		
 		_explainTxtLabel = _transform.Find("PGExplainTxt").GetComponent<UILabel>();
 		_colorExplainTxtLabel = _explainTxtLabel.color;

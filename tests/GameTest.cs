@@ -53,6 +53,14 @@ public abstract class GameTest : IDisposable
 		Host.Wait(2f);
 	}
 
+	/// <summary>Quits and starts the program again at the scene, with the files saved so far.</summary>
+	protected static void Restart(string scene)
+	{
+		Host.Reset();
+		foreach (KeyValuePair<FieldInfo, object> pair in initialStatics) pair.Key.SetValue(null, pair.Value);
+		Start(scene);
+	}
+
 	/// <summary>A tap on the active object at the path, then a second of play.</summary>
 	protected static void Tap(string path)
 	{
