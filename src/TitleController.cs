@@ -108,6 +108,7 @@ public class TitleController : MonoBehaviour
 
     private void Awake()
     {
+        if (SharedSettings.common.needConvertLegacyDB) new LegacyDBConverter().Convert();
         commonSettings = SharedSettings.common;
 
         // ユーザは3件固定

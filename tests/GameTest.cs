@@ -16,8 +16,7 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		Host.Reset();
-		foreach (KeyValuePair<FieldInfo, object> pair in initialStatics) pair.Key.SetValue(null, pair.Value);
+		Restart();
 		dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
 		TitleScene.freeEdition = true;
@@ -28,6 +27,13 @@ public abstract class GameTest : IDisposable
 	{
 		Host.Reset();
 		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+	}
+
+	/// <summary>A new start of the program over the same saved files: a clean engine, the game's statics as at start.</summary>
+	protected static void Restart()
+	{
+		Host.Reset();
+		foreach (KeyValuePair<FieldInfo, object> pair in initialStatics) pair.Key.SetValue(null, pair.Value);
 	}
 
 	// The writable statics of the game's own types, as they are before any test runs.
