@@ -62,8 +62,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>Quits and starts the program again at the scene, with the files saved so far.</summary>
 	protected static void Restart(string scene)
 	{
-		Host.Reset();
-		foreach (KeyValuePair<FieldInfo, object> pair in initialStatics) pair.Key.SetValue(null, pair.Value);
+		Restart();
 		Start(scene);
 	}
 
