@@ -170,7 +170,9 @@ public class FFSceneManager : MonoBehaviour {
 		screen.StartFade(Color.black, 0.75f, 0.75f, 1f, 0f);
 
 		MessageDialog msgDlg = FFSceneObject.StartDlg().GetComponent<MessageDialog>();
-		msgDlg.onFinishedDisapearHandler += delegate(MessageDialog dlgMsg) {
+		MessageDialog.OnFinishedDisapareHandler handler = null;
+		msgDlg.onFinishedDisapearHandler += handler = delegate(MessageDialog dlgMsg) {
+			dlgMsg.onFinishedDisapearHandler -= handler;
 			if (dlgMsg.ClickID == 1) {
 				TweenPosition tweenPosition = FFSceneObject.StartDlg().GetComponent<TweenPosition>();
 				tweenPosition.Reset();
@@ -182,7 +184,9 @@ public class FFSceneManager : MonoBehaviour {
 	
 	void ShowEndDialog() {
 		MessageDialog msgDlg = FFSceneObject.EndDlg().GetComponent<MessageDialog>();
-		msgDlg.onFinishedDisapearHandler += delegate(MessageDialog dlgMsg) {
+		MessageDialog.OnFinishedDisapareHandler handler = null;
+		msgDlg.onFinishedDisapearHandler += handler = delegate(MessageDialog dlgMsg) {
+			dlgMsg.onFinishedDisapearHandler -= handler;
 			switch (dlgMsg.ClickID) {
 			case 0:
 				ShowStartDialog();
