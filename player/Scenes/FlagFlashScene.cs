@@ -98,7 +98,9 @@ public static class FlagFlashScene
 		Build.LocalizedLabel("FFStartTitleTxtLabel", set, null);
 		Build.LocalizedLabel("FFStartInfoTxtLabel", set, null);
 		for (int i = 0; i < 3; i++) Build.LocalizedLabel("Label", Build.Button("Btn" + i, set, dialog, "OnClick" + i), null);
-		Build.LocalizedLabel("SelifBalloonTxtLabel", Build.Go("FFSelifBalloon1", Build.Go("Kokkie", dialog)), null);
+		GameObject kokkie = Build.Go("Kokkie", dialog);
+		Build.LocalizedLabel("SelifBalloonTxtLabel", Build.Go("FFSelifBalloon1", kokkie), null);
+		kokkie.SetActive(false);
 		return dialog;
 	}
 
