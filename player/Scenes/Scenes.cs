@@ -10,6 +10,8 @@ public static class Scenes
 		Host.RegisterScene("Title#SelectLangDialog", TitleScene.CreateSelectLangDialog);
 		TitleScene.RegisterPrefabs();
 		Host.RegisterScene("Passport", PassportScene.Create);
+		Host.RegisterScene("Ending", EndingScene.Create);
+		EndingScene.RegisterPrefabs();
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
