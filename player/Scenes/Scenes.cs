@@ -12,6 +12,8 @@ public static class Scenes
 		Host.RegisterScene("Passport", PassportScene.Create);
 		Host.RegisterScene("FlagFlash", FlagFlashScene.Create);
 		Host.RegisterScene("FFSettings", FlagFlashScene.CreateSettings);
+		Host.RegisterScene("Ending", EndingScene.Create);
+		EndingScene.RegisterPrefabs();
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
