@@ -232,6 +232,8 @@ public class SGFlagObject : MonoBehaviour {
 		
 		float __alpha;
 		float flaghide = 0.3f;
+		// k is cubed below for the stick and the scale; the rim test keeps this value.
+		float __rimK = k;
 		
 		// simple hide
 		if (k > flaghide) {
@@ -317,7 +319,7 @@ public class SGFlagObject : MonoBehaviour {
 		if (_isSelected) {
 			Vector3 vp = _camera.camera.WorldToViewportPoint(transform.position);
 			if (
-				k < flaghide
+				__rimK < flaghide
 				|| vp.x < 0.0f
 				|| Mathf.Abs(vp.x-0.5f) > 0.5f
 				|| Mathf.Abs(vp.y-0.5f) > 0.5f
