@@ -14,6 +14,8 @@ public static class Scenes
 		Host.RegisterScene("FFSettings", FlagFlashScene.CreateSettings);
 		Host.RegisterScene("Ending", EndingScene.Create);
 		EndingScene.RegisterPrefabs();
+		Host.RegisterScene("SpinningGlobe", SpinningGlobeScene.Create);
+		SpinningGlobeScene.RegisterPrefabs();
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
