@@ -9,6 +9,8 @@ public static class Scenes
 		Host.RegisterScene("Title", TitleScene.Create);
 		Host.RegisterScene("Title#SelectLangDialog", TitleScene.CreateSelectLangDialog);
 		TitleScene.RegisterPrefabs();
+		Host.RegisterScene("MapPuzzle", MapPuzzleScene.Create);
+		MapPuzzleScene.RegisterPrefabs();
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
