@@ -16,6 +16,8 @@ public static class Scenes
 		EndingScene.RegisterPrefabs();
 		Host.RegisterScene("SpinningGlobe", SpinningGlobeScene.Create);
 		SpinningGlobeScene.RegisterPrefabs();
+		Host.RegisterScene("MapPuzzle", MapPuzzleScene.Create);
+		MapPuzzleScene.RegisterPrefabs();
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
