@@ -17,32 +17,14 @@ public static class MapPuzzleScene
 		GameObject scene = Build.Go("Scene Manager");
 		Build.Add<MPmain>(scene);
 
-		GameObject world = Build.Go("3D");
-		GameObject camera = Build.Go("Main Camera", world);
-		camera.tag = "MainCamera";
-		Build.Add<Camera>(camera).fieldOfView = 75.14f;	// shows 480 units up and down at z -624
-		Build.Add<TweenPosition>(camera).enabled = false;
-		GameObject curtain = Build.Go("FaderCurtain", camera);
+		GameObject world = CreateMap();
+		GameObject curtain = Build.Go("FaderCurtain", world.transform.FindChild("Main Camera").gameObject);
 		Build.Add<MeshRenderer>(curtain);
 		Build.Audio(curtain);
-		GameObject mapBase = Build.Go("mapBase", world);
-		Shape(Build.Go("sea", mapBase), new Vector3(0f, 0f, 0f), new Vector3(MapWidth, -MapHeight, 0f));
-		Marker("mainCameraTopPosition", world, new Vector3(MapWidth / 2f, -MapHeight / 2f, -1000f));
-		for (int i = 0; i < areaNames.Length; i++)
-		{
-			Marker("mainCamera" + areaNames[i] + "StartPosition", world, MapPoint(areaStarts[i].x, areaStarts[i].y, -624f));
-		}
 		Marker("ZoomInLimit", world, new Vector3(0f, 0f, -100f));
 		Marker("ZoomOutLimit", world, new Vector3(0f, 0f, -1000f));
 
-		GameObject camera2D = Build.Go("2DCamera");
-		camera2D.transform.position = new Vector3(-2000f, 2000f, -500f);
-		Camera ortho = Build.Add<Camera>(camera2D);
-		ortho.orthographic = true;
-		ortho.orthographicSize = 480f;
-
-		GameObject panel = Build.Go("2D");
-		panel.transform.position = new Vector3(-2000f, 2000f, 0f);
+		GameObject panel = Create2D();
 		GameObject pieces = Build.Go("Pieces", panel);
 		Build.Audio(pieces);
 		Build.Go("countryName", pieces, 0f, -300f);
@@ -51,10 +33,7 @@ public static class MapPuzzleScene
 		Build.Audio(tray);
 		CreateControls(panel);
 		CreateDialog(panel, scene);
-		GameObject startBoard = Build.Go("StartBoard", panel, 0f, 1000f);
-		Slide(startBoard, new Vector3(0f, 1000f, -30f), new Vector3(0f, 0f, -30f));
-		Slide(startBoard, new Vector3(0f, 0f, -30f), new Vector3(0f, 1000f, -30f));
-		Build.Audio(startBoard);
+		CreateStartBoard(panel);
 		GameObject completeBoard = Build.Go("CompleteBoard", panel);
 		completeBoard.transform.localScale = Vector3.zero;
 		TweenScale grow = Build.Add<TweenScale>(completeBoard);
@@ -73,7 +52,49 @@ public static class MapPuzzleScene
 		Build.Add<gameBGM>(bgm);
 	}
 
-	static void CreateControls(GameObject panel)
+	/// <summary>The 3-D world: the camera, the sea under the map's place, and where the camera starts.</summary>
+	public static GameObject CreateMap()
+	{
+		GameObject world = Build.Go("3D");
+		GameObject camera = Build.Go("Main Camera", world);
+		camera.tag = "MainCamera";
+		Build.Add<Camera>(camera).fieldOfView = 75.14f;	// shows 480 units up and down at z -624
+		Build.Add<TweenPosition>(camera).enabled = false;
+		GameObject mapBase = Build.Go("mapBase", world);
+		Shape(Build.Go("sea", mapBase), new Vector3(0f, 0f, 0f), new Vector3(MapWidth, -MapHeight, 0f));
+		Marker("mainCameraTopPosition", world, new Vector3(MapWidth / 2f, -MapHeight / 2f, -1000f));
+		for (int i = 0; i < areaNames.Length; i++)
+		{
+			Marker("mainCamera" + areaNames[i] + "StartPosition", world, MapPoint(areaStarts[i].x, areaStarts[i].y, -624f));
+		}
+		return world;
+	}
+
+	/// <summary>The 2-D panel "2D" and its orthographic camera.</summary>
+	public static GameObject Create2D()
+	{
+		GameObject camera2D = Build.Go("2DCamera");
+		camera2D.transform.position = new Vector3(-2000f, 2000f, -500f);
+		Camera ortho = Build.Add<Camera>(camera2D);
+		ortho.orthographic = true;
+		ortho.orthographicSize = 480f;
+
+		GameObject panel = Build.Go("2D");
+		panel.transform.position = new Vector3(-2000f, 2000f, 0f);
+		return panel;
+	}
+
+	/// <summary>The start board, above the screen until it slides in ([0]) and out ([1]).</summary>
+	public static void CreateStartBoard(GameObject panel)
+	{
+		GameObject startBoard = Build.Go("StartBoard", panel, 0f, 1000f);
+		Slide(startBoard, new Vector3(0f, 1000f, -30f), new Vector3(0f, 0f, -30f));
+		Slide(startBoard, new Vector3(0f, 0f, -30f), new Vector3(0f, 1000f, -30f));
+		Build.Audio(startBoard);
+	}
+
+	/// <summary>The back button and the medal row with its cursor.</summary>
+	public static void CreateControls(GameObject panel)
 	{
 		GameObject controls = Build.Go("Controls", panel);
 		GameObject back = Build.Go("BackButton", controls, 0f, 400f);
@@ -125,7 +146,7 @@ public static class MapPuzzleScene
 		Build.Go(name, parent).transform.localPosition = position;
 	}
 
-	static void Slide(GameObject go, Vector3 from, Vector3 to)
+	public static void Slide(GameObject go, Vector3 from, Vector3 to)
 	{
 		TweenPosition tween = Build.Add<TweenPosition>(go);
 		tween.from = from;

@@ -18,6 +18,8 @@ public static class Scenes
 		SpinningGlobeScene.RegisterPrefabs();
 		Host.RegisterScene("MapPuzzle", MapPuzzleScene.Create);
 		MapPuzzleScene.RegisterPrefabs();
+		Host.RegisterScene("MapQuiz", MapQuizScene.Create);
+		MapQuizScene.RegisterPrefabs();
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
