@@ -9,6 +9,10 @@ public static class Scenes
 		Host.RegisterScene("Title", TitleScene.Create);
 		Host.RegisterScene("Title#SelectLangDialog", TitleScene.CreateSelectLangDialog);
 		TitleScene.RegisterPrefabs();
+		Host.RegisterScene("FlagQuiz", FlagQuizScene.Create);
+		Host.RegisterScene("FlagQuiz#ResultDialog", FlagQuizScene.CreateResultDialog);
+		FlagQuizScene.RegisterPrefabs();
+		Host.RegisterScene("PrizeMovie", PrizeMovieScene.Create);
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
