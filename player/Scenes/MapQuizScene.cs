@@ -1,6 +1,7 @@
-// The scene "MapQuiz" (MQmain on "Scene Manager") and the answer boards it loads. The map, the 2-D
-// panel, the start board and the medal row are the map puzzle's (MapPuzzleScene); here come the
-// three name buttons under "Selection", the right and wrong marks, and the answer board.
+// The scene "MapQuiz" (MQmain on "Scene Manager"). The map, the 2-D panel, the start board and the
+// medal row are the map puzzle's (MapPuzzleScene), the result dialog and the answer boards' prefabs
+// the flag quiz's (FlagQuizScene); here come the three name buttons under "Selection", the right
+// and wrong marks, and the answer board.
 using UnityEngine;
 
 public static class MapQuizScene
@@ -33,6 +34,8 @@ public static class MapQuizScene
 		GameObject bgm = Build.Go("gameBGM");
 		Build.Audio(bgm).loop = true;
 		Build.Add<gameBGM>(bgm);
+
+		FlagQuizScene.CreateResultDialog();
 	}
 
 	/// <summary>The answer panel: below the screen until it slides up ([0]) and down ([1]); three name buttons left to right.</summary>
@@ -65,18 +68,5 @@ public static class MapQuizScene
 		grow.from = Vector3.zero;
 		grow.duration = 0.3f;
 		grow.enabled = false;
-	}
-
-	/// <summary>BillboardText/CorrectTxt and IncorrectTxt, each language: a panel whose alpha the answer fades.</summary>
-	public static void RegisterPrefabs()
-	{
-		foreach (string lang in new[] { "JP", "EN" })
-		{
-			foreach (string board in new[] { "CorrectTxt", "IncorrectTxt" })
-			{
-				string name = board + lang;
-				Host.RegisterPrefab("BillboardText/" + name, () => Build.Add<UIPanel>(Build.Go(name)).gameObject);
-			}
-		}
 	}
 }

@@ -19,7 +19,6 @@ public static class Scenes
 		Host.RegisterScene("MapPuzzle", MapPuzzleScene.Create);
 		MapPuzzleScene.RegisterPrefabs();
 		Host.RegisterScene("MapQuiz", MapQuizScene.Create);
-		MapQuizScene.RegisterPrefabs();
 		Host.RegisterScene("FlagQuiz", FlagQuizScene.Create);
 		Host.RegisterScene("FlagQuiz#ResultDialog", FlagQuizScene.CreateResultDialog);
 		FlagQuizScene.RegisterPrefabs();
