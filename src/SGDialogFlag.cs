@@ -28,11 +28,7 @@ public class SGDialogFlag : MonoBehaviour {
 		// after the country code.
 		atlasName = "Flags/L/" + CountryId + " Atlas";
 		
-		Object prefab = Resources.Load(atlasName);
-		if (!prefab) {
-			return;
-		}
-		GameObject obj = Instantiate(prefab) as GameObject; 
+		GameObject obj = Instantiate(Resources.Load(atlasName)) as GameObject; 
 		
 		if (obj) {
 			// The previous flag atlas is destroyed only after the new one has loaded, so a missing

@@ -150,12 +150,6 @@ public static class MapPuzzleScene
 		Build.Add<MeshRenderer>(go);
 	}
 
-	/// <summary>Flags/L/&lt;code&gt; Atlas, registered with the pieces (the country data is read only once a scene needs it).</summary>
-	static void RegisterFlag(string code)
-	{
-		Host.RegisterPrefab("Flags/L/" + code + " Atlas", () => Build.Add<UIAtlas>(Build.Go(code + " Atlas")).gameObject);
-	}
-
 	/// <summary>MAP/Pieces&lt;Area&gt;: every country of the area by code, at its place on the map.</summary>
 	static GameObject CreatePieces(int area)
 	{
@@ -168,7 +162,6 @@ public static class MapPuzzleScene
 				go.transform.localPosition = MapPoint(country.longitude, country.latitude, 0f);
 				float h = PieceSide / 2f;
 				Shape(Build.Go("shape", go), new Vector3(-h, h, 0f), new Vector3(h, -h, 0f));
-				RegisterFlag(country.countryCode);
 			}
 		}
 		return root;

@@ -9,6 +9,8 @@ public static class Scenes
 		Host.RegisterScene("Title", TitleScene.Create);
 		Host.RegisterScene("Title#SelectLangDialog", TitleScene.CreateSelectLangDialog);
 		TitleScene.RegisterPrefabs();
+		// Flags/L/<code> Atlas: the large flag of a country, an atlas whose art is not shipped.
+		Host.RegisterPrefabs("Flags/L/", name => Build.Add<UIAtlas>(Build.Go(name)).gameObject);
 		Host.RegisterScene("Passport", PassportScene.Create);
 		Host.RegisterScene("FlagFlash", FlagFlashScene.Create);
 		Host.RegisterScene("FFSettings", FlagFlashScene.CreateSettings);

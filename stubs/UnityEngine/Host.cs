@@ -16,6 +16,7 @@ namespace UnityEngine
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
+		static readonly List<KeyValuePair<string, Func<string, GameObject>>> prefabFamilies = new List<KeyValuePair<string, Func<string, GameObject>>>();
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static readonly List<Component> pendingAwake = new List<Component>();
 		static readonly List<Coroutine> routines = new List<Coroutine>();
@@ -58,10 +59,21 @@ namespace UnityEngine
 		/// <summary>A prefab that Resources.Load hands out under this path, built on first use.</summary>
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; }
 
+		/// <summary>Prefabs under a folder, built on first use from the rest of their path (one per country, say).</summary>
+		public static void RegisterPrefabs(string folder, Func<string, GameObject> build)
+		{
+			prefabFamilies.Add(new KeyValuePair<string, Func<string, GameObject>>(folder, build));
+		}
+
 		internal static GameObject LoadPrefab(string path)
 		{
 			if (prefabs.TryGetValue(path, out GameObject go)) return go;
-			if (!prefabBuilders.TryGetValue(path, out Func<GameObject> build)) return null;
+			if (!prefabBuilders.TryGetValue(path, out Func<GameObject> build))
+			{
+				KeyValuePair<string, Func<string, GameObject>> family = prefabFamilies.Find(f => path.StartsWith(f.Key));
+				if (family.Value == null) return null;
+				build = () => family.Value(path.Substring(family.Key.Length));
+			}
 			go = Prefab(build);
 			prefabs[path] = go;
 			return go;
