@@ -20,6 +20,10 @@ public static class Scenes
 		SpinningGlobeScene.RegisterPrefabs();
 		Host.RegisterScene("MapPuzzle", MapPuzzleScene.Create);
 		MapPuzzleScene.RegisterPrefabs();
+		Host.RegisterScene("FlagQuiz", FlagQuizScene.Create);
+		Host.RegisterScene("FlagQuiz#ResultDialog", FlagQuizScene.CreateResultDialog);
+		FlagQuizScene.RegisterPrefabs();
+		Host.RegisterScene("PrizeMovie", PrizeMovieScene.Create);
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
