@@ -67,10 +67,12 @@ namespace UnityEngine
 
 		internal static GameObject LoadPrefab(string path)
 		{
+			KeyValuePair<string, Func<string, GameObject>> family = prefabFamilies.Find(f => path.StartsWith(f.Key));
+			// A placeholder for art says so, as the art is what a player would have seen.
+			if (family.Value != null && !prefabBuilders.ContainsKey(path)) Console.WriteLine("[placeholder] " + path);
 			if (prefabs.TryGetValue(path, out GameObject go)) return go;
 			if (!prefabBuilders.TryGetValue(path, out Func<GameObject> build))
 			{
-				KeyValuePair<string, Func<string, GameObject>> family = prefabFamilies.Find(f => path.StartsWith(f.Key));
 				if (family.Value == null) return null;
 				build = () => family.Value(path.Substring(family.Key.Length));
 			}
