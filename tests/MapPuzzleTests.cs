@@ -75,7 +75,10 @@ public class MapPuzzleTests : GameTest
 				Assert.Equal(code, SCContext.nowCountryCode);
 				Assert.Equal(SCContext.startingMode.getEvent, SCContext.launch);
 				Assert.True(Saved().sticker.existsCountryIdInStcikers(CountriesInfo.SharedInstance.GetCountryWithCode(code).countryNumber));
-				SCContext.eventEnded = true;	// as the suitcase does when its event ends
+				GameObject name = null;	// the guide names the new sticker, then Back ends the event
+				Assert.True(Host.RunUntil(() => (name = GameObject.Find("ChizukoSelif/SelifLabels0/stickerNameLabel")) != null && name.GetComponent<UILabel>().text != "", 10f));
+				Assert.Equal(CountriesInfo.SharedInstance.GetCountryWithCode(code).sticker, name.GetComponent<UILabel>().text);
+				Tap("StickerAsset/2D/buttons/BackGameBtn");
 			}
 			Assert.True(Host.RunUntil(() => Piece() == null, 10f), "the piece stayed");
 			Assert.Equal(clearColor, MapColor(code));

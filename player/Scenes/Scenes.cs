@@ -18,6 +18,9 @@ public static class Scenes
 		SpinningGlobeScene.RegisterPrefabs();
 		Host.RegisterScene("MapPuzzle", MapPuzzleScene.Create);
 		MapPuzzleScene.RegisterPrefabs();
+		Host.RegisterScene("StampGetEvent", StampGetEventScene.Create);
+		Host.RegisterScene("SuiteCase", SuiteCaseScene.Create);
+		SuiteCaseScene.RegisterPrefabs();
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
