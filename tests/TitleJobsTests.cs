@@ -7,7 +7,7 @@ public class TitleJobsTests : GameTest
 {
 	static readonly string[] words = { "ZERO", "ONE", "TWO", "THREE", "FOUR", "FIVE", "SIX", "SEVEN", "EIGHT", "NINE" };
 
-	static void Returning()
+	internal static void Returning()
 	{
 		SharedSettings.common.doneTutorial = true;
 		SharedSettings.common.versionOfDisplayedNewFeaturesDialog = AppInfo.version;
@@ -19,7 +19,7 @@ public class TitleJobsTests : GameTest
 	}
 
 	// Types back the code that the gate's request label spells out.
-	static void TypeCode(string gate)
+	internal static void TypeCode(string gate)
 	{
 		foreach (string word in Label(gate + "/PGRequestNumberTxt").text.Split(", "))
 		{

@@ -9,6 +9,7 @@ public static class Scenes
 		Host.RegisterScene("Title", TitleScene.Create);
 		Host.RegisterScene("Title#SelectLangDialog", TitleScene.CreateSelectLangDialog);
 		TitleScene.RegisterPrefabs();
+		Host.RegisterScene("HelpPages", HelpPagesScene.Create);
 		Host.RegisterScene("Passport", PassportScene.Create);
 		Host.RegisterScene("FlagFlash", FlagFlashScene.Create);
 		Host.RegisterScene("FFSettings", FlagFlashScene.CreateSettings);

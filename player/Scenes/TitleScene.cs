@@ -157,7 +157,7 @@ public static class TitleScene
 	}
 
 	/// <summary>The attention dialog of the link redirect: a text, Yes and No, closed at scale zero.</summary>
-	static GameObject CreateAttentionDialog()
+	internal static GameObject CreateAttentionDialog()
 	{
 		GameObject dialog = Build.Go("AttentionDialog");
 		dialog.transform.localScale = new Vector3(0f, 0f, 1f);
