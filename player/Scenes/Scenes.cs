@@ -9,6 +9,8 @@ public static class Scenes
 		Host.RegisterScene("Title", TitleScene.Create);
 		Host.RegisterScene("Title#SelectLangDialog", TitleScene.CreateSelectLangDialog);
 		TitleScene.RegisterPrefabs();
+		// Flags/L/<code> Atlas: the large flag of a country, an atlas whose art is not shipped.
+		Host.RegisterPrefabs("Flags/L/", name => Build.Add<UIAtlas>(Build.Go(name)).gameObject);
 		Host.RegisterScene("HelpPages", HelpPagesScene.Create);
 		Host.RegisterScene("Passport", PassportScene.Create);
 		Host.RegisterScene("FlagFlash", FlagFlashScene.Create);
@@ -19,6 +21,10 @@ public static class Scenes
 		SpinningGlobeScene.RegisterPrefabs();
 		Host.RegisterScene("MapPuzzle", MapPuzzleScene.Create);
 		MapPuzzleScene.RegisterPrefabs();
+		Host.RegisterScene("FlagQuiz", FlagQuizScene.Create);
+		Host.RegisterScene("FlagQuiz#ResultDialog", FlagQuizScene.CreateResultDialog);
+		FlagQuizScene.RegisterPrefabs();
+		Host.RegisterScene("PrizeMovie", PrizeMovieScene.Create);
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
