@@ -9,6 +9,9 @@ public static class Scenes
 		Host.RegisterScene("Title", TitleScene.Create);
 		Host.RegisterScene("Title#SelectLangDialog", TitleScene.CreateSelectLangDialog);
 		TitleScene.RegisterPrefabs();
+		// Flags/L/<code> Atlas: the large flag of a country, an atlas whose art is not shipped.
+		Host.RegisterPrefabs("Flags/L/", name => Build.Add<UIAtlas>(Build.Go(name)).gameObject);
+		Host.RegisterScene("HelpPages", HelpPagesScene.Create);
 		Host.RegisterScene("Passport", PassportScene.Create);
 		Host.RegisterScene("FlagFlash", FlagFlashScene.Create);
 		Host.RegisterScene("FFSettings", FlagFlashScene.CreateSettings);
@@ -18,6 +21,10 @@ public static class Scenes
 		SpinningGlobeScene.RegisterPrefabs();
 		Host.RegisterScene("MapPuzzle", MapPuzzleScene.Create);
 		MapPuzzleScene.RegisterPrefabs();
+		Host.RegisterScene("FlagQuiz", FlagQuizScene.Create);
+		Host.RegisterScene("FlagQuiz#ResultDialog", FlagQuizScene.CreateResultDialog);
+		FlagQuizScene.RegisterPrefabs();
+		Host.RegisterScene("PrizeMovie", PrizeMovieScene.Create);
 		Host.RegisterScene("StampGetEvent", StampGetEventScene.Create);
 		Host.RegisterScene("SuiteCase", SuiteCaseScene.Create);
 		SuiteCaseScene.RegisterPrefabs();
