@@ -47,10 +47,10 @@ public static class FlagFlashScene
 		GameObject dialog = Build.Go("CountryFlagDialog" + index, root);
 		Build.Add<FFCountryFlagDialog>(dialog);
 		GameObject card = Build.Go("flashCard", dialog, OffStage);
-		TweenPosition appear = Tween(card, new Vector3(OffStage, 0f, 0f), Vector3.zero);
+		TweenPosition appear = Build.Slide(card, new Vector3(OffStage, 0f, 0f), Vector3.zero, 0.5f);
 		appear.eventReceiver = dialog;
 		appear.callWhenFinished = "OnAppearedDialog";
-		Tween(card, Vector3.zero, new Vector3(-OffStage, 0f, 0f));
+		Build.Slide(card, Vector3.zero, new Vector3(-OffStage, 0f, 0f), 0.5f);
 		GameObject flag = Build.Go("Flag", card);
 		Build.Add<FFDialogFlag>(flag);
 		Build.Add<UISprite>(Build.Go("FlagImg", flag));
@@ -87,10 +87,10 @@ public static class FlagFlashScene
 		Build.Set(messageDialog, "_messageKey", message);
 		Build.Set(messageDialog, "_detailMessageKey", detail);
 		Build.Set(messageDialog, "_buttonKey", buttons);
-		TweenPosition appear = Tween(dialog, hidden, Vector3.zero);
+		TweenPosition appear = Build.Slide(dialog, hidden, Vector3.zero, 0.5f);
 		appear.eventReceiver = dialog;
 		appear.callWhenFinished = "OnFinishedApear";
-		TweenPosition disappear = Tween(dialog, Vector3.zero, hidden);
+		TweenPosition disappear = Build.Slide(dialog, Vector3.zero, hidden, 0.5f);
 		disappear.eventReceiver = dialog;
 		disappear.callWhenFinished = "OnFinishedDisapear";
 
@@ -104,15 +104,6 @@ public static class FlagFlashScene
 		return dialog;
 	}
 
-	static TweenPosition Tween(GameObject go, Vector3 from, Vector3 to)
-	{
-		TweenPosition tween = Build.Add<TweenPosition>(go);
-		tween.from = from;
-		tween.to = to;
-		tween.duration = 0.5f;
-		tween.enabled = false;
-		return tween;
-	}
 
 	static readonly string[][] settingGroups =
 	{

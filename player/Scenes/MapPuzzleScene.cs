@@ -52,8 +52,8 @@ public static class MapPuzzleScene
 		CreateControls(panel);
 		CreateDialog(panel, scene);
 		GameObject startBoard = Build.Go("StartBoard", panel, 0f, 1000f);
-		Slide(startBoard, new Vector3(0f, 1000f, -30f), new Vector3(0f, 0f, -30f));
-		Slide(startBoard, new Vector3(0f, 0f, -30f), new Vector3(0f, 1000f, -30f));
+		Build.Slide(startBoard, new Vector3(0f, 1000f, -30f), new Vector3(0f, 0f, -30f), 1f);
+		Build.Slide(startBoard, new Vector3(0f, 0f, -30f), new Vector3(0f, 1000f, -30f), 1f);
 		Build.Audio(startBoard);
 		GameObject completeBoard = Build.Go("CompleteBoard", panel);
 		completeBoard.transform.localScale = Vector3.zero;
@@ -125,14 +125,6 @@ public static class MapPuzzleScene
 		Build.Go(name, parent).transform.localPosition = position;
 	}
 
-	static void Slide(GameObject go, Vector3 from, Vector3 to)
-	{
-		TweenPosition tween = Build.Add<TweenPosition>(go);
-		tween.from = from;
-		tween.to = to;
-		tween.duration = 1f;
-		tween.enabled = false;
-	}
 
 	static Vector3 MapPoint(float longitude, float latitude, float z)
 	{
