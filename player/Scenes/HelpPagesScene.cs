@@ -59,6 +59,16 @@ public static class HelpPagesScene
 		Settings("changeLangBtns", assets, main, "HP_Language", "pressEnglishButton", "English", "pressJapaneseButton", "日本語");
 		Settings("changeBGMBtns", assets, main, "HP_BGM", "pressBgmOnButton", "ON", "pressBgmOffButton", "OFF");
 
+		// The sound panel: its button opens the stop marks, which only show the state.
+		GameObject sound = Build.Button("SoundBtn", assets, null, "changeBtnsStatus");
+		Build.Add<ControlBgmBtnAction>(sound);
+		GameObject marks = Build.Go("ControlBgmBtns", sound);
+		Build.Button("BgmBtn", marks, sound, "changeBgmStatus");
+		Build.Button("EffectBtn", marks, sound, "changeEffectStatus");
+		Build.Go("stopMarkBgm", marks);
+		Build.Go("stopMarkEffect", marks);
+		marks.SetActive(false);
+
 		Build.Add<HPmain>(main);
 		Build.Add<HelpPage.HelpPageSceneFreeEditionSwitcher>(Build.Go("FreeEditionSwitcher"));
 	}
