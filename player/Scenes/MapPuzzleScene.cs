@@ -88,8 +88,8 @@ public static class MapPuzzleScene
 	public static void CreateStartBoard(GameObject panel)
 	{
 		GameObject startBoard = Build.Go("StartBoard", panel, 0f, 1000f);
-		Slide(startBoard, new Vector3(0f, 1000f, -30f), new Vector3(0f, 0f, -30f));
-		Slide(startBoard, new Vector3(0f, 0f, -30f), new Vector3(0f, 1000f, -30f));
+		Build.Slide(startBoard, new Vector3(0f, 1000f, -30f), new Vector3(0f, 0f, -30f), 1f);
+		Build.Slide(startBoard, new Vector3(0f, 0f, -30f), new Vector3(0f, 1000f, -30f), 1f);
 		Build.Audio(startBoard);
 	}
 
@@ -146,14 +146,6 @@ public static class MapPuzzleScene
 		Build.Go(name, parent).transform.localPosition = position;
 	}
 
-	public static void Slide(GameObject go, Vector3 from, Vector3 to)
-	{
-		TweenPosition tween = Build.Add<TweenPosition>(go);
-		tween.from = from;
-		tween.to = to;
-		tween.duration = 1f;
-		tween.enabled = false;
-	}
 
 	static Vector3 MapPoint(float longitude, float latitude, float z)
 	{

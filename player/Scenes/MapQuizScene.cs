@@ -42,8 +42,8 @@ public static class MapQuizScene
 	static void CreateSelection(GameObject panel)
 	{
 		GameObject selection = Build.Go("Selection", panel, 0f, -700f);
-		MapPuzzleScene.Slide(selection, new Vector3(0f, -700f, -20f), new Vector3(0f, -330f, -20f));
-		MapPuzzleScene.Slide(selection, new Vector3(0f, -330f, -20f), new Vector3(0f, -700f, -20f));
+		Build.Slide(selection, new Vector3(0f, -700f, -20f), new Vector3(0f, -330f, -20f), 1f);
+		Build.Slide(selection, new Vector3(0f, -330f, -20f), new Vector3(0f, -700f, -20f), 1f);
 		UIFont font = Build.Add<UIFont>(Build.Go("Font", selection));
 		for (int i = 0; i < 3; i++)
 		{

@@ -11,6 +11,7 @@ public static class Scenes
 		TitleScene.RegisterPrefabs();
 		// Flags/L/<code> Atlas: the large flag of a country, an atlas whose art is not shipped.
 		Host.RegisterPrefabs("Flags/L/", name => Build.Add<UIAtlas>(Build.Go(name)).gameObject);
+		Host.RegisterScene("HelpPages", HelpPagesScene.Create);
 		Host.RegisterScene("Passport", PassportScene.Create);
 		Host.RegisterScene("FlagFlash", FlagFlashScene.Create);
 		Host.RegisterScene("FFSettings", FlagFlashScene.CreateSettings);
@@ -25,6 +26,9 @@ public static class Scenes
 		Host.RegisterScene("FlagQuiz#ResultDialog", FlagQuizScene.CreateResultDialog);
 		FlagQuizScene.RegisterPrefabs();
 		Host.RegisterScene("PrizeMovie", PrizeMovieScene.Create);
+		Host.RegisterScene("StampGetEvent", StampGetEventScene.Create);
+		Host.RegisterScene("SuiteCase", SuiteCaseScene.Create);
+		SuiteCaseScene.RegisterPrefabs();
 	}
 
 	/// <summary>A start of the program: the named scene, with the Common Objects in its first load.</summary>
