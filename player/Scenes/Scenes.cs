@@ -26,6 +26,7 @@ public static class Scenes
 		Host.RegisterScene("FlagQuiz#ResultDialog", FlagQuizScene.CreateResultDialog);
 		FlagQuizScene.RegisterPrefabs();
 		Host.RegisterScene("PrizeMovie", PrizeMovieScene.Create);
+		Host.RegisterScene("ImagePhoto", ImagePhotoScene.Create);
 		Host.RegisterScene("StampGetEvent", StampGetEventScene.Create);
 		Host.RegisterScene("SuiteCase", SuiteCaseScene.Create);
 		SuiteCaseScene.RegisterPrefabs();
