@@ -17,15 +17,6 @@ public class MapQuizTests : GameTest
 		return part.Find(c => GameObject.Find("mapBase/Pieces/" + c.countryCode + "/shape").GetComponent<RageSpline>().fillColor1 == askedColor);
 	}
 
-	/// <summary>A press and a release of the mouse on the name button, as MQmain reads them.</summary>
-	static void Press(int i)
-	{
-		Vector2 at = GameObject.Find("2DCamera").camera.WorldToScreenPoint(GameObject.Find("Selection/SelectButton" + i).transform.position);
-		Input.SetMouse(at, true);
-		Host.Step();
-		Input.SetMouse(at, false);
-		Host.Step();
-	}
 
 	/// <summary>
 	/// Waits for the next question and checks the rule of its names: three different ones of the
@@ -49,7 +40,7 @@ public class MapQuizTests : GameTest
 		{
 			int right = Question(part, q);
 			bool isWrong = System.Array.IndexOf(wrong, q) >= 0;
-			Press(isWrong ? (right + 1) % 3 : right);
+			Tap("Selection/SelectButton" + (isWrong ? (right + 1) % 3 : right));
 			Host.Step();
 			Assert.Equal(!isWrong, GameObject.Find("ClearMedalsArea/ClearMedal" + q + "/ClearMedalGood") != null);
 			Assert.True(Host.RunUntil(() => !SelectionShown(), 20f));
@@ -122,7 +113,7 @@ public class MapQuizTests : GameTest
 		List<Country> part = Part(CountryArea.Asia, 3);
 		for (int q = 0; q < 3; q++)
 		{
-			Press(Question(part, q));
+			Tap("Selection/SelectButton" + Question(part, q));
 			Assert.True(Host.RunUntil(() => !SelectionShown(), 20f));
 		}
 	}

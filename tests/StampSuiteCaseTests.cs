@@ -67,11 +67,7 @@ public class StampSuiteCaseTests : GameTest
 		Assert.Equal("/2", Text("TotalNumLabel"));
 
 		// A tap on the sticker names it.
-		Vector3 sticker = GameObject.Find("SuitecaseCamera").camera.WorldToScreenPoint(GameObject.Find("StickerAUS").transform.position);
-		Input.SetMouse(sticker, true);
-		Host.Step();
-		Input.SetMouse(sticker, false);
-		Host.Step();
+		Tap("Stickers/StickerAUS");
 		Assert.Equal("Australia", Text("StickerNameDialog/FindCountryNameLabel"));
 
 		Tap("ContentsBG/PassportBtn");

@@ -42,13 +42,48 @@ public static class Scenes
 		}
 	}
 
-	/// <summary>A tap on the active object at the path, as NGUI delivers it.</summary>
+	/// <summary>
+	/// A tap on the active object at the path, as a finger gives it: a touch (and the mouse) goes
+	/// down where a camera shows the object's collider, for the scripts that read the input
+	/// themselves; a frame passes, it goes up, and NGUI delivers its press and click to the object.
+	/// </summary>
 	public static bool Tap(string path)
 	{
 		GameObject go = GameObject.Find(path);
 		if (go == null) return false;
+		Vector3? screen = ScreenPoint(go);
+		if (screen.HasValue)
+		{
+			Input.SetTouches(new Touch { position = screen.Value, phase = TouchPhase.Began, tapCount = 1 });
+			Input.SetMouse(screen.Value, true);
+			Host.Step();
+			Input.SetTouches();
+			Input.SetMouse(screen.Value, false);
+		}
 		UICamera.Tap(go);
 		return true;
+	}
+
+	// Where a camera shows the object's collider on the screen, the deepest such camera first.
+	static Vector3? ScreenPoint(GameObject go)
+	{
+		Collider collider = go.GetComponent<Collider>();
+		if (collider == null) return null;
+		Camera best = null;
+		Vector3 point = Vector3.zero;
+		foreach (Object o in Object.FindObjectsOfType(typeof(Camera)))
+		{
+			Camera camera = (Camera)o;
+			if (!camera.enabled || (best != null && best.depth >= camera.depth)) continue;
+			Vector3 p = camera.WorldToScreenPoint(go.transform.position);
+			RaycastHit hit;
+			if (camera.pixelRect.Contains(p) && collider.Raycast(camera.ScreenPointToRay(p), out hit, float.PositiveInfinity))
+			{
+				best = camera;
+				point = p;
+			}
+		}
+		return best == null ? (Vector3?)null : point;
 	}
 
 	/// <summary>The text of every active label, with its path.</summary>
