@@ -18,11 +18,11 @@ public static class StampGetEventScene
 		foreach (string lang in new[] { "JP", "EN" })
 		{
 			GameObject banner = Build.Go("Banner." + lang, root2D, 0f, 200f);
-			Slide(banner, new Vector3(0f, 600f, 0f), new Vector3(0f, 200f, 0f));
+			Build.Slide(banner, new Vector3(0f, 600f, 0f), new Vector3(0f, 200f, 0f), 0.5f, true);
 			banner.SetActive(false);
 		}
 		GameObject chizuko = Build.Go("Chizuko", root2D, -300f, -200f);
-		Slide(chizuko, new Vector3(-1200f, -200f, 0f), new Vector3(-300f, -200f, 0f));
+		Build.Slide(chizuko, new Vector3(-1200f, -200f, 0f), new Vector3(-300f, -200f, 0f), 0.5f, true);
 		Build.Label("Label", Build.Go("TextBalloon", chizuko));
 		chizuko.SetActive(false);
 		Build.Button("BackBtn", root2D, manager, "OnClickBackBtn");
@@ -70,14 +70,6 @@ public static class StampGetEventScene
 		pop.callWhenFinished = "showBtn";
 		dialog.SetActive(false);
 		return root;
-	}
-
-	static void Slide(GameObject go, Vector3 from, Vector3 to)
-	{
-		TweenPosition tween = Build.Add<TweenPosition>(go);
-		tween.from = from;
-		tween.to = to;
-		tween.duration = 0.5f;
 	}
 
 	static void Press(GameObject hand, Vector3 from, Vector3 to, GameObject receiver, string call)

@@ -45,7 +45,7 @@ public static class SuiteCaseScene
 		grow.eventReceiver = control;
 		grow.callWhenFinished = "dispTwinkle";
 		grow.enabled = false;
-		Slide(got, Vector3.zero, new Vector3(0f, 1000f, 0f));
+		Build.Slide(got, Vector3.zero, new Vector3(0f, 1000f, 0f), 0.5f);
 		Build.Audio(got);
 		GameObject flying = Build.Go("Sticker", got, 0f, 165f);
 		Build.Audio(flying);
@@ -67,27 +67,27 @@ public static class SuiteCaseScene
 		Build.Go("SelifLabels1", balloon);
 
 		GameObject buttons = Build.Go("buttons", ui, 0f, -700f);
-		Slide(buttons, new Vector3(0f, -700f, 0f), new Vector3(0f, -380f, 0f));
-		Slide(buttons, new Vector3(0f, -380f, 0f), new Vector3(0f, -700f, 0f));
+		Build.Slide(buttons, new Vector3(0f, -700f, 0f), new Vector3(0f, -380f, 0f), 0.5f);
+		Build.Slide(buttons, new Vector3(0f, -380f, 0f), new Vector3(0f, -700f, 0f), 0.5f);
 		GameObject forward = Button("GoCaseBtn", buttons, control, "pushForwardButton", 200f, 0f);
 		Build.Audio(forward);
 		Build.Add<UILocalize>(Build.Label("CommonBtn0Label", forward).gameObject);
 		Build.Audio(Button("BackGameBtn", buttons, control, "pushBackButton", -200f, 0f));
 
 		GameObject ribbon = Build.Go("AllCorectRibon", ui, 0f, 700f);
-		Slide(ribbon, new Vector3(0f, 700f, 0f), new Vector3(0f, 300f, 0f));
-		Slide(ribbon, new Vector3(0f, 300f, 0f), new Vector3(0f, 700f, 0f));
+		Build.Slide(ribbon, new Vector3(0f, 700f, 0f), new Vector3(0f, 300f, 0f), 0.5f);
+		Build.Slide(ribbon, new Vector3(0f, 300f, 0f), new Vector3(0f, 700f, 0f), 0.5f);
 		Build.Go("stickerAllcollectTxtEN", ribbon);
 		Build.Go("stickerAllcollectTxtJP", ribbon);
 
 		GameObject tag = Build.Go("PresentUserTag", ui, -245f, 420f);
-		Slide(tag, new Vector3(-245f, 420f, 0f), new Vector3(-245f, 700f, 0f));
+		Build.Slide(tag, new Vector3(-245f, 420f, 0f), new Vector3(-245f, 700f, 0f), 0.5f);
 		TweenRotation swing = Build.Add<TweenRotation>(tag);
 		swing.to = new Vector3(0f, 0f, 30f);
 		swing.enabled = false;
 		Build.Label("PresentUserNameLabel", tag);
 		GameObject number = Build.Go("CorectNumer", ui, 400f, 420f);
-		Slide(number, new Vector3(400f, 420f, 0f), new Vector3(400f, 700f, 0f));
+		Build.Slide(number, new Vector3(400f, 420f, 0f), new Vector3(400f, 700f, 0f), 0.5f);
 		Build.Label("CorectNumLabel", number);
 		Build.Label("TotalNumLabel", number).transform.localPosition = new Vector3(40f, 0f, 0f);
 
@@ -142,12 +142,4 @@ public static class SuiteCaseScene
 		return button;
 	}
 
-	static void Slide(GameObject go, Vector3 from, Vector3 to)
-	{
-		TweenPosition tween = Build.Add<TweenPosition>(go);
-		tween.from = from;
-		tween.to = to;
-		tween.duration = 0.5f;
-		tween.enabled = false;
-	}
 }
