@@ -31,16 +31,6 @@ public class SsSprite : MonoBehaviour
 		}
 	}
 
-	/// <summary>Seconds into the current play.</summary>
-	public float AnimTime { get { return time; } }
-	/// <summary>The frame being shown, counted from 0.</summary>
-	public int AnimFrame
-	{
-		get { return anime == null ? 0 : System.Math.Min((int)(time * anime.FPS), System.Math.Max(anime.FrameCount - 1, 0)); }
-	}
-	/// <summary>Plays completed since Play started the animation.</summary>
-	public int PlaysDone { get { return playsDone; } }
-
 	/// <summary>Starts the animation, or resumes it after Pause; after it finished it starts again from the first frame.</summary>
 	public void Play()
 	{
