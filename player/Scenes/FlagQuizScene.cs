@@ -15,18 +15,10 @@ public static class FlagQuizScene
 
 		// The selection slides out (hide, [1], which calls back) and in again (show, [0]).
 		GameObject selection = Build.Go("Selection", root, 0f, -250f);
-		TweenPosition show = Build.Add<TweenPosition>(selection);
-		show.from = new Vector3(0f, -500f, 0f);
-		show.to = new Vector3(0f, -250f, 0f);
-		show.duration = 0.3f;
-		show.enabled = false;
-		TweenPosition hide = Build.Add<TweenPosition>(selection);
-		hide.from = show.to;
-		hide.to = show.from;
-		hide.duration = 0.3f;
+		TweenPosition show = Build.Slide(selection, new Vector3(0f, -500f, 0f), new Vector3(0f, -250f, 0f), 0.3f);
+		TweenPosition hide = Build.Slide(selection, show.to, show.from, 0.3f);
 		hide.eventReceiver = manager;
 		hide.callWhenFinished = "OnHideSelection";
-		hide.enabled = false;
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject button = Build.Go("SelectButton" + i, selection, -300f + 300f * i);
@@ -42,18 +34,10 @@ public static class FlagQuizScene
 		{
 			GameObject dialog = Build.Go("CountryFlagDialog" + i, root, i == 0 ? 0f : 1500f, 80f);
 			Build.Add<FQCountryFlagDialog>(dialog);
-			TweenPosition appear = Build.Add<TweenPosition>(dialog);
-			appear.from = new Vector3(1500f, 80f, 0f);
-			appear.to = new Vector3(0f, 80f, 0f);
-			appear.duration = 0.5f;
+			TweenPosition appear = Build.Slide(dialog, new Vector3(1500f, 80f, 0f), new Vector3(0f, 80f, 0f), 0.5f);
 			appear.eventReceiver = dialog;
 			appear.callWhenFinished = "OnAppearedDialog";
-			appear.enabled = false;
-			TweenPosition disappear = Build.Add<TweenPosition>(dialog);
-			disappear.from = appear.to;
-			disappear.to = new Vector3(-1500f, 80f, 0f);
-			disappear.duration = 0.5f;
-			disappear.enabled = false;
+			Build.Slide(dialog, appear.to, new Vector3(-1500f, 80f, 0f), 0.5f);
 			GameObject flag = Build.Go("Flag", Build.Go("flashCard", dialog));
 			Build.Add<FFDialogFlag>(flag);
 			Build.Add<UISprite>(Build.Go("FlagImg", flag));
@@ -84,11 +68,7 @@ public static class FlagQuizScene
 		fade.to = 0f;
 		fade.duration = 1f;
 		fade.enabled = false;
-		TweenPosition rise = Build.Add<TweenPosition>(template);
-		rise.from = new Vector3(0f, 0f, -0.5f);
-		rise.to = new Vector3(0f, 40f, -0.5f);
-		rise.duration = 1f;
-		rise.enabled = false;
+		Build.Slide(template, new Vector3(0f, 0f, -0.5f), new Vector3(0f, 40f, -0.5f), 1f);
 
 		GameObject back = Build.Button("BackButton", Build.Go("Anchor - Control Back", Build.Go("Control Panel", root)), null, "pressBackButton");
 		Build.Add<backToTitle>(back);
