@@ -31,19 +31,6 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
-	/// <summary>A drag of the object by delta (in pixels): OnPress(true), OnDrag(delta), OnPress(false); false as for Tap.</summary>
-	public static bool Drag(GameObject go, Vector2 delta)
-	{
-		if (!Touchable(go)) return false;
-		touchCount = 1;
-		Select(go);
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		touchCount = 0;
-		return true;
-	}
-
 	// NGUI reaches objects through their colliders, so a switched-off collider takes no touch (the
 	// game switches one off to stop a second tap). An object without a collider is still reached.
 	static bool Touchable(GameObject go)
