@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// NGUI's event camera ray-casts touches into colliders and sends the object it hits OnPress,
 /// OnClick, OnDrag and OnSelect. Here the host names the object instead, through
-/// <see cref="Tap"/> and <see cref="Drag"/>. As a component it does nothing.
+/// <see cref="Tap"/>. As a component it does nothing.
 /// </summary>
 public class UICamera : MonoBehaviour
 {
