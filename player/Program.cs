@@ -1,6 +1,6 @@
 // The player: it plays the engine's host. It builds the Common Objects and the named scene (the title
 // by default), steps frames, prints what the game logs and each scene it loads, and takes commands
-// from standard input: tap PATH, wait SECONDS, show, quit.
+// from standard input: tap, drag, type, wait SECONDS, show, quit.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -25,8 +25,14 @@ public static class Program
 				case "":
 					break;
 				case "tap":
-					if (!Scenes.Tap(argument)) Console.WriteLine("[player] no active object at " + argument);
-					Host.Wait(1f);
+					Done(Scenes.Tap(argument));
+					break;
+				case "drag":
+				case "type":
+					int split = argument.IndexOf(' ');
+					string first = split < 0 ? argument : argument.Substring(0, split);
+					string rest = split < 0 ? "" : argument.Substring(split + 1);
+					Done(command == "drag" ? Scenes.Drag(first, rest.Trim()) : Scenes.Type(first, rest));
 					break;
 				case "wait":
 					float seconds;
@@ -40,10 +46,17 @@ public static class Program
 					Application.Quit();
 					return 0;
 				default:
-					Console.WriteLine("[player] commands: tap PATH, wait SECONDS, show, quit");
+					Console.WriteLine("[player] commands: tap PATH|X,Y, drag FROM TO, type PATH TEXT, wait SECONDS, show, quit");
 					break;
 			}
 		}
 		return 0;
+	}
+
+	// After a tap, a drag or typing, one second plays; what stopped one is said instead.
+	static void Done(string missing)
+	{
+		if (missing != null) Console.WriteLine("[player] " + missing + ": nothing done");
+		Host.Wait(1f);
 	}
 }

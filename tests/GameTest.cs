@@ -69,7 +69,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>A tap on the active object at the path, then a second of play.</summary>
 	protected static void Tap(string path)
 	{
-		Assert.True(Scenes.Tap(path), "no active object at " + path);
+		Assert.Null(Scenes.Tap(path));
 		Host.Wait(1f);
 	}
 

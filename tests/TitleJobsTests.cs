@@ -23,7 +23,7 @@ public class TitleJobsTests : GameTest
 	{
 		foreach (string word in Label(gate + "/PGRequestNumberTxt").text.Split(", "))
 		{
-			Assert.True(Scenes.Tap(gate + "/PGNumBtn" + Array.IndexOf(words, word)));
+			Assert.Null(Scenes.Tap(gate + "/PGNumBtn" + Array.IndexOf(words, word)));
 		}
 		Host.Wait(1f);
 	}

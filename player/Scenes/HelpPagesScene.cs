@@ -10,7 +10,7 @@ public static class HelpPagesScene
 
 	public static void Create()
 	{
-		Build.Add<Camera>(Build.Go("GUI Camera")).orthographic = true;
+		Build.UICamera("GUI Camera");
 		GameObject main = Build.Go("HPControl");
 
 		GameObject assets = Build.Go("HelpAssets");

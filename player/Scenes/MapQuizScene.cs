@@ -36,6 +36,7 @@ public static class MapQuizScene
 		Build.Add<gameBGM>(bgm);
 
 		FlagQuizScene.CreateResultDialog();
+		GameObject.Find("MessageDlg").transform.position = panel.transform.position;
 	}
 
 	/// <summary>The answer panel: below the screen until it slides up ([0]) and down ([1]); three name buttons left to right.</summary>

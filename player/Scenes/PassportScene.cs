@@ -11,6 +11,7 @@ public static class PassportScene
 
 		GameObject root3D = Build.Go("3D");
 		GameObject camera3D = Build.Go("3D Camera", root3D);
+		camera3D.transform.localPosition = new Vector3(0f, 0f, -10f);
 		Camera camera = Build.Add<Camera>(camera3D);
 		camera3D.SetActive(false);
 		GameObject passport = Build.Go("Passport", root3D);

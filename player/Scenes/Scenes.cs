@@ -1,5 +1,7 @@
-// The scene builders that the player knows, by the names the game loads, and the host's taps.
+// The scene builders that the player knows, by the names the game loads, and the host's taps,
+// drags and typing.
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public static class Scenes
@@ -43,47 +45,142 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A tap on the active object at the path, as a finger gives it: a touch (and the mouse) goes
-	/// down where a camera shows the object's collider, for the scripts that read the input
-	/// themselves; a frame passes, it goes up, and NGUI delivers its press and click to the object.
+	/// A tap, as a finger gives it: a touch (and the mouse) goes down at the target, for the
+	/// scripts that read the input themselves; a frame passes, it goes up, and NGUI delivers its
+	/// press and click to the object pressed there. Null when done, else why nothing was tapped.
 	/// </summary>
-	public static bool Tap(string path)
+	public static string Tap(string target)
 	{
-		GameObject go = GameObject.Find(path);
-		if (go == null) return false;
-		Vector3? screen = ScreenPoint(go);
-		if (screen.HasValue)
-		{
-			Input.SetTouches(new Touch { position = screen.Value, phase = TouchPhase.Began, tapCount = 1 });
-			Input.SetMouse(screen.Value, true);
-			Host.Step();
-			Input.SetTouches();
-			Input.SetMouse(screen.Value, false);
-		}
-		UICamera.Tap(go);
-		return true;
+		Vector2 point;
+		GameObject pressed;
+		string missing = Locate(target, out point, out pressed);
+		if (missing == null) TapAt(point, pressed);
+		return missing;
 	}
 
-	// Where a camera shows the object's collider on the screen, the deepest such camera first.
+	static void TapAt(Vector2 point, GameObject pressed)
+	{
+		Input.SetTouches(new Touch { position = point, phase = TouchPhase.Began, tapCount = 1 });
+		Input.SetMouse(point, true);
+		Host.Step();
+		Input.SetTouches();
+		Input.SetMouse(point, false);
+		if (pressed != null) UICamera.Tap(pressed);
+	}
+
+	/// <summary>
+	/// A drag, as a finger gives it: down at one target, moving over several frames to the other
+	/// (touches with their phases and deltas, the mouse button held, NGUI's OnDrag), and up there.
+	/// NGUI's press and release go to the object pressed at the start. Null when done, else why not.
+	/// </summary>
+	public static string Drag(string from, string to)
+	{
+		Vector2 start, end;
+		GameObject pressed, below;
+		string missingStart = Locate(from, out start, out pressed), missingEnd = Locate(to, out end, out below);
+		if (missingStart != null || missingEnd != null) return missingStart ?? missingEnd;
+		const int moves = 10;
+		Input.SetTouches(new Touch { position = start, phase = TouchPhase.Began });
+		Input.SetMouse(start, true);
+		UICamera.Press(pressed, true);
+		Host.Step();
+		Vector2 at = start;
+		for (int i = 1; i <= moves; i++)
+		{
+			Vector2 next = start + (end - start) * (i / (float)moves);
+			Input.SetTouches(new Touch { position = next, deltaPosition = next - at, phase = TouchPhase.Moved });
+			Input.SetMouse(next, true);
+			UICamera.Drag(pressed, next - at);
+			at = next;
+			Host.Step();
+		}
+		Input.SetTouches(new Touch { position = end, phase = TouchPhase.Ended });
+		Input.SetMouse(end, false);
+		UICamera.Press(pressed, false);
+		Host.Step();
+		Input.SetTouches();
+		return null;
+	}
+
+	/// <summary>
+	/// Typing, as a keyboard gives it to the input field at the path: a tap selects the field, the
+	/// text goes in, and Enter submits it. Null when done, else why not.
+	/// </summary>
+	public static string Type(string path, string text)
+	{
+		Vector2 point;
+		GameObject field;
+		string missing = Locate(path, out point, out field);
+		if (missing != null) return missing;
+		TapAt(point, field);
+		return UICamera.Type(field, text) ? null : "no input field at " + path;
+	}
+
+	// The point where a finger goes down for the target, and the object that NGUI presses there
+	// (null for none). "X,Y" is a point in screen pixels, which presses the collider hit first
+	// there. A path names the first of its active objects that a camera shows: the object itself
+	// when it has a collider, else what is hit where it is shown. Null when found, else why not.
+	static string Locate(string target, out Vector2 point, out GameObject pressed)
+	{
+		string[] xy = target.Split(',');
+		float x, y;
+		if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+			&& float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+		{
+			point = new Vector2(x, y);
+			pressed = HitAt(point);
+			return null;
+		}
+		bool any = false;
+		foreach (GameObject go in Host.FindAll(target))
+		{
+			any = true;
+			Vector3? screen = ScreenPoint(go);
+			if (!screen.HasValue) continue;
+			point = screen.Value;
+			pressed = go.GetComponent<Collider>() != null ? go : HitAt(point);
+			return null;
+		}
+		point = Vector2.zero;
+		pressed = null;
+		return (any ? "no camera shows " : "no active object at ") + target;
+	}
+
+	// The enabled cameras, the deepest first: the one drawn last takes a finger first.
+	static List<Camera> Cameras()
+	{
+		List<Camera> cameras = new List<Camera>();
+		foreach (Object o in Object.FindObjectsOfType(typeof(Camera))) if (((Camera)o).enabled) cameras.Add((Camera)o);
+		cameras.Sort((a, b) => b.depth.CompareTo(a.depth));
+		return cameras;
+	}
+
+	// Where a camera shows the object on the screen, the deepest such camera first: where its ray
+	// hits the object's enabled collider, or for an object without one, where it stands in front
+	// of the camera.
 	static Vector3? ScreenPoint(GameObject go)
 	{
 		Collider collider = go.GetComponent<Collider>();
-		if (collider == null) return null;
-		Camera best = null;
-		Vector3 point = Vector3.zero;
-		foreach (Object o in Object.FindObjectsOfType(typeof(Camera)))
+		if (collider != null && !collider.enabled) return null;
+		foreach (Camera camera in Cameras())
 		{
-			Camera camera = (Camera)o;
-			if (!camera.enabled || (best != null && best.depth >= camera.depth)) continue;
 			Vector3 p = camera.WorldToScreenPoint(go.transform.position);
 			RaycastHit hit;
-			if (camera.pixelRect.Contains(p) && collider.Raycast(camera.ScreenPointToRay(p), out hit, float.PositiveInfinity))
-			{
-				best = camera;
-				point = p;
-			}
+			if (!camera.pixelRect.Contains(p)) continue;
+			if (collider == null ? p.z >= camera.nearClipPlane : collider.Raycast(camera.ScreenPointToRay(p), out hit, float.PositiveInfinity)) return p;
 		}
-		return best == null ? (Vector3?)null : point;
+		return null;
+	}
+
+	// The object whose collider a camera's ray through the point hits first, the deepest camera first.
+	static GameObject HitAt(Vector2 point)
+	{
+		foreach (Camera camera in Cameras())
+		{
+			RaycastHit hit;
+			if (camera.pixelRect.Contains(point) && Physics.Raycast(camera.ScreenPointToRay(point), out hit)) return hit.collider.gameObject;
+		}
+		return null;
 	}
 
 	/// <summary>The text of every active label, with its path.</summary>

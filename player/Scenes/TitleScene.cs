@@ -13,9 +13,7 @@ public static class TitleScene
 
 	public static void Create()
 	{
-		GameObject camera = Build.Go("Main Camera");
-		camera.tag = "MainCamera";
-		Build.Add<Camera>(camera).orthographic = true;
+		Build.UICamera("Main Camera").tag = "MainCamera";
 
 		GameObject main = Build.Go("MainController");
 		Build.Audio(main).loop = true;

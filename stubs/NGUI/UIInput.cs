@@ -5,7 +5,7 @@ using UnityEngine;
 /// The label (its own, else the first below it, active or not) shows <see cref="text"/>, or
 /// <see cref="defaultText"/> while the text is empty and the field is not selected. A press
 /// selects the field (UICamera sends OnSelect); while selected the label shows the text itself in
-/// <see cref="activeColor"/>. There is no keyboard here, so nothing types or submits.
+/// <see cref="activeColor"/>. The host's keyboard (UICamera.Type) adds the text and submits it.
 /// </summary>
 public class UIInput : MonoBehaviour
 {
@@ -67,6 +67,12 @@ public class UIInput : MonoBehaviour
 			}
 			UpdateLabel();
 		}
+	}
+
+	/// <summary>Enter: the text goes to <see cref="functionName"/> on the event receiver, else on this object.</summary>
+	public void Submit()
+	{
+		(eventReceiver != null ? eventReceiver : gameObject).SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
 	}
 
 	void OnSelect(bool isSelected)

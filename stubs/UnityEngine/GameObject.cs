@@ -116,21 +116,7 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			if (string.IsNullOrEmpty(name)) return null;
-			bool rooted = name.StartsWith("/");
-			string[] parts = name.TrimStart('/').Split('/');
-			foreach (GameObject go in Host.SceneObjects())
-			{
-				if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
-				Transform t = go.transform;
-				bool match = true;
-				for (int i = parts.Length - 2; i >= 0 && match; i--)
-				{
-					t = t.parent;
-					match = t != null && t.name == parts[i];
-				}
-				if (match && (!rooted || t.parent == null)) return go;
-			}
+			foreach (GameObject go in Host.FindAll(name)) return go;
 			return null;
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }

@@ -209,6 +209,26 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> SceneObjects() { return objects.ToArray(); }
 
+		/// <summary>Every active object at the path, as GameObject.Find matches it (Find gives the first).</summary>
+		public static IEnumerable<GameObject> FindAll(string path)
+		{
+			if (string.IsNullOrEmpty(path)) yield break;
+			bool rooted = path.StartsWith("/");
+			string[] parts = path.TrimStart('/').Split('/');
+			foreach (GameObject go in SceneObjects())
+			{
+				if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+				Transform t = go.transform;
+				bool match = true;
+				for (int i = parts.Length - 2; i >= 0 && match; i--)
+				{
+					t = t.parent;
+					match = t != null && t.name == parts[i];
+				}
+				if (match && (!rooted || t.parent == null)) yield return go;
+			}
+		}
+
 		// ---- life cycle -----------------------------------------------------------------------
 
 		internal static void Register(GameObject go)
