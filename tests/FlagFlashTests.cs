@@ -112,15 +112,10 @@ public class FlagFlashTests : GameTest
 		Assert.Empty(Host.errors);
 	}
 
-	// A drag across the screen with the mouse held, then the slide it starts.
+	// A drag across the middle of the screen, then the slide it starts.
 	static void Swipe(float dx)
 	{
-		Vector2 at = new Vector2(Screen.width / 2, Screen.height / 2);
-		Input.SetMouse(at, true);
-		Host.Step();
-		Input.SetMouse(at + new Vector2(dx, 0f), true);
-		Host.Step();
-		Input.SetMouse(at + new Vector2(dx, 0f), false);
+		Assert.Null(Scenes.Drag("512,384", (512f + dx) + ",384"));
 		Host.Wait(1f);
 	}
 

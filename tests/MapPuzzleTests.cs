@@ -10,20 +10,10 @@ public class MapPuzzleTests : GameTest
 
 	static GameObject Piece() { return GameObject.Find("2D/Pieces/selectedPuzzlePiece"); }
 
-	static Vector3 OnScreen(string path)
+	/// <summary>Grabs the piece on the tray, drags it to the place (a path or a screen point) and lets it go.</summary>
+	static void Drag(string to)
 	{
-		return GameObject.Find("2DCamera").camera.WorldToScreenPoint(GameObject.Find(path).transform.position);
-	}
-
-	static void Touch(Vector2 position) { Input.SetTouches(new Touch { position = position }); Host.Step(); }
-
-	/// <summary>Grabs the piece on the tray, drags it to the point and lets it go.</summary>
-	static void Drag(Vector2 to)
-	{
-		Vector2 from = OnScreen("2D/MPPieceBase");
-		for (int i = 0; i <= 5; i++) Touch(from + (to - from) * (i / 5f));
-		Input.SetTouches();
-		Host.Step();
+		Assert.Null(Scenes.Drag("2D/MPPieceBase", to));
 	}
 
 	/// <summary>Plays until a new piece rests on the tray, and gives the code of its country.</summary>
@@ -53,11 +43,11 @@ public class MapPuzzleTests : GameTest
 		List<string> loaded = new List<string>();
 		Host.SceneLoaded += loaded.Add;
 		Start("MapPuzzle");
-		Vector2 place = OnScreen("2D/Pieces");
 		string code = NextPiece(null);
 		Vector3 tray = Piece().transform.localPosition;
+		Assert.Equal("no camera shows 2D/MPDialogAssets/MPDialog/YesBtn", Scenes.Tap("2D/MPDialogAssets/MPDialog/YesBtn"));
 
-		Drag(place + new Vector2(300f, 200f));
+		Drag("812,584");
 		Host.Wait(1f);
 		Assert.Equal(tray, Piece().transform.localPosition);
 		Assert.Equal(Color.white, MapColor(code));
@@ -67,7 +57,7 @@ public class MapPuzzleTests : GameTest
 		{
 			GameObject piece = Piece();
 			loaded.Clear();
-			Drag(place);
+			Drag("2D/Pieces");
 			placed.Add(code);
 			if (code == "AUS" || code == "NZL")
 			{

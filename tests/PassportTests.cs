@@ -26,11 +26,11 @@ public class PassportTests : GameTest
 		return balloon == null ? null : balloon.GetComponentInChildren<UILabel>().text;
 	}
 
-	// The player types into the name field: a press selects it, then the text is there.
+	// The player types the name into its field and submits it.
 	static void Type(string name)
 	{
-		Tap(Pages + "0/NameValue");
-		Find(Pages + "0/NameValue").GetComponent<UIInput>().text = name;
+		Assert.Null(Scenes.Type(Pages + "0/NameValue", name));
+		Host.Wait(1f);
 	}
 
 	// An existing passport of the current user, saved before the scene starts.
@@ -54,16 +54,10 @@ public class PassportTests : GameTest
 		Assert.NotNull(Find(Pages + "7"));
 	}
 
-	// A mouse drag in screen pixels, from the centre of the screen.
+	// A drag in screen pixels, from the centre of the screen.
 	static void Drag(float dx, float dy)
 	{
-		Vector2 centre = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
-		Input.SetMouse(centre, true);
-		Host.Wait(0.1f);
-		Input.SetMouse(centre + new Vector2(dx, dy), true);
-		Host.Wait(0.1f);
-		Input.SetMouse(centre + new Vector2(dx, dy), false);
-		Host.Wait(0.1f);
+		Assert.Null(Scenes.Drag("512,384", (512f + dx) + "," + (384f + dy)));
 	}
 
 	[Fact]

@@ -44,12 +44,7 @@ public class SpinningGlobeTests : GameTest
 		Start("SpinningGlobe");
 		GameObject brazil = Flag("BRA");
 		float before = OnScreen(brazil).x;
-		for (int x = 600; x >= 500; x -= 10)
-		{
-			Input.SetMouse(new Vector2(x, 400f), true);
-			Host.Step();
-		}
-		Input.SetMouse(new Vector2(500f, 400f), false);
+		Assert.Null(Scenes.Drag("600,400", "500,400"));
 		Host.Wait(1f);
 		Assert.InRange(before - OnScreen(brazil).x, 60f, 200f);
 

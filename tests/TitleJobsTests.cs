@@ -157,5 +157,14 @@ public class TitleJobsTests : GameTest
 		Tap("BannerDialogRoot/PGDialog(Clone)/CloseBtn");
 		Assert.Contains("event Banner Title.TopBanner Cancel", GoogleAnalytics.sharedInstance.recorded);
 		Assert.True(GameObject.Find("TopBanner").collider.enabled);
+
+		// The area banner has a dialog of its own: Yes reaches it, not the closed one of the top banner.
+		Tap("MapContentsBtn(Chizuko)");
+		Tap("MPBtn");
+		Tap("SelectAreaBanner");
+		TypeCode("BannerDialogRoot/PGDialog(Clone)");
+		Tap("BannerDialogRoot/AttentionDialog(Clone)/YesBtn");
+		Assert.Contains("event Banner Title.SelectAreaBanner YES", GoogleAnalytics.sharedInstance.recorded);
+		Assert.Empty(Host.errors);
 	}
 }

@@ -11,7 +11,9 @@ public static class FlagFlashScene
 		GameObject root = Build.Go("2D");
 		root.transform.localScale = Vector3.one * (2f / 768f);
 		Build.Add<FFSceneObject>(root);
-		Camera camera = Build.Add<Camera>(Build.Go("GUI Camera", root));
+		GameObject cameraObject = Build.Go("GUI Camera", root);
+		cameraObject.transform.localPosition = new Vector3(0f, 0f, -1000f);
+		Camera camera = Build.Add<Camera>(cameraObject);
 		camera.orthographic = true;
 		camera.orthographicSize = 1f;
 

@@ -48,16 +48,17 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The keyboard types into the input field on the object: it is selected, the text is added
-	/// (up to its maxChars), and Enter submits it and lets go of the selection. False when the
-	/// object cannot be touched or holds no input field.
+	/// The keyboard types into the input field on the object, as the device's keyboard gives it:
+	/// the field is selected, the typed text becomes its text (up to its maxChars), and Enter
+	/// submits it and lets go of the selection. False when the object cannot be touched or holds
+	/// no input field.
 	/// </summary>
 	public static bool Type(GameObject go, string text)
 	{
 		UIInput input = go == null ? null : go.GetComponent<UIInput>();
 		if (input == null || !Touchable(go)) return false;
 		Select(go);
-		input.text += text;
+		input.text = text;
 		input.Submit();
 		Select(null);
 		return true;

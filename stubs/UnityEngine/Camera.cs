@@ -101,6 +101,9 @@ namespace UnityEngine
 		internal override bool Hit(Ray ray, float maxDistance, ref RaycastHit hitInfo)
 		{
 			Transform t = transform;
+			// A box scaled to nothing along an axis (a closed dialog) has no face to hit.
+			Vector3 scale = t.lossyScale;
+			if (scale.x == 0f || scale.y == 0f || scale.z == 0f) return false;
 			Vector3 o = t.InverseTransformPoint(ray.origin);
 			Vector3 d = t.InverseTransformPoint(ray.origin + ray.direction) - o;
 			Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
