@@ -78,6 +78,24 @@ public class SpinningGlobeTests : GameTest
 	}
 
 	[Fact]
+	public void TheBannerIsOffWhileACardIsOpenAndBackLeadsToTheTitle()
+	{
+		TitleJobsTests.Returning();
+		Start("Title");
+		Tap("SPBtn(Earth)");
+		WaitForScene("SpinningGlobe");
+		Collider banner = GameObject.Find("/2D/LinkBanner/Banner").collider;
+		Tap("pf_flagCloth(Clone)");
+		Tap("pf_flagCloth(Clone)");
+		Assert.NotNull(GameObject.Find("/2D/CountryDetailDialog(Clone)"));
+		Assert.False(banner.enabled);
+		Tap("/2D/CountryDetailDialog(Clone)/closeBtn01");
+		Assert.True(banner.enabled);
+		Tap("/2D/Control Panel/Anchor - Control Back/BackButton");
+		WaitForScene("Title");
+	}
+
+	[Fact]
 	public void ASelectedFlagStaysSelectedUntilItTurnsPastTheRim()
 	{
 		Start("SpinningGlobe");

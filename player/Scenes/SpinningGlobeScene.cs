@@ -1,5 +1,5 @@
-// The scene "SpinningGlobe" (the globe of flags), and the prefabs that it loads: SG/pf_flagCloth (a
-// flag) and SG/CountryDetailDialog (the country's card).
+// The scene "SpinningGlobe" (the globe of flags, a back button and the free edition's banner), and
+// the prefabs that it loads: SG/pf_flagCloth (a flag) and SG/CountryDetailDialog (the country's card).
 using SpinningGlobe;
 using UnityEngine;
 
@@ -43,12 +43,21 @@ public static class SpinningGlobeScene
 		guiView.orthographic = true;
 		guiView.orthographicSize = Screen.height / 2f;
 		Build.Add<UICamera>(guiCamera);
-		Build.Go("Control Panel", gui);
+		GameObject back = Build.Button("BackButton", Build.Go("Anchor - Control Back", Build.Go("Control Panel", gui), -450f, 330f), null, "pressBackButton");
+		Build.Add<backToTitle>(back);
 		GameObject panel = Build.Go("Panel - Country Info", gui);
 		Build.Add<SGCountryInfoPanel>(panel);
 		GameObject anchor = Build.Go("Anchor - Country Info", panel, 380f, 300f);
 		NameLabel("CountryName1", anchor, 0f);
 		NameLabel("CountryName2", anchor, -40f);
+
+		// The free edition's banner at the bottom, off while the country's card is open; its gate
+		// opens under BannerDialogRoot.
+		Build.Go("BannerDialogRoot", gui);
+		GameObject banner = TitleScene.CreateBanner();
+		banner.transform.parent = gui.transform;
+		banner.transform.localPosition = new Vector3(0f, -330f, 0f);
+		Build.Add<SpinningGlobeBannerEnable>(banner.transform.Find("Banner").gameObject);
 
 		// The character animations that the card's Chara plays, named after the country codes.
 		SsAssetDatabase database = Build.Add<SsAssetDatabase>(Build.Go("SpriteStudioDatabase"));

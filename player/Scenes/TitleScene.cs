@@ -182,7 +182,7 @@ public static class TitleScene
 	}
 
 	/// <summary>The banner prefab: LinkBanner on its root, the tapped sprite below it.</summary>
-	static GameObject CreateBanner()
+	internal static GameObject CreateBanner()
 	{
 		GameObject root = Build.Go("LinkBanner");
 		LinkBanner link = Build.Add<LinkBanner>(root);
