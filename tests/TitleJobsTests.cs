@@ -11,6 +11,7 @@ public class TitleJobsTests : GameTest
 	{
 		SharedSettings.common.doneTutorial = true;
 		SharedSettings.common.versionOfDisplayedNewFeaturesDialog = AppInfo.version;
+		SharedSettings.common.enableReviewDialog = false;
 	}
 
 	static UILabel Label(string path)
@@ -126,19 +127,35 @@ public class TitleJobsTests : GameTest
 	}
 
 	[Fact]
+	public void ReviewPassesTheGateThenOpensTheStore()
+	{
+		Returning();
+		SharedSettings.common.enableReviewDialog = true;
+		Start("Title");
+		Assert.Equal(0f, GameObject.Find("ReviewDialog").transform.localScale.x);
+		TypeCode("ParentalGate/PGDialog(Clone)");
+		Assert.Equal(1f, GameObject.Find("ReviewDialog").transform.localScale.x);
+		Tap("UIRoot/ReviewDialog/YesBtn");
+		Assert.Contains(ReviewLink.uri, Host.openedUrls);
+		Assert.False(SharedSettings.common.enableReviewDialog);
+	}
+
+	[Fact]
 	public void SuitcaseThenTheReviewIsOfferedOnce()
 	{
 		Returning();
+		SharedSettings.common.enableReviewDialog = true;
 		Start("Title");
-		Assert.Equal(1f, GameObject.Find("ReviewDialog").transform.localScale.x);
-		Tap("UIRoot/ReviewDialog/NoBtn");
+		Tap("ParentalGate/PGDialog(Clone)/CloseBtn");
+		Assert.Equal(0f, GameObject.Find("ReviewDialog").transform.localScale.x);
+		Assert.Empty(Host.openedUrls);
 		Assert.False(SharedSettings.common.enableReviewDialog);
 		Tap("SuitCaseBtn");
 		WaitForScene("SuiteCase");
 		Assert.Equal(SCContext.startingMode.suitecaseView, SCContext.launch);
 		SceneChange.GetGlobalThisComponent().StartLoadLevelWithPopHistory();
 		WaitForScene("Title");
-		Assert.Equal(0f, GameObject.Find("ReviewDialog").transform.localScale.x);
+		Assert.Null(GameObject.Find("PGDialog(Clone)"));
 	}
 
 	[Fact]

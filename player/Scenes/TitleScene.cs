@@ -75,10 +75,10 @@ public static class TitleScene
 
 		CreateSelectView(root);
 		CreateChangeUserDialog(root);
-		CreateReviewDialog(root);
 
 		GameObject gateRoot = Build.Go("UI Root (2D)");
-		Build.Go("ParentalGate", Build.Go("Panel", Build.Go("Anchor", gateRoot)));
+		GameObject gate = Build.Go("ParentalGate", Build.Go("Panel", Build.Go("Anchor", gateRoot)));
+		CreateReviewDialog(root, gate);
 
 		if (freeEdition) CreateFreeEditionSwitcher();
 	}
@@ -149,11 +149,14 @@ public static class TitleScene
 		Build.Button("CancelBtn", dialog, dialog, "ClickCancel");
 	}
 
-	static void CreateReviewDialog(GameObject root)
+	/// <summary>The review prompt: the attention dialog, whose store link passes the parents' gate.</summary>
+	static void CreateReviewDialog(GameObject root, GameObject gate)
 	{
 		GameObject dialog = CreateAttentionDialog();
 		dialog.name = "ReviewDialog";
 		dialog.transform.parent = root.transform;
+		Build.Set(dialog.GetComponent<URLredirect>(), "_enableParentalGate", true);
+		Build.Set(dialog.GetComponent<URLredirect>(), "_parentalGateRootObject", gate);
 	}
 
 	/// <summary>The attention dialog of the link redirect: a text, Yes and No, closed at scale zero.</summary>
