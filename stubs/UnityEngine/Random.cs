@@ -1,9 +1,9 @@
-// Stands in for the engine's UnityEngine.Random (one shared generator with a fixed seed, so runs repeat).
+// Stands in for the engine's UnityEngine.Random (one shared generator, seeded anew at each start).
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static readonly System.Random _rng = new System.Random(20130401);
+		static readonly System.Random _rng = new System.Random();
 
 		// min included, max excluded; min when max <= min.
 		public static int Range(int min, int max)
