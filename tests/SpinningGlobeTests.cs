@@ -19,18 +19,12 @@ public class SpinningGlobeTests : GameTest
 		return GameObject.Find("/3D/Main Camera").camera.WorldToScreenPoint(go.transform.position);
 	}
 
-	// A finger on the flag where the camera shows it (the flag checks it is still under the
-	// finger), and NGUI's press and release on it.
+	// A finger on the screen point where the camera shows the flag (the flag checks it is still
+	// under the finger).
 	static void TapFlag(GameObject flag)
 	{
 		Vector2 at = OnScreen(flag);
-		Input.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
-		Input.SetMouse(at, true);
-		Host.Step();
-		Assert.True(UICamera.Tap(flag));
-		Input.SetTouches();
-		Input.SetMouse(at, false);
-		Host.Wait(1f);
+		Tap(at.x + "," + at.y);
 	}
 
 	static string Text(string path)
