@@ -38,7 +38,7 @@ public static class EndingScene
 		root.transform.localScale = new Vector3(UiScale, UiScale, UiScale);
 
 		GameObject ui = Build.Go("UI Root (2D)");
-		Build.UICamera("Camera 2D", ui).depth = 1f;
+		Build.InterfaceCamera("Camera 2D", ui).depth = 1f;
 		GameObject panel = Build.Go("Panel", ui, 0f, 330f);
 		Build.Add<UIPanel>(panel);
 		Build.Label("CountOfCountriesLabel", panel);

@@ -9,7 +9,7 @@ public static class FlagQuizScene
 		UIFont font = Host.Prefab(() => Build.Add<UIFont>(Build.Go("Font")).gameObject).GetComponent<UIFont>();
 		GameObject root = Build.Go("2D");
 		Build.Add<FQSceneObject>(root);
-		Build.UICamera("GUI Camera", root);
+		Build.InterfaceCamera("GUI Camera", root);
 
 		GameObject manager = Build.Go("FQSceneManager");
 

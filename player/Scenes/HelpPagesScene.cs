@@ -10,7 +10,7 @@ public static class HelpPagesScene
 
 	public static void Create()
 	{
-		Build.UICamera("GUI Camera");
+		Build.InterfaceCamera("GUI Camera");
 		GameObject main = Build.Go("HPControl");
 
 		GameObject assets = Build.Go("HelpAssets");

@@ -15,7 +15,7 @@ public static class StampGetEventScene
 
 		GameObject root = Build.Go("StampRoot");
 		GameObject root2D = Build.Go("2D", root);
-		Build.UICamera("2DCamera", root2D);
+		Build.InterfaceCamera("2DCamera", root2D);
 		foreach (string lang in new[] { "JP", "EN" })
 		{
 			GameObject banner = Build.Go("Banner." + lang, root2D, 0f, 200f);

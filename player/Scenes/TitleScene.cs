@@ -13,7 +13,7 @@ public static class TitleScene
 
 	public static void Create()
 	{
-		Build.UICamera("Main Camera").tag = "MainCamera";
+		Build.InterfaceCamera("Main Camera").tag = "MainCamera";
 
 		GameObject main = Build.Go("MainController");
 		Build.Audio(main).loop = true;
