@@ -7,7 +7,7 @@ public class CloseBtnAction : MonoBehaviour {
     GameObject target;
 
     // Use this for initialization
-    void Start () {
+    void Awake () {
         target = this.gameObject;
     }
 

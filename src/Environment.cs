@@ -18,21 +18,21 @@ public static class Environment {
 		if(deviceInfo.Contains(str_iPhone)){
 			int ver;
 
-			if(int.TryParse(deviceInfo.Substring(str_iPhone.Length), out ver) && ver <= 3){
+			if(int.TryParse(new string(deviceInfo.Substring(deviceInfo.IndexOf(str_iPhone) + str_iPhone.Length).TakeWhile(char.IsDigit).ToArray()), out ver) && ver <= 3){
 				return true;
 			}
 		}
 		else if(deviceInfo.Contains(str_iPod)){
 			int ver;
 
-			if(int.TryParse(deviceInfo.Substring(str_iPod.Length), out ver) && ver <= 3){
+			if(int.TryParse(new string(deviceInfo.Substring(deviceInfo.IndexOf(str_iPod) + str_iPod.Length).TakeWhile(char.IsDigit).ToArray()), out ver) && ver <= 3){
 				return true;
 			}
 		}
 		else if(deviceInfo.Contains(str_iPad)){
 			int ver;
 
-			if(int.TryParse(deviceInfo.Substring(str_iPad.Length), out ver) && ver <= 2){
+			if(int.TryParse(new string(deviceInfo.Substring(deviceInfo.IndexOf(str_iPad) + str_iPad.Length).TakeWhile(char.IsDigit).ToArray()), out ver) && ver <= 2){
 				return true;
 			}
 		}
@@ -129,9 +129,10 @@ public static class Environment {
 	{
 		get{
 			try{
-				var clazz 		= new UnityEngine.AndroidJavaClass("android.os.Build");
+				using(var clazz 		= new UnityEngine.AndroidJavaClass("android.os.Build")) {
 
-				return clazz.GetStatic<string>("MANUFACTURER");
+					return clazz.GetStatic<string>("MANUFACTURER");
+				}
 			}
 			catch(Exception e){
 			}
@@ -144,9 +145,10 @@ public static class Environment {
 	{
 		get{
 			try{
-				var clazz 		= new UnityEngine.AndroidJavaClass("android.os.Build");
+				using(var clazz 		= new UnityEngine.AndroidJavaClass("android.os.Build")) {
 				
-				return clazz.GetStatic<string>("MODEL");
+					return clazz.GetStatic<string>("MODEL");
+				}
 			}
 			catch(Exception e){
 			}
@@ -161,14 +163,15 @@ public static class Environment {
 	public static bool isKindleFire{
 		get{
 			try{
-				var clazz 		= new UnityEngine.AndroidJavaClass("android.os.Build");
+				using(var clazz 		= new UnityEngine.AndroidJavaClass("android.os.Build")) {
 				
-				var maker 		= clazz.GetStatic<string>("MANUFACTURER");
-				var model 		= clazz.GetStatic<string>("MODEL");
+					var maker 		= clazz.GetStatic<string>("MANUFACTURER");
+					var model 		= clazz.GetStatic<string>("MODEL");
 				
-				if(maker == "Amazon"){
-					if(model.StartsWith("K") || model == "Kindle Fire"){
-						return true;
+					if(maker == "Amazon"){
+						if(model.StartsWith("K") || model == "Kindle Fire"){
+							return true;
+						}
 					}
 				}
 			}

@@ -48,16 +48,16 @@ public class FadeAudioSource : MonoBehaviour {
 
 	public void StartFade(AudioSource audioSource, FadeType fadeType, float duration = 1.0f) {
 
-		if(_audioSource != null || audio == null){
+		if(_audioSource != null || audioSource == null){
 			return;
 		}
 		
-		_audioSource 	= audio;
+		_audioSource 	= audioSource;
 
 		_fadeType 		= fadeType;
 		_fadeDuration 	= duration;
 		_time 			= 0.0f;
-		_startVol		= audio.volume;
+		_startVol		= audioSource.volume;
 	}
 
 	public void StopFade(){

@@ -120,6 +120,10 @@ public class LegacyDBConverter
 			Debug.Log(e.StackTrace);
 			return false;
 		}
+		finally
+		{
+			if (this._db != null) this._db.Close();
+		}
 	}
 	/// <summary>
 	/// Only the first row of the common table is used; an empty table leaves the current settings

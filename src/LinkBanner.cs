@@ -46,7 +46,12 @@ public class LinkBanner : MonoBehaviour {
 
 	private void ShowAttentionDialog()
 	{
-		if (!_dialogRoot) return;
+		if (!_dialogRoot) {
+			// With no dialog to report a result, the banner is released at once.
+			_clickedBanner.collider.enabled = true;
+			_clickedBanner = null;
+			return;
+		}
 
 		// The dialog is built once and reused, so the OnResult handler is added only once.
 		if( _attentionDialog == null )

@@ -56,6 +56,7 @@ public class LogConsole : MonoBehaviour {
 	void OnDestroy() {
 		if (theInstance == this) {
 			theInstance	= null;
+			Application.RegisterLogCallback(null);
 		}
 	}
 	

@@ -22,6 +22,13 @@ public class NameValueRect : MonoBehaviour
 		CreateMaterial();
 	}
 
+	void OnDestroy()
+	{
+		// The hide flags keep the material and its shader from being unloaded with the scene.
+		DestroyImmediate(_material.shader);
+		DestroyImmediate(_material);
+	}
+
 	void OnRenderObject()
 	{
 		DrawRect();

@@ -226,11 +226,11 @@ public class PassportPageTurn : MonoBehaviour
             yield return null;
         }
 
-        // The loop stops before t reaches 1, so the final pose is set exactly here. Position is
-        // not snapped, so it ends at the last lerp step.
+        // The loop stops before t reaches 1, so the final pose is set exactly here.
         if (rotation)
         {
             rotation.localRotation = toRot;
+            rotation.localPosition = toPos;
         }
 
         if (camera)

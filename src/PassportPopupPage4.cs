@@ -218,6 +218,7 @@ public class PassportPopupPage4 : PassportPopupPageBase
     {
         //文字列でしか選択できないようです
         StopCamera();
+        Destroy(_webcamTexture);
         DebugUtil.Log("camera name: " + deviceName);
         // The requested size and FPS may not be what the device delivers; the actual size is read
         // in RebuildTexture.

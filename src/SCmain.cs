@@ -427,7 +427,7 @@ public class SCmain : MonoBehaviour {
 				collectedStickerNum++;
 			}
 		}
-		stickerTotalNumLabel.GetComponent<UILabel>().text = "/" + 2.ToString();
+		stickerTotalNumLabel.GetComponent<UILabel>().text = "/" + totalStickerNum.ToString();
 		// 完成したときのコンプリートの証の言語テキスト表示設定
 		if(Lang == "JP") {
 			allCollectRibbon.transform.FindChild("stickerAllcollectTxtEN").gameObject.SetActive(false);

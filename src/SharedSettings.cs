@@ -78,11 +78,12 @@ public class SharedSettings
 			{
 				if (_userInstance == null)
 				{
-					_userInstance = new UserSettings[3];
-					for (int i=0;i<_userInstance.Length;i++)
+					var created = new UserSettings[3];
+					for (int i=0;i<created.Length;i++)
 					{
-						_userInstance[i] = new UserSettings(i, true);
+						created[i] = new UserSettings(i, true);
 					}
+					_userInstance = created;
 				}
 			}
 		}

@@ -225,12 +225,10 @@ public class TitleSelectAreaView : MonoBehaviour {
         string currentLangOpposite = isJP ? "EN" : "JP";
         bool isAllView = true;
 
-		// Only areaIndex 4, the fifth button, passes the check below, so the other four region
-		// buttons keep whatever stamps and marks they last had.
+		// Hidden region buttons (the free edition's first four) are skipped.
 		for ( int areaIndex = 0 ; areaIndex < 5 ; areaIndex ++ ) {
 			
-			// テストのため
-			if ( areaIndex != 4 ) {
+			if ( ! _objectList[(int) ObjectType.RegionBtn01Set + areaIndex].activeSelf ) {
 				continue;
 			}
 			

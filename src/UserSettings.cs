@@ -44,6 +44,9 @@ public class UserSettings
 	/// ファイルから読み込む.
 	public bool Load()
 	{
+		// Set first, so a read that throws or a header that does not match leaves it set and
+		// Synchronize will not overwrite the file.
+		_loadFaild = true;
 		if(!File.Exists(_dirPath)) {
 			return false;
 		}
@@ -102,8 +105,8 @@ public class UserSettings
 			msw.Close();
 		}
 
-		_loadFaild = false;
-		return true;
+		_loadFaild = (_header.version != 1);
+		return !_loadFaild;
 	}
 
 	/// 初期状態に戻す.

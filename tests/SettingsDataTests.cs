@@ -78,7 +78,8 @@ public class SettingsDataTests : GameTest
 		Assert.Equal("Japanese", Localization.instance.currentLanguage);
 	}
 
-	// A file that does not decrypt: loading throws, and the common settings refuse to overwrite it.
+	// A file that does not decrypt, or whose header does not match: loading fails, and the settings
+	// refuse to overwrite it.
 	[Fact]
 	public void ASettingsFileThatDoesNotDecrypt()
 	{
@@ -91,6 +92,17 @@ public class SettingsDataTests : GameTest
 		Assert.ThrowsAny<CryptographicException>(() => common.Load());
 		Assert.False(common.Synchronize());
 		Assert.Equal(20, new FileInfo(CommonSettings.dBPath()).Length);
+		UserSettings user = new UserSettings(1, false);
+		Assert.ThrowsAny<CryptographicException>(() => user.Load());
+		Assert.False(user.Synchronize());
+		Assert.Equal(20, new FileInfo(UserSettings.dBPath(1)).Length);
+
+		byte[] noHeader = Crypt.Encrypt(new byte[16]);
+		File.WriteAllBytes(UserSettings.dBPath(2), noHeader);
+		user = new UserSettings(2, true);
+		Assert.False(user.Load());
+		Assert.False(user.Synchronize());
+		Assert.Equal(noHeader, File.ReadAllBytes(UserSettings.dBPath(2)));
 	}
 
 	[Fact]

@@ -64,7 +64,7 @@ public class StampSuiteCaseTests : GameTest
 		Assert.NotNull(GameObject.Find("Stickers/StickerAUS"));
 		Assert.Null(GameObject.Find("Stickers/StickerNZL"));
 		Assert.Equal("1", Text("CorectNumLabel"));
-		Assert.Equal("/2", Text("TotalNumLabel"));
+		Assert.Equal("/20", Text("TotalNumLabel"));
 
 		// A tap on the sticker names it.
 		Tap("Stickers/StickerAUS");

@@ -39,9 +39,15 @@ public class TitleMenuTests : GameTest
 	{
 		TitleScene.freeEdition = false;
 		Returning();
+		SharedSettings.currentUser.flagQuiz.ChangeCategoryProgress(UserSettings.FlagQuiz.ProgressCategory.ASIA_CFP1, UserSettings.FlagQuiz.ProgressStatus.Accomplished);
 		Start("Title");
 		Tap("FlagContentsBtn(Kokkie)");
 		Tap("FQBtn");
+		// Asia's first part is done: its mark is filled, the other three are open, no stamp yet.
+		Assert.NotNull(GameObject.Find("regionBtn01Set/ProgressMarks4/ProgressMark1"));
+		Assert.Null(GameObject.Find("regionBtn01Set/ProgressMarks4/ProgressMark0"));
+		Assert.NotNull(GameObject.Find("regionBtn01Set/ProgressMarks3/ProgressMark0"));
+		Assert.Null(GameObject.Find("regionBtn01Set/Stamps"));
 		Tap("regionBtn01Set");
 		Assert.True(GameObject.Find("SelectViewAssets/PartSelect/Part4BtnSet").activeInHierarchy);
 		Tap("Part2BtnSet");

@@ -223,7 +223,8 @@ public class SpringDamperVector3 {
             }
         }
         _buff[0]._p = value;
-        float inv_factor = 1.0f / _factor1;
+        // A factor1 of 0, which the setter allows, pulls each entry fully as 1 does.
+        float inv_factor = _factor1 > 0.0f ? 1.0f / _factor1 : 1.0f;
         if (_buff.Count >= 2) {
             // Ascending order lets each follower chase a predecessor that has already moved in
             // this call. Each entry also moves by its predecessor's offset, so the last entry's

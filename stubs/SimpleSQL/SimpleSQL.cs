@@ -35,6 +35,9 @@ namespace SimpleSQL
 		{
 			return new SQLiteCommand(connection, sql, args);
 		}
+
+		/// <summary>Closes the database file.</summary>
+		public void Close() { connection.Close(); }
 	}
 
 	/// <summary>A statement with its arguments, bound to '?' parameters in order.</summary>

@@ -112,9 +112,10 @@ namespace UnityEngine
 
 	public enum TransparencySortMode { Default = 0, Perspective = 1, Orthographic = 2 }
 
-	public class AndroidJavaClass
+	public class AndroidJavaClass : System.IDisposable
 	{
 		public AndroidJavaClass(string className) { }
+		public void Dispose() { }
 		public T GetStatic<T>(string fieldName) { return default(T); }
 	}
 
