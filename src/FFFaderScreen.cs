@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Full-screen colored quad drawn in front of the UI camera; alpha is animated between a start and
@@ -98,8 +99,8 @@ public class FFFaderScreen : MonoBehaviour {
 		                    "    Tags {\n\t   \"Queue\"=\"Transparent\" \"IgnoreProjector\"=\"True\" \"RenderType\"=\"Transparent\"\n    }\n" +
 		                    "    Pass {\n" +
 		                    "        Cull Off ZWrite Off Blend SrcAlpha OneMinusSrcAlpha ZTest Always\n" +
-		                    "        Color(" + currentColor.r.ToString("F") + "," + currentColor.g.ToString("F") + "," 
-						     + currentColor.b.ToString("F") + "," + currentColor.a.ToString("F") + ")\n" +
+		                    "        Color(" + currentColor.r.ToString("F", CultureInfo.InvariantCulture) + "," + currentColor.g.ToString("F", CultureInfo.InvariantCulture) + "," 
+						     + currentColor.b.ToString("F", CultureInfo.InvariantCulture) + "," + currentColor.a.ToString("F", CultureInfo.InvariantCulture) + ")\n" +
 		                    "    }\n" +
 		                    "  }\n" +
 		                    "}\n"

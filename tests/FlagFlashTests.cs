@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -81,6 +82,27 @@ public class FlagFlashTests : GameTest
 		Assert.True(Host.RunUntil(() => Shown("EndDlg"), 60f));
 		Tap("MessageDlg/EndDlg/FFDialogSet/Btn2");
 		WaitForScene("Title");
+		Assert.Empty(Host.errors);
+	}
+
+	// A device whose numbers have decimal commas: the fade at the end of auto mode still gives the
+	// fader's material a colour of four numbers.
+	[Fact]
+	public void TheEndFadeInACommaLocale()
+	{
+		SharedSettings.currentUser.flagFlash.autoMotion = true;
+		StartOceania();
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			Tap(StartBtn);
+			Assert.True(Host.RunUntil(() => Shown("EndDlg"), 60f));
+		}
+		finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
+		Assert.Contains("Color(0.00,0.00,0.00,0.75)\n", FFSceneObject.FaderScreen().GetComponent<MeshRenderer>().sharedMaterial.shader.name);
 		Assert.Empty(Host.errors);
 	}
 
