@@ -93,7 +93,8 @@ public class FFFaderScreen : MonoBehaviour {
 	#region Private Method
 	void UpdateMaterial() {
 		// A new material is built on every color change, so each fade frame compiles a shader with
-		// the color baked in as a fixed value rounded to two decimals.
+		// the color baked in as a fixed value rounded to two decimals; the last one is destroyed.
+		if (_mat) Destroy(_mat);
 		_mat = new Material("Shader \"Custom/ScreenFader2\" {\n" +
 		                    "  SubShader {\n" +
 		                    "    Tags {\n\t   \"Queue\"=\"Transparent\" \"IgnoreProjector\"=\"True\" \"RenderType\"=\"Transparent\"\n    }\n" +

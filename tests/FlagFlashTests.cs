@@ -86,12 +86,15 @@ public class FlagFlashTests : GameTest
 	}
 
 	// A device whose numbers have decimal commas: the fade at the end of auto mode still gives the
-	// fader's material a colour of four numbers.
+	// fader's material a colour of four numbers, and of the materials of its steps only the last
+	// is kept.
 	[Fact]
 	public void TheEndFadeInACommaLocale()
 	{
 		SharedSettings.currentUser.flagFlash.autoMotion = true;
 		StartOceania();
+		MeshRenderer fader = FFSceneObject.FaderScreen().GetComponent<MeshRenderer>();
+		HashSet<Material> materials = new HashSet<Material>();
 		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
 		comma.NumberFormat.NumberDecimalSeparator = ",";
 		comma.NumberFormat.NumberGroupSeparator = ".";
@@ -99,10 +102,12 @@ public class FlagFlashTests : GameTest
 		try
 		{
 			Tap(StartBtn);
-			Assert.True(Host.RunUntil(() => Shown("EndDlg"), 60f));
+			Assert.True(Host.RunUntil(() => { materials.Add(fader.sharedMaterial); return Shown("EndDlg"); }, 60f));
 		}
 		finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
-		Assert.Contains("Color(0.00,0.00,0.00,0.75)\n", FFSceneObject.FaderScreen().GetComponent<MeshRenderer>().sharedMaterial.shader.name);
+		Assert.Contains("Color(0.00,0.00,0.00,0.75)\n", fader.sharedMaterial.shader.name);
+		Assert.True(materials.Count > 10);
+		Assert.Equal(new[] { fader.sharedMaterial }, materials.Where(m => m));
 		Assert.Empty(Host.errors);
 	}
 
