@@ -77,7 +77,7 @@ public class ClearMedalAction : MonoBehaviour {
     public static int InitMedals( int MedalNumber ) {
         medalGuideCursor = new Vector3(-420f, 0f, -1f);
         GameObject medalsRootObj = GameObject.Find("2D/Controls/ClearMedalsArea");
-        maxMedalNumber = MedalNumber;
+        maxMedalNumber = System.Math.Min(MedalNumber, 15);
         for(int i= 0 ; i <= 14 ; i++){
             GameObject medalObj = medalsRootObj.transform.FindChild("ClearMedal"+i).gameObject;
             if ( i < MedalNumber)
