@@ -109,8 +109,8 @@ public class ResultDialog : MonoBehaviour {
 			audio.Play();
 		} else {
 
-			// Messages for zero and one correct answer need their own keys. Any other count keeps
-			// the label's current text, which must contain {0} for the format in OnAppeared.
+			// Messages for zero and one correct answer need their own keys. Any other count takes
+			// the message with {0} for the format in OnAppeared, set again on every showing.
 			Transform textTransform = ResultTextLabel;
 
 			//	正解数より表示メッセージ(数字を%dに置き換えたもの)を選択すること
@@ -119,6 +119,8 @@ public class ResultDialog : MonoBehaviour {
 				LabelUtility.UpdateLabelKey (textTransform, "RD_ResultMessageNoCorrect");
 			} else if (_correctCount == 1) {
 				LabelUtility.UpdateLabelKey (textTransform, "RD_ResultMessage1Correct");
+			} else {
+				LabelUtility.UpdateLabelKey (textTransform, "RD_ResultMessageNCorrect");
 			}
 
 			_resultTxt = textTransform;
