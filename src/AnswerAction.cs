@@ -54,6 +54,10 @@ public class AnswerAction : MonoBehaviour {
 	/// first.
 	/// </summary>
 	public static void dispResult(int	rType,float duration){
+		// A board still fading from the last call is hidden before the new one shows.
+		for(int i=0; i<_boardResult.Length; i++) {
+			_boardResult[i].SetActive(false);
+		}
 		resultBoardObj = _boardResult[rType];
 		resultBoardObj.SetActive(true);
 		TweenPosition tp = resultBoard.GetComponent<TweenPosition>();
