@@ -116,7 +116,7 @@ public class FFCountryFlagDialog : MonoBehaviour
 		var tweenDisappear = _tweenDlg[(int)TweenId.DisappearTween];
 		if (tweenDisappear) {
 			// Starts from where the card is now, so a dragged card leaves from its drag position.
-			tweenDisappear.from.x = this.transform.position.x;
+			tweenDisappear.from.x = _goFlashCard.transform.localPosition.x;
 			tweenDisappear.to.x = fromRtoL ? -OUT_OF_STAGE : OUT_OF_STAGE;
 	
 			ReplayTween(tweenDisappear, _tweenDurationBase * userConfig.cardSpeedScale);
