@@ -101,10 +101,17 @@ public class FQAnswerAction : MonoBehaviour {
 			go.transform.parent = selections[i].gameObject.transform;
 			go.transform.localPosition = _answerSignPos;
 			go.transform.localScale = Vector3.one;
+			// A sign left by an answer whose action was cut short is destroyed here.
+			if (_answerSigns[i]) {
+				Destroy(_answerSigns[i]);
+			}
 			_answerSigns[i] = go;
 		}
 
 		DebugUtil.Assert ( (_boardResult.Length > idx) );
+		foreach(GameObject board in _boardResult){
+			board.SetActive(false);
+		}
 		_boardResult[idx].SetActive(true);
 		_boardResult[idx].transform.localPosition = _answerSignPos;
 		_boardResult[idx].transform.localScale = Vector3.one;
