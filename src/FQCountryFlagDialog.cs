@@ -60,7 +60,7 @@ public class FQCountryFlagDialog : MonoBehaviour {
 	{
 		// Slides out from the current x to 1500 px on the left, so the dialog leaves on the side
 		// opposite the one it came in from.
-		ReplayTween(_tweenDisappear, transform.position.x, -OUT_OF_STAGE);
+		ReplayTween(_tweenDisappear, transform.localPosition.x, -OUT_OF_STAGE);
 	}
 	//---- Unity methods ------------------
 	private void Awake()
