@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Full-screen colored quad drawn in front of the UI camera; alpha is animated between a start and
@@ -92,14 +93,15 @@ public class FFFaderScreen : MonoBehaviour {
 	#region Private Method
 	void UpdateMaterial() {
 		// A new material is built on every color change, so each fade frame compiles a shader with
-		// the color baked in as a fixed value rounded to two decimals.
+		// the color baked in as a fixed value rounded to two decimals; the last one is destroyed.
+		if (_mat) Destroy(_mat);
 		_mat = new Material("Shader \"Custom/ScreenFader2\" {\n" +
 		                    "  SubShader {\n" +
 		                    "    Tags {\n\t   \"Queue\"=\"Transparent\" \"IgnoreProjector\"=\"True\" \"RenderType\"=\"Transparent\"\n    }\n" +
 		                    "    Pass {\n" +
 		                    "        Cull Off ZWrite Off Blend SrcAlpha OneMinusSrcAlpha ZTest Always\n" +
-		                    "        Color(" + currentColor.r.ToString("F") + "," + currentColor.g.ToString("F") + "," 
-						     + currentColor.b.ToString("F") + "," + currentColor.a.ToString("F") + ")\n" +
+		                    "        Color(" + currentColor.r.ToString("F", CultureInfo.InvariantCulture) + "," + currentColor.g.ToString("F", CultureInfo.InvariantCulture) + "," 
+						     + currentColor.b.ToString("F", CultureInfo.InvariantCulture) + "," + currentColor.a.ToString("F", CultureInfo.InvariantCulture) + ")\n" +
 		                    "    }\n" +
 		                    "  }\n" +
 		                    "}\n"
