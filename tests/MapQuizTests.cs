@@ -89,6 +89,25 @@ public class MapQuizTests : GameTest
 		Assert.Empty(Host.errors);
 	}
 
+	/// <summary>The photo with one image: its next-image arrow starts hidden, and the banner takes taps whenever the arrow is hidden.</summary>
+	[Fact]
+	public void ThePhotoBannerGivesWayOnlyWhileTheArrowShows()
+	{
+		Scenes.Start("ImagePhoto");
+		GameObject arrow = GameObject.Find("2D/RightArrowBtn");
+		arrow.SetActive(false);
+		Host.Wait(0.5f);
+		Collider banner = GameObject.Find("2D/Banner").collider;
+		Assert.True(banner.enabled);
+		arrow.SetActive(true);
+		Host.Step();
+		Assert.False(banner.enabled);
+		arrow.SetActive(false);
+		Host.Step();
+		Assert.True(banner.enabled);
+		Assert.Empty(Host.errors);
+	}
+
 	[Fact]
 	public void AWrongAnswerSavesNothing()
 	{

@@ -13,14 +13,18 @@ namespace ImagePhoto {
         // Use this for initialization
         void Start () {
             _btnNext = GameObject.Find("RightArrowBtn");
-            _prevActive = _btnNext.activeSelf;
+            // Find sees only an active arrow, so a hidden one counts as hidden until Update finds it.
+            _prevActive = ! _btnNext ? false : _btnNext.activeSelf;
             // Set once at start since Update only acts when the arrow's state changes.
             gameObject.collider.enabled = !_prevActive;
         }
         
         // Update is called once per frame
         void Update () {
-            bool activeStatus = _btnNext.activeSelf;
+            if ( ! _btnNext ) {
+                _btnNext = GameObject.Find("RightArrowBtn");
+            }
+            bool activeStatus = ! _btnNext ? false : _btnNext.activeSelf;
             if ( activeStatus == _prevActive ) {
                 return;
             }
