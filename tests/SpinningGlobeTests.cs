@@ -67,6 +67,23 @@ public class SpinningGlobeTests : GameTest
 	}
 
 	[Fact]
+	public void ACardClosesCleanlyAfterTheNamesFadeDroppedTheFlag()
+	{
+		Start("SpinningGlobe");
+		GameObject panel = GameObject.Find("/2D/Panel - Country Info");
+		TweenAlpha fade = panel.transform.Find("Anchor - Country Info/CountryName1").GetComponent<TweenAlpha>();
+		fade.eventReceiver = panel;	// as the panel's prefab wires its names' fade
+		fade.callWhenFinished = "TweenerFinished";
+		GameObject brazil = Flag("BRA");
+		TapFlag(brazil);
+		TapFlag(brazil);
+		Tap("/2D/CountryDetailDialog(Clone)/closeBtn01");
+		Host.Wait(1f);
+		Assert.Equal(1f, fade.GetComponent<UILabel>().alpha);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void TheBannerIsOffWhileACardIsOpenAndBackLeadsToTheTitle()
 	{
 		TitleJobsTests.Returning();

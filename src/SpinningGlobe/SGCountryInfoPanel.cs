@@ -119,6 +119,7 @@ namespace SpinningGlobe
 		void TweenerFinished(UITweener tweener){
 			_isShow = false;
 			_flag = null;
+			_currenFlagLabelTransform = null;
 		}
 
 		public void ShowInfoPanel(bool show){
