@@ -198,7 +198,7 @@ public class MPmain : MonoBehaviour
 
 		// Rest position of the dragged piece in the 2D panel; states 7 and removeWorldPiece return
 		// the piece here.
-		defaultPiecePos = new Vector3(450,-300,-10);
+		defaultPiecePos = new Vector3(aspect-190,-300,-10);
 		// Base depth for zooming onto a piece; dividing it by the piece scale brings small
 		// countries closer, e.g. -624 / 2.5 = -249.6.
 		_targetPos.z = -624f;

@@ -85,6 +85,32 @@ public class MapPuzzleTests : GameTest
 		Assert.Empty(Host.errors);
 	}
 
+	[Fact]
+	public void OnAWideScreenThePieceIsDealtAndSentBackToTheTray()
+	{
+		Screen.width = 1280;
+		Screen.height = 720;
+		try
+		{
+			MPContext.area = CountryArea.Oceania;
+			Start("MapPuzzle");
+			Assert.True(Host.RunUntil(() => Piece() != null, 20f), "no piece dealt");
+			float tray = GameObject.Find("2D/MPPieceBase").transform.localPosition.x;
+			Assert.Equal(tray, Piece().transform.localPosition.x, 3);
+
+			Host.Wait(1f);
+			Drag("1200,650");
+			Host.Wait(1f);
+			Assert.Equal(tray, Piece().transform.localPosition.x, 3);
+			Assert.Empty(Host.errors);
+		}
+		finally
+		{
+			Screen.width = 1024;
+			Screen.height = 768;
+		}
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
