@@ -478,6 +478,7 @@ public class MPmain : MonoBehaviour
 				// Starts lowering the music to 20% of its current volume so the country name voice
 				// can be heard.
 				defaultBgmVol = gameBGMObject.audio.volume;
+				bgmVol = defaultBgmVol;
 				fadeRatio = -1.0f;
 				vMinThreshold = 0.2f;
 				fadeFlag = true;
