@@ -283,9 +283,9 @@ public class SGFlagObject : MonoBehaviour {
 			// rate.
 			_alphaValue += (__alpha-_alphaValue) * 0.075f;
 			
-			// When fully faded the flag also drops its collider and zero-sizes itself, so
-			// invisible flags cannot be tapped.
-			if (_alphaValue > 0.0f) {
+			// When faded below 1% (the easing never reaches zero) the flag also drops its
+			// collider and zero-sizes itself, so invisible flags cannot be tapped.
+			if (_alphaValue > 0.01f) {
 				renderer.enabled = true;
 				collider.enabled = true;
 				_lineColor1.a = k * 0.5f * _alphaValue;
