@@ -28,7 +28,8 @@ public class SGDialogFlag : MonoBehaviour {
 		// after the country code.
 		atlasName = "Flags/L/" + CountryId + " Atlas";
 		
-		GameObject obj = Instantiate(Resources.Load(atlasName)) as GameObject; 
+		Object prefab = Resources.Load(atlasName);
+		GameObject obj = prefab ? Instantiate(prefab) as GameObject : null;
 		
 		if (obj) {
 			// The previous flag atlas is destroyed only after the new one has loaded, so a missing
