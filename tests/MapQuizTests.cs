@@ -106,6 +106,12 @@ public class MapQuizTests : GameTest
 		Host.Step();
 		Assert.True(banner.enabled);
 		Assert.Empty(Host.errors);
+
+		// While the arrow shows, the way back takes the tap.
+		arrow.SetActive(true);
+		Host.Step();
+		Assert.Null(Scenes.Tap("2D/BackButton"));
+		WaitForScene("Title");
 	}
 
 	[Fact]

@@ -7,6 +7,7 @@ public static class ImagePhotoScene
 	public static void Create()
 	{
 		GameObject root = Build.Go("2D");
+		Build.InterfaceCamera("Camera", root);
 		Build.Go("RightArrowBtn", root);
 		GameObject banner = Build.Go("Banner", root);
 		Build.Add<BoxCollider>(banner);
