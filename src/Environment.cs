@@ -18,21 +18,21 @@ public static class Environment {
 		if(deviceInfo.Contains(str_iPhone)){
 			int ver;
 
-			if(int.TryParse(new string(deviceInfo.Substring(deviceInfo.IndexOf(str_iPhone) + str_iPhone.Length).TakeWhile(char.IsDigit).ToArray()), out ver) && ver <= 3){
+			if(int.TryParse(VersionAfter(deviceInfo, str_iPhone), out ver) && ver <= 3){
 				return true;
 			}
 		}
 		else if(deviceInfo.Contains(str_iPod)){
 			int ver;
 
-			if(int.TryParse(new string(deviceInfo.Substring(deviceInfo.IndexOf(str_iPod) + str_iPod.Length).TakeWhile(char.IsDigit).ToArray()), out ver) && ver <= 3){
+			if(int.TryParse(VersionAfter(deviceInfo, str_iPod), out ver) && ver <= 3){
 				return true;
 			}
 		}
 		else if(deviceInfo.Contains(str_iPad)){
 			int ver;
 
-			if(int.TryParse(new string(deviceInfo.Substring(deviceInfo.IndexOf(str_iPad) + str_iPad.Length).TakeWhile(char.IsDigit).ToArray()), out ver) && ver <= 2){
+			if(int.TryParse(VersionAfter(deviceInfo, str_iPad), out ver) && ver <= 2){
 				return true;
 			}
 		}
@@ -42,6 +42,11 @@ public static class Environment {
 		}
 		
 		return false;
+	}
+
+	// The digits right after the device word, e.g. "3" from "iPhone3,1".
+	private static string VersionAfter(string deviceInfo, string word){
+		return new string(deviceInfo.Substring(deviceInfo.IndexOf(word) + word.Length).TakeWhile(char.IsDigit).ToArray());
 	}
 	
 	//-------------------------------------------------
