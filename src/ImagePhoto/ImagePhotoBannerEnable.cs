@@ -14,7 +14,7 @@ namespace ImagePhoto {
         void Start () {
             _btnNext = GameObject.Find("RightArrowBtn");
             // Find sees only an active arrow, so a hidden one counts as hidden until Update finds it.
-            _prevActive = ! _btnNext ? false : _btnNext.activeSelf;
+            _prevActive = _btnNext && _btnNext.activeSelf;
             // Set once at start since Update only acts when the arrow's state changes.
             gameObject.collider.enabled = !_prevActive;
         }
@@ -24,7 +24,7 @@ namespace ImagePhoto {
             if ( ! _btnNext ) {
                 _btnNext = GameObject.Find("RightArrowBtn");
             }
-            bool activeStatus = ! _btnNext ? false : _btnNext.activeSelf;
+            bool activeStatus = _btnNext && _btnNext.activeSelf;
             if ( activeStatus == _prevActive ) {
                 return;
             }
