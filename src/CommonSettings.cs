@@ -198,7 +198,7 @@ public class CommonSettings
 		}
 	}
 
-	private string _dirPath;
+	private string _filePath;
 	private bool _loadFaild;
 	private long _nextBlockPositionOfMemoryStream;
 
@@ -211,11 +211,11 @@ public class CommonSettings
 	/// </summary>
 	public CommonSettings(bool autoload = true)
 	{
-		this._dirPath = CommonSettings.dBPath();
+		this._filePath = CommonSettings.dBPath();
 
-		DebugUtil.Log("Save Path : " + this._dirPath);
+		DebugUtil.Log("Save Path : " + this._filePath);
 
-		if (autoload && System.IO.File.Exists(this._dirPath))
+		if (autoload && System.IO.File.Exists(this._filePath))
 		{
 			this.Load();
 		}
@@ -230,11 +230,11 @@ public class CommonSettings
 		this._loadFaild = true;
 		// No file is reported as false but still counts as a failed load; Synchronize only checks
 		// the flag when the file exists.
-		if (!System.IO.File.Exists(this._dirPath)) return false;
+		if (!System.IO.File.Exists(this._filePath)) return false;
 
 		byte[] cryptedData = null;
 
-		using (var fileStream = new FileStream(this._dirPath, FileMode.Open, FileAccess.Read))
+		using (var fileStream = new FileStream(this._filePath, FileMode.Open, FileAccess.Read))
 		{
 			cryptedData = new byte[fileStream.Length];
 			fileStream.Read(cryptedData, 0, cryptedData.Length);
@@ -307,7 +307,7 @@ public class CommonSettings
 	/// </summary>
 	public bool Synchronize()
 	{
-		if (System.IO.File.Exists(this._dirPath))
+		if (System.IO.File.Exists(this._filePath))
 		{
 			if (_loadFaild) return false;
 		}
@@ -337,7 +337,7 @@ public class CommonSettings
 
 		if (cryptedData == null) return false;
 		// FileMode.Create truncates, so the file is replaced in full.
-		using (var fileStream = new FileStream(this._dirPath, FileMode.Create, FileAccess.Write))
+		using (var fileStream = new FileStream(this._filePath, FileMode.Create, FileAccess.Write))
 		{
 			fileStream.Write(cryptedData, 0, cryptedData.Length);
 		}

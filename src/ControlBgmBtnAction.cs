@@ -40,12 +40,12 @@ public class ControlBgmBtnAction : MonoBehaviour {
     /// </summary>
     public void changeBgmStatus() {
         GameObject controlBtns = transform.Find ("ControlBgmBtns").gameObject;
-        GameObject controlBtn  = controlBtns.transform.Find ("stopMarkBgm").gameObject;
+        GameObject stopMark  = controlBtns.transform.Find ("stopMarkBgm").gameObject;
 
-        if (controlBtn.activeSelf) {
-            controlBtn.SetActive (false);
+        if (stopMark.activeSelf) {
+            stopMark.SetActive (false);
         } else {
-            controlBtn.SetActive (true);
+            stopMark.SetActive (true);
         }
     }
 
@@ -54,12 +54,12 @@ public class ControlBgmBtnAction : MonoBehaviour {
     /// </summary>
     public void changeEffectStatus() {
         GameObject controlBtns = transform.Find ("ControlBgmBtns").gameObject;
-        GameObject controlBtn  = controlBtns.transform.Find ("stopMarkEffect").gameObject;
+        GameObject stopMark  = controlBtns.transform.Find ("stopMarkEffect").gameObject;
 
-        if (controlBtn.activeSelf) {
-            controlBtn.SetActive (false);
+        if (stopMark.activeSelf) {
+            stopMark.SetActive (false);
         } else {
-            controlBtn.SetActive (true);
+            stopMark.SetActive (true);
         }
     }
 }

@@ -11,7 +11,7 @@ public class EDFlagObject : MonoBehaviour {
 	private Vector3			_defaultPos;
 	private SpringDamperVector3	_spring;
 	private AudioClip		_startSound;
-	private bool			_taped;
+	private bool			_appearNotified;
 
 	public delegate void DelegateWillAppeare(EDFlagObject edFlagObject);
 	public DelegateWillAppeare	delegateWillAppeare{ get; set; }
@@ -48,10 +48,9 @@ public class EDFlagObject : MonoBehaviour {
 				Destroy (this.gameObject);
 			}
 
-			// Despite the name, this flag only makes the appear callback fire once, on the first
-			// Update with a camera.
-			if (_taped == false) {
-				_taped = true;
+			// The appear callback fires only once, on the first Update with a camera.
+			if (_appearNotified == false) {
+				_appearNotified = true;
 				if(this.delegateWillAppeare != null){
 					this.delegateWillAppeare( this );
 				}

@@ -336,9 +336,9 @@ public class EDSceneController : MonoBehaviour {
 		// that index.
 		Country country = _countriesList[ _nextCountryIndex ];
 
-		Transform tansf = flagObj.transform.Find ("FlagSpriteMini");
-		if (tansf != null && tansf.gameObject.activeSelf) {
-			tansf.renderer.material.mainTexture = _flagTextures [_nextCountryIndex];
+		Transform flagSprite = flagObj.transform.Find ("FlagSpriteMini");
+		if (flagSprite != null && flagSprite.gameObject.activeSelf) {
+			flagSprite.renderer.material.mainTexture = _flagTextures [_nextCountryIndex];
 		}
 		
 		UILabel countryNameLabel = flagObj.transform.Find ("CountryNameLabel").GetComponent<UILabel> ();

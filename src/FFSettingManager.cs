@@ -75,29 +75,29 @@ public class FFSettingManager : MonoBehaviour {
 			return;
 		}
 
-		string tag = UICheckbox.current.gameObject.name;
+		string buttonName = UICheckbox.current.gameObject.name;
 		// The parent group name picks the setting and the button name picks its value, so renaming
 		// objects in the scene breaks this mapping.
 		string root = UICheckbox.current.gameObject.transform.parent.gameObject.name;
 		switch (root) {
 		case ObjectNames.ShowBtnsRoot:
-			userConfig.enableDisplayCountryName = (tag == ObjectNames.ShowOnBtn);
+			userConfig.enableDisplayCountryName = (buttonName == ObjectNames.ShowOnBtn);
 			break;
 		case ObjectNames.OrderBtnsRoot:
-			userConfig.isRandomOrder = (tag == ObjectNames.RandomBtn);
+			userConfig.isRandomOrder = (buttonName == ObjectNames.RandomBtn);
 			break;
 		case ObjectNames.ProgressionBtnsRoot:
-			userConfig.autoMotion = (tag == ObjectNames.ProgressionAutoBtn);
+			userConfig.autoMotion = (buttonName == ObjectNames.ProgressionAutoBtn);
 			break;
 		case ObjectNames.ReadBtnsRoot:
-			userConfig.enableSpeech = (tag == ObjectNames.ReadOnBtn);
+			userConfig.enableSpeech = (buttonName == ObjectNames.ReadOnBtn);
 			break;
 		case ObjectNames.SpeedBtnsRoot:
-			if (tag == ObjectNames.SpeedFastBtn) {
+			if (buttonName == ObjectNames.SpeedFastBtn) {
 				userConfig.cardSpeed = UserSettings.FlagFlash.CardSpeed.Fast;
-			} else if (tag == ObjectNames.SpeedNormalBtn) {
+			} else if (buttonName == ObjectNames.SpeedNormalBtn) {
 				userConfig.cardSpeed = UserSettings.FlagFlash.CardSpeed.Normal;
-			} else if (tag == ObjectNames.SpeedSlowBtn) {
+			} else if (buttonName == ObjectNames.SpeedSlowBtn) {
 				userConfig.cardSpeed = UserSettings.FlagFlash.CardSpeed.Slow;
 			} else {
 				DebugUtil.AssertWithMessage(false, "unknown speed");
@@ -132,34 +132,34 @@ public class FFSettingManager : MonoBehaviour {
 	}
 
 	void UpdateCheckmarkAll() {
-		Transform roundButtonRoot,
+		Transform checkedButton,
 		show = GameObject.Find("ShowBtns").transform,
 		order = GameObject.Find("OrderBtns").transform,
 		progression = GameObject.Find("ProgressionBtns").transform,
 		read = GameObject.Find("ReadBtns").transform,
 		speed = GameObject.Find("SpeedBtns").transform;
 	
-		roundButtonRoot = show.FindChild(userConfig.enableDisplayCountryName ? ObjectNames.ShowOnBtn : ObjectNames.ShowOffBtn);
-		UpdateCheckmark (roundButtonRoot);
-		roundButtonRoot = order.FindChild(userConfig.isRandomOrder ? ObjectNames.RandomBtn : ObjectNames.InOrderBtn);
-		UpdateCheckmark (roundButtonRoot);
-		roundButtonRoot = progression.FindChild(userConfig.autoMotion ? ObjectNames.ProgressionAutoBtn : ObjectNames.ProgressionManualBtn);
-		UpdateCheckmark (roundButtonRoot);
-		roundButtonRoot = read.FindChild(userConfig.enableSpeech ? ObjectNames.ReadOnBtn : ObjectNames.ReadOffBtn);
-		UpdateCheckmark (roundButtonRoot);
+		checkedButton = show.FindChild(userConfig.enableDisplayCountryName ? ObjectNames.ShowOnBtn : ObjectNames.ShowOffBtn);
+		UpdateCheckmark (checkedButton);
+		checkedButton = order.FindChild(userConfig.isRandomOrder ? ObjectNames.RandomBtn : ObjectNames.InOrderBtn);
+		UpdateCheckmark (checkedButton);
+		checkedButton = progression.FindChild(userConfig.autoMotion ? ObjectNames.ProgressionAutoBtn : ObjectNames.ProgressionManualBtn);
+		UpdateCheckmark (checkedButton);
+		checkedButton = read.FindChild(userConfig.enableSpeech ? ObjectNames.ReadOnBtn : ObjectNames.ReadOffBtn);
+		UpdateCheckmark (checkedButton);
 
 		// A speed value that matches none of the three leaves every speed mark as it was.
 		if (userConfig.cardSpeed == UserSettings.FlagFlash.CardSpeed.Fast) {
-			roundButtonRoot = speed.FindChild(ObjectNames.SpeedFastBtn);
-			UpdateCheckmark (roundButtonRoot);
+			checkedButton = speed.FindChild(ObjectNames.SpeedFastBtn);
+			UpdateCheckmark (checkedButton);
 		}
 		if (userConfig.cardSpeed == UserSettings.FlagFlash.CardSpeed.Normal) {
-			roundButtonRoot = speed.FindChild(ObjectNames.SpeedNormalBtn);
-			UpdateCheckmark (roundButtonRoot);
+			checkedButton = speed.FindChild(ObjectNames.SpeedNormalBtn);
+			UpdateCheckmark (checkedButton);
 		}
 		if (userConfig.cardSpeed == UserSettings.FlagFlash.CardSpeed.Slow) {
-			roundButtonRoot = speed.FindChild(ObjectNames.SpeedSlowBtn);
-			UpdateCheckmark (roundButtonRoot);
+			checkedButton = speed.FindChild(ObjectNames.SpeedSlowBtn);
+			UpdateCheckmark (checkedButton);
 		}
 	}
 }

@@ -253,29 +253,28 @@ namespace CYREVIK {
 		}
 
 		/// <summary>
-		/// Builds the rotation inline and left-multiplies it. The local xy holds y*z and yz holds
-		/// x*y, so each formula below uses those products under the swapped names.
+		/// Builds the rotation inline and left-multiplies it.
 		/// </summary>
 		public Matrix4x4Ex Rotate(Quaternion q) {
 			float xx = q.x * q.x;
 			float yy = q.y * q.y;
 			float zz = q.z * q.z;
-			float xy = q.y * q.z;
+			float yz = q.y * q.z;
 			float xz = q.x * q.z;
-			float yz = q.x * q.y;
+			float xy = q.x * q.y;
 			float wx = q.w * q.x;
 			float wy = q.w * q.y;
 			float wz = q.w * q.z;
 
 			Matrix4x4 mm = Matrix4x4.identity;
 			mm.m00 = 1 - 2 * (yy + zz);
-			mm.m01 = 2 * (yz + wz);
+			mm.m01 = 2 * (xy + wz);
 			mm.m02 = 2 * (xz - wy);
-			mm.m10 = 2 * (yz - wz);
+			mm.m10 = 2 * (xy - wz);
 			mm.m11 = 1 - 2 * (xx + zz);
-			mm.m12 = 2 * (xy + wx);
+			mm.m12 = 2 * (yz + wx);
 			mm.m20 = 2 * (xz + wy);
-			mm.m21 = 2 * (xy - wx);
+			mm.m21 = 2 * (yz - wx);
 			mm.m22 = 1 - 2 * (xx + yy);
 
 			m = mm * m;

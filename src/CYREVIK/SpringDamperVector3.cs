@@ -55,11 +55,11 @@ public class SpringDamperVector3 {
     // constructor
     public SpringDamperVector3() : this(DefaultSize) {}
     public SpringDamperVector3(int size) : this(1.0f, 0.5f, size) {}
-    public SpringDamperVector3(float p1, float p2, int size)
-            : this(p1, p2, size, new Param()) {}
-    public SpringDamperVector3(float p1, float p2, int size, Param param) {
-        _factor1 = p1;
-        _factor2 = p2;
+    public SpringDamperVector3(float factor1, float factor2, int size)
+            : this(factor1, factor2, size, new Param()) {}
+    public SpringDamperVector3(float factor1, float factor2, int size, Param param) {
+        _factor1 = factor1;
+        _factor2 = factor2;
         _buff = new List<Param>();
         // A negative size throws here, from the List Capacity setter.
         _buff.Capacity = size;
@@ -89,7 +89,7 @@ public class SpringDamperVector3 {
     // user defined parameter
     public float Factor1 {
         get { return _factor1; }
-        // Both setters clamp to [0,1]. The constructor stores p1 and p2 without clamping.
+        // Both setters clamp to [0,1]. The constructor stores factor1 and factor2 without clamping.
         set { 
             float v = value;
             if (v < 0.0f) {
