@@ -37,8 +37,8 @@ public class FFCountryFlagDialog : MonoBehaviour
 	/// Index by TweenId: the first two tweens on each object, in component order, are appear and
 	/// disappear.
 	/// </summary>
-	private TweenPosition[] _tweenDlg = new TweenPosition[2];
-	private TweenAlpha[] _tweenCountryName = new TweenAlpha[2];
+	private TweenPosition[] _tweenDlg = new TweenPosition[(int)TweenId.Count];
+	private TweenAlpha[] _tweenCountryName = new TweenAlpha[(int)TweenId.Count];
 
 	//-----
 
@@ -169,13 +169,13 @@ public class FFCountryFlagDialog : MonoBehaviour
 
 		var tweenCountryNameDlg = _goCountryNameDlg.GetComponents<TweenAlpha>();
 		// With fewer than two tweens, the slots stay null and the tween steps are skipped.
-		if ( tweenCountryNameDlg.Length >= 2) {
+		if ( tweenCountryNameDlg.Length >= (int)TweenId.Count) {
 			_tweenCountryName[(int)TweenId.AppearTween] = tweenCountryNameDlg[(int)TweenId.AppearTween];
 			_tweenCountryName[(int)TweenId.DisappearTween] = tweenCountryNameDlg[(int)TweenId.DisappearTween];
 		}
 
 		var tweenDlgs = _goFlashCard.GetComponents<TweenPosition>();
-		if (tweenDlgs.Length >= 2) {
+		if (tweenDlgs.Length >= (int)TweenId.Count) {
 			_tweenDlg[(int)TweenId.AppearTween] = tweenDlgs[(int)TweenId.AppearTween];
 			_tweenDlg[(int)TweenId.DisappearTween] = tweenDlgs[(int)TweenId.DisappearTween];
 		}

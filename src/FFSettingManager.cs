@@ -133,11 +133,11 @@ public class FFSettingManager : MonoBehaviour {
 
 	void UpdateCheckmarkAll() {
 		Transform checkedButton,
-		show = GameObject.Find("ShowBtns").transform,
-		order = GameObject.Find("OrderBtns").transform,
-		progression = GameObject.Find("ProgressionBtns").transform,
-		read = GameObject.Find("ReadBtns").transform,
-		speed = GameObject.Find("SpeedBtns").transform;
+		show = GameObject.Find(ObjectNames.ShowBtnsRoot).transform,
+		order = GameObject.Find(ObjectNames.OrderBtnsRoot).transform,
+		progression = GameObject.Find(ObjectNames.ProgressionBtnsRoot).transform,
+		read = GameObject.Find(ObjectNames.ReadBtnsRoot).transform,
+		speed = GameObject.Find(ObjectNames.SpeedBtnsRoot).transform;
 	
 		checkedButton = show.FindChild(userConfig.enableDisplayCountryName ? ObjectNames.ShowOnBtn : ObjectNames.ShowOffBtn);
 		UpdateCheckmark (checkedButton);
