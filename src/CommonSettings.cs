@@ -157,8 +157,8 @@ public class CommonSettings
 			// come back as English after a reload.
 			switch (this.language)
 			{
-				case SystemLanguage.Japanese: msw.WriteInt32((int)0); break;
-				default: msw.WriteInt32((int)1); break;
+				case SystemLanguage.Japanese: msw.WriteInt32(0); break;
+				default: msw.WriteInt32(1); break;
 			}
 			msw.WriteBool(this.enableBGM);
 			msw.WriteBool(this.enableReviewDialog);
@@ -189,7 +189,7 @@ public class CommonSettings
 			this.loginUserID = msw.ReadInt32();
 			switch (msw.ReadInt32())
 			{
-				case (int)0: this.language = SystemLanguage.Japanese; break;
+				case 0: this.language = SystemLanguage.Japanese; break;
 				default: this.language = SystemLanguage.English; break;
 			}
 			if (this.version < 20) return;

@@ -265,7 +265,7 @@ public class CountriesInfo
 				}
 
 				if(!string.IsNullOrEmpty(strLineItem[j])) {
-					option.isCharacterExists = int.Parse( strLineItem[j++] ) != 0 ? true : false;			// キャラ有無
+					option.isCharacterExists = int.Parse( strLineItem[j++] ) != 0;			// キャラ有無
 				} else {
 					option.isCharacterExists = false;
 					j++;
@@ -290,8 +290,8 @@ public class CountriesInfo
 				} else {
 					j++;
 				}
-				option.isCulled = int.Parse( strLineItem[j++] ) != 0 ? false : true;		// 取りころ（数字が1なら取り残し）
- 				option.isPieceExists = int.Parse( strLineItem[j++] ) != 0 ? true : false;	// ピース有無
+				option.isCulled = int.Parse( strLineItem[j++] ) == 0;		// 取りころ（数字が1なら取り残し）
+ 				option.isPieceExists = int.Parse( strLineItem[j++] ) != 0;	// ピース有無
 				
 				// 国情報セット
 				countryInfomation.setLanguage( option );
@@ -324,7 +324,6 @@ public class CountriesInfo
 		if(lineStr == null) {	// nullはnullで返す
 			return null;
 		}
-		string[] lineArray = lineStr.Split('\t');
-		return lineArray;
+		return lineStr.Split('\t');
 	}
 }

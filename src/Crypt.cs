@@ -40,8 +40,7 @@ public class Crypt {
 		aes.Padding = PaddingMode.PKCS7;
 		
 		using ( var enc = aes.CreateEncryptor() ) {
-			var dst = enc.TransformFinalBlock( src, 0, src.Length );
-			return dst;
+			return enc.TransformFinalBlock( src, 0, src.Length );
 		}
 	}
 
@@ -63,8 +62,7 @@ public class Crypt {
 		aes.Padding = PaddingMode.PKCS7;
 		
 		using ( var dec = aes.CreateDecryptor() ) {
-			var dst = dec.TransformFinalBlock( src, 0, src.Length );
-			return dst;
+			return dec.TransformFinalBlock( src, 0, src.Length );
 		}
 	}
 	

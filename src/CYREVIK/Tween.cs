@@ -136,9 +136,9 @@ public static class TweenD {
         if (t == 0.0 || t == 1.0) {
             return t;
         } else if (t < 0.5){
-            return (double)(0.5 * System.Math.Pow(2, (20 * t) - 10));
+            return 0.5 * System.Math.Pow(2, (20 * t) - 10);
         } else {
-            return (double)(-0.5 * System.Math.Pow(2, (-20 * t) + 10) + 1);
+            return -0.5 * System.Math.Pow(2, (-20 * t) + 10) + 1;
         }
     }
     // Circular easing; p0 = 0, p1 = 1
