@@ -44,8 +44,8 @@ public class SGFlagObject : MonoBehaviour {
 	private Color _lineColor1;
 	private Color _lineColor2;
 	
-	private Color cc_lineColor1	= new Color(1f, 1f, 1f, 1f);
-	private Color cc_lineColor2	= new Color(1f, 1f, 1f, 0.25f);
+	private Color _flagColor	= new Color(1f, 1f, 1f, 1f);
+	private Color _flagEditDragColor	= new Color(1f, 1f, 1f, 0.25f);
 	
 	private bool _tapEnable = true;
 	private bool _isSelected;
@@ -230,10 +230,10 @@ public class SGFlagObject : MonoBehaviour {
 		// longer at one end of the zoom range.
 		k *= Tween.InterpFloat(TweenF.CurveSineEaseInOut, _cameraController.pinchZoomValue(), 1.1f, 1.0f);	// 拡大率によってcosカーブを変更
 		
-		float __alpha;
+		float targetAlpha;
 		float flaghide = 0.3f;
 		// k is cubed below for the stick and the scale; the rim test keeps this value.
-		float __rimK = k;
+		float rimK = k;
 		
 		// simple hide
 		if (k > flaghide) {
@@ -278,10 +278,10 @@ public class SGFlagObject : MonoBehaviour {
 			_transform.localScale = _baseLocalScale * k * selectedScale;
 			
 			// calcing opacity
-			__alpha = _eventAlpha * (_isFlagCurring ? 0.0f : 1.0f);
+			targetAlpha = _eventAlpha * (_isFlagCurring ? 0.0f : 1.0f);
 			// The alpha eases 7.5% of the way to its target each frame, so fades depend on frame
 			// rate.
-			_alphaValue += (__alpha-_alphaValue) * 0.075f;
+			_alphaValue += (targetAlpha-_alphaValue) * 0.075f;
 			
 			// When faded below 1% (the easing never reaches zero) the flag also drops its
 			// collider and zero-sizes itself, so invisible flags cannot be tapped.
@@ -290,12 +290,12 @@ public class SGFlagObject : MonoBehaviour {
 				collider.enabled = true;
 				_lineColor1.a = k * 0.5f * _alphaValue;
 				_lineColor2.a = k * 0.7f * _alphaValue;
-				cc_lineColor1.a = _alphaValue;
+				_flagColor.a = _alphaValue;
 				if (_isEditDragging == true) {
-					renderer.material.color = cc_lineColor2;
+					renderer.material.color = _flagEditDragColor;
 				}
 				else {
-					renderer.material.color = cc_lineColor1;
+					renderer.material.color = _flagColor;
 				}
 			}
 			else {
@@ -308,7 +308,7 @@ public class SGFlagObject : MonoBehaviour {
 			
 		}
 		else {
-			__alpha = 0.0f;
+			targetAlpha = 0.0f;
 			renderer.enabled = false;
 			collider.enabled = false;
 			_transform.localScale = Vector3.zero;
@@ -319,7 +319,7 @@ public class SGFlagObject : MonoBehaviour {
 		if (_isSelected) {
 			Vector3 vp = _camera.camera.WorldToViewportPoint(transform.position);
 			if (
-				__rimK < flaghide
+				rimK < flaghide
 				|| vp.x < 0.0f
 				|| Mathf.Abs(vp.x-0.5f) > 0.5f
 				|| Mathf.Abs(vp.y-0.5f) > 0.5f
@@ -441,8 +441,8 @@ public class SGFlagObject : MonoBehaviour {
 		// state is kept.
 		if (Input.touchCount == 0) return;
 		
-		Vector2 mousePositionIOS = Input.GetTouch(0).position;
-		Ray ray = _camera.camera.ScreenPointToRay( mousePositionIOS );
+		Vector2 touchPosition = Input.GetTouch(0).position;
+		Ray ray = _camera.camera.ScreenPointToRay( touchPosition );
 		RaycastHit hit;
 		bool fingerOnUs = collider.Raycast(ray, out hit, 1000);
 		if (fingerOnUs != _fingerOnUs)
@@ -713,9 +713,9 @@ public class SGFlagObject : MonoBehaviour {
 		flags.BroadcastMessage("setTransparent", transparent, SendMessageOptions.DontRequireReceiver);		
 	}
 	
-	private void setCountryLabelColorOnFlag(bool color) {
+	private void setCountryLabelColorOnFlag(bool highlight) {
 		UILabel countryLbl = _childFlagName.GetComponent<UILabel>() as UILabel;
-		countryLbl.effectColor = color ? Color.red :Color.black;
+		countryLbl.effectColor = highlight ? Color.red :Color.black;
 	}
 	
 	private void adjustCollision(float k) {
