@@ -85,7 +85,7 @@ public class SGFlagObject : MonoBehaviour {
 		_cameraTransform = _camera.transform;
 		_centerTransform = SGHierarchy.GetEarth().GetComponent<Transform>();
 		
-		_cameraController = _camera.GetComponent<SGMainCameraController>() as SGMainCameraController;
+		_cameraController = _camera.GetComponent<SGMainCameraController>();
 		
 		if (SGFlagObject._effSelectedFlag == null) {
 			GameObject effect = SGHierarchy.GetSelectedFlagEffect();
@@ -102,9 +102,9 @@ public class SGFlagObject : MonoBehaviour {
 		
 		// Find(...).gameObject throws if the child is missing, so the null check that follows only
 		// guards a destroyed object.
-		_childFlagName = _transform.Find("flagCountryName").gameObject as GameObject;
+		_childFlagName = _transform.Find("flagCountryName").gameObject;
 		if (_childFlagName) {
-			UILabel label = _childFlagName.GetComponent<UILabel>() as UILabel;
+			UILabel label = _childFlagName.GetComponent<UILabel>();
 			// Initialize must run before Start, since the label text and the placement both read
 			// _country.
 			label.text = _country.countryName;
@@ -133,7 +133,7 @@ public class SGFlagObject : MonoBehaviour {
 		
 		// 個別に回転している場合は localRotation を定義
 		_localRotateAngle = _country.localRotateAngleOfSGFlag;
-		Quaternion diffQuaternion = Quaternion.Euler((float)_localRotateAngle.x, (float)_localRotateAngle.y, (float)_localRotateAngle.z);
+		Quaternion diffQuaternion = Quaternion.Euler(_localRotateAngle.x, _localRotateAngle.y, _localRotateAngle.z);
 		// Stick direction in parent space: the base orientation, then the country's stored tilt;
 		// onDragObject rebuilds it the same way.
 		_baseUpVector = _baseQuaternion * diffQuaternion * Vector3.up;
@@ -555,7 +555,7 @@ public class SGFlagObject : MonoBehaviour {
 			GameObject parent = SGHierarchy.GetGUIRoot();
 			dialog.transform.parent = parent.transform;
 			
-			CountryDetailDialogAction d = dialog.GetComponent<CountryDetailDialogAction>() as CountryDetailDialogAction;
+			CountryDetailDialogAction d = dialog.GetComponent<CountryDetailDialogAction>();
 			// An already visible dialog is left as is and the rest of the setup is skipped.
 			if (d.isShow) {
 				return;
@@ -671,7 +671,7 @@ public class SGFlagObject : MonoBehaviour {
 		}
 		
 		// Fetched fresh from the hierarchy rather than through the shared static.
-		SGCountryInfoPanel countryInfoPanel = SGHierarchy.GetCountryInfoPanel().GetComponent<SGCountryInfoPanel>() as SGCountryInfoPanel;
+		SGCountryInfoPanel countryInfoPanel = SGHierarchy.GetCountryInfoPanel().GetComponent<SGCountryInfoPanel>();
 		countryInfoPanel.End();
 	}
 	
@@ -714,7 +714,7 @@ public class SGFlagObject : MonoBehaviour {
 	}
 	
 	private void setCountryLabelColorOnFlag(bool highlight) {
-		UILabel countryLbl = _childFlagName.GetComponent<UILabel>() as UILabel;
+		UILabel countryLbl = _childFlagName.GetComponent<UILabel>();
 		countryLbl.effectColor = highlight ? Color.red :Color.black;
 	}
 	
@@ -760,7 +760,7 @@ public class SGFlagObject : MonoBehaviour {
 		_localRotateAngle.x -= v.y * 0.2f;	// 下方向でこっち向き
 		_localRotateAngle.z += v.x * 0.2f;	// 右方向でこっち向き
 		
-		Quaternion diffQuaternion = Quaternion.Euler((float)_localRotateAngle.x, (float)_localRotateAngle.y, (float)_localRotateAngle.z);
+		Quaternion diffQuaternion = Quaternion.Euler(_localRotateAngle.x, _localRotateAngle.y, _localRotateAngle.z);
 		_baseUpVector = _baseQuaternion * diffQuaternion * Vector3.up;
 		
 		renderer.enabled = true;
