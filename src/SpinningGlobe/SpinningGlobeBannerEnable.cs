@@ -15,9 +15,9 @@ namespace SpinningGlobe {
         
         // Update is called once per frame
         void Update () {
-            GameObject youCanSkipWindow = CountryDetailDialogAction.GetInstance ();
+            GameObject detailDialog = CountryDetailDialogAction.GetInstance ();
             // A destroyed or missing window counts as closed.
-            bool activeStatus = ! youCanSkipWindow ? false : youCanSkipWindow.activeSelf;
+            bool activeStatus = ! detailDialog ? false : detailDialog.activeSelf;
 
             if ( activeStatus == _prevActive ) {
                 return;
