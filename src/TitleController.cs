@@ -791,8 +791,8 @@ public class TitleController : MonoBehaviour
 
     private void CloseNewFeatureDialogButtonOnClick()
     {
-        GameObject gameObject = _objectList[(int)ObjectType.NewFeatureDialog];
-        if (gameObject == null)
+        GameObject newFeatureDialog = _objectList[(int)ObjectType.NewFeatureDialog];
+        if (newFeatureDialog == null)
         {
             return;
         }
