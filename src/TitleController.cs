@@ -161,7 +161,7 @@ public class TitleController : MonoBehaviour
         _fadeAudio = FadeAudioSource.GetThisComponent(gameObject);
 
         // ロゴ
-        bool isJapaness = (commonSettings.language == SystemLanguage.Japanese ? true : false);
+        bool isJapaness = commonSettings.language == SystemLanguage.Japanese;
         if (_objectList[(int)ObjectType.LogoEn])
         {
             _objectList[(int)ObjectType.LogoEn].SetActive(!isJapaness);
@@ -581,7 +581,7 @@ public class TitleController : MonoBehaviour
                     commonSettings.language = _language;
                     commonSettings.Synchronize();
                     CountriesInfo.SharedInstance.SetLanguageFromSettings();
-                    bool isJapanese = (_language == SystemLanguage.Japanese ? true : false);
+                    bool isJapanese = _language == SystemLanguage.Japanese;
                     if (_objectList[(int)ObjectType.LogoEn])
                     {
                         _objectList[(int)ObjectType.LogoEn].SetActive(!isJapanese);
