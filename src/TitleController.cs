@@ -669,7 +669,7 @@ public class TitleController : MonoBehaviour
         }
 
         // MPの時の地域切り替えボタンはここでそのまま地域が変わる。
-        else if ((int)buttonID >= 0 && (int)buttonID <= 4)
+        else if (buttonID >= TitleSelectAreaView.ButtonID.AreaPart01 && buttonID <= TitleSelectAreaView.ButtonID.AreaPart05)
         {
             switch (mode)
             {
@@ -766,7 +766,7 @@ public class TitleController : MonoBehaviour
             int showTrankId = (int)currUserSetting.userId.caseColor;
             // TrankW, TrankB and TrankP must stay next to each other in ObjectType. caseColor 0..2
             // selects which one is shown, and any other value hides all three.
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < (int)UserSettings.UserId.CaseColor.Max; i++)
             {
                 _objectList[i + (int)ObjectType.TrankW].SetActive(i == showTrankId);
             }
