@@ -171,33 +171,33 @@ public class TitleSelectAreaView : MonoBehaviour {
         _objectList[(int) ObjectType.BackBtn].SetActive(true);
 
         // 各オブジェクトのリフレッシュ
-        GameObject regionBtn = _objectList[(int) ObjectType.RegionSelect];
-        GameObject partBtn = _objectList[(int) ObjectType.PartSelect];
+        GameObject regionPanel = _objectList[(int) ObjectType.RegionSelect];
+        GameObject partPanel = _objectList[(int) ObjectType.PartSelect];
         
-        regionBtn.SetActive(true);
+        regionPanel.SetActive(true);
         
         // Slide only on a Part to Area change; from None, or in immediate mode, move the panels at
         // once so nothing animates in from a stale place.
         if ( _mode != SelectMode.Part || immediatelyMode ) {
-            partBtn.SetActive(false);
+            partPanel.SetActive(false);
             
-            Vector3 pos = partBtn.transform.position;
+            Vector3 pos = partPanel.transform.position;
             // 1500 puts the part panel off screen to the right; SetModeSelectPart uses the same
             // value in reverse for the region panel.
             pos.x = 1500;
-            partBtn.transform.position = pos;
+            partPanel.transform.position = pos;
             
-            pos = regionBtn.transform.position;
+            pos = regionPanel.transform.position;
             pos.x = 0;
-            regionBtn.transform.position = pos;
+            regionPanel.transform.position = pos;
         } else {
             // SpringPosition moves each panel toward target once enabled, which gives the slide
             // between the two pickers.
-            SpringPosition spr = partBtn.GetComponent<SpringPosition>();
+            SpringPosition spr = partPanel.GetComponent<SpringPosition>();
             spr.target.x = 1500;
             spr.enabled = true;
 
-            spr = regionBtn.GetComponent<SpringPosition>();
+            spr = regionPanel.GetComponent<SpringPosition>();
             spr.target.x = 0;
             spr.enabled = true;
         }
@@ -379,29 +379,29 @@ public class TitleSelectAreaView : MonoBehaviour {
 		_objectList[(int) ObjectType.BackBtn].SetActive(true);
 
         // 各オブジェクトのリフレッシュ
-        GameObject regionBtn = _objectList[(int) ObjectType.RegionSelect];
-        GameObject partBtn = _objectList[(int) ObjectType.PartSelect];
+        GameObject regionPanel = _objectList[(int) ObjectType.RegionSelect];
+        GameObject partPanel = _objectList[(int) ObjectType.PartSelect];
         
-        partBtn.SetActive(true);
+        partPanel.SetActive(true);
         
         // Slide only on an Area to Part change; otherwise snap, mirroring SetModeSelectArea with
         // the region panel sent to -1500.
         if ( _mode != SelectMode.Area || immediatelyMode ) {
-            regionBtn.SetActive(false);
+            regionPanel.SetActive(false);
             
-            Vector3 pos = regionBtn.transform.position;
+            Vector3 pos = regionPanel.transform.position;
             pos.x = -1500f;
-            regionBtn.transform.position = pos;
+            regionPanel.transform.position = pos;
             
-            pos = partBtn.transform.position;
+            pos = partPanel.transform.position;
             pos.x = 0f;
-            partBtn.transform.position = pos;
+            partPanel.transform.position = pos;
         } else {
-            SpringPosition spr = regionBtn.GetComponent<SpringPosition>();
+            SpringPosition spr = regionPanel.GetComponent<SpringPosition>();
             spr.target.x = -1500f;
             spr.enabled = true;
 
-            spr = partBtn.GetComponent<SpringPosition>();
+            spr = partPanel.GetComponent<SpringPosition>();
             spr.target.x = 0f;
             spr.enabled = true;
         }
@@ -459,9 +459,9 @@ public class TitleSelectAreaView : MonoBehaviour {
 		    
 		    GameObject partObj = _objectList[(int) ObjectType.Part1BtnSet + partIndex];
 		    // A missing ClearMedal child is skipped rather than treated as an error.
-		    Transform stamp = partObj.transform.Find("ClearMedal");
-		    if ( stamp != null ) {
-			    stamp.gameObject.SetActive( isClear );
+		    Transform clearMedal = partObj.transform.Find("ClearMedal");
+		    if ( clearMedal != null ) {
+			    clearMedal.gameObject.SetActive( isClear );
             }
         }
     
