@@ -275,7 +275,7 @@ public class TitleSelectAreaView : MonoBehaviour {
                 }
                 // 地域内の完了フラグを加味し、地域クリア済みかどうかを判定(MPは専用のフラグがある)
                 isClearedArea = settings.mapPuzzle.CategoryProgressStatus(
-                    (UserSettings.MapPuzzle.ProgressCategory) (20 + areaIndex)
+                    (UserSettings.MapPuzzle.ProgressCategory) ((int)UserSettings.MapPuzzle.ProgressCategory.ALL_ASIA + areaIndex)
                 ) == UserSettings.MapPuzzle.ProgressStatus.Accomplished;
 				break;
 			case TitleController.GameType.MQ:
@@ -327,7 +327,7 @@ public class TitleSelectAreaView : MonoBehaviour {
             	areaTrs.Find("ProgressMarkTitle/ProgressTitleJP").gameObject.SetActive(!isClearedArea && isJP);
 			}
 			
-			if ( areaIndex != 4 ) {
+			if ( areaIndex != (int)CountryArea.Oceania ) {
     			for ( int partIndex = 0 ; partIndex < 4 ; partIndex ++ ) {
     				// Marks are numbered from the far end, so partIndex 0 of a 4-part area uses
     				// ProgressMarks4.
@@ -475,22 +475,21 @@ public class TitleSelectAreaView : MonoBehaviour {
 
         if ( _mode != SelectMode.None )
         {
-            // Indexes are ObjectType values: EN title at odd 1,3,5,7 and JP at the next even
-            // number; -1 hides every title.
+            // Indexes are ObjectType values; -1 hides every title.
             int titleIndex = -1;
             switch ( _gameType )
             {
             case TitleController.GameType.FF:
-                titleIndex = isJP ? 2 : 1;
+                titleIndex = isJP ? (int)ObjectType.TitleFFJP : (int)ObjectType.TitleFFEN;
                 break;
             case TitleController.GameType.FQ:
-                titleIndex = isJP ? 4 : 3;
+                titleIndex = isJP ? (int)ObjectType.TitleFQJP : (int)ObjectType.TitleFQEN;
                 break;
             case TitleController.GameType.MP:
-                titleIndex = isJP ? 6 : 5;
+                titleIndex = isJP ? (int)ObjectType.TitleMPJP : (int)ObjectType.TitleMPEN;
                 break;
             case TitleController.GameType.MQ:
-                titleIndex = isJP ? 8 : 7;
+                titleIndex = isJP ? (int)ObjectType.TitleMQJP : (int)ObjectType.TitleMQEN;
                 break;
             }
             
