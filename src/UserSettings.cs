@@ -11,7 +11,7 @@ public class UserSettings
 	/// Full path of this user's encrypted data file, set from dBPath in the constructor and again
 	/// by Reset.
 	/// </summary>
-	private string _dirPath;						// データファイルのパス.
+	private string _filePath;						// データファイルのパス.
 	/// <summary>
 	/// While true and the data file exists, Synchronize refuses to write, so a file that could not
 	/// be read is not overwritten.
@@ -29,14 +29,14 @@ public class UserSettings
 	private MapPuzzle _mapPuzzle	= new MapPuzzle();	// MapPuzzle.
 	private FlagQuiz _flagQuiz	= new FlagQuiz();		// FlagQuiz.
 	private FlagFlash _flagFlash	= new FlagFlash();	// 国旗ショー.
-	private Sticker _stickerz	= new Sticker();		// ステッカー.
+	private Sticker _sticker	= new Sticker();		// ステッカー.
 
 	/// コンストラクタ.
 	public UserSettings(int userId,bool autoload = true)
 	{
 		_userId = new UserId(userId);
-		_dirPath = dBPath(userId);
-		if(autoload && File.Exists(_dirPath)) {
+		_filePath = dBPath(userId);
+		if(autoload && File.Exists(_filePath)) {
 			Load();
 		}
 	}
@@ -47,12 +47,12 @@ public class UserSettings
 		// Set first, so a read that throws or a header that does not match leaves it set and
 		// Synchronize will not overwrite the file.
 		_loadFaild = true;
-		if(!File.Exists(_dirPath)) {
+		if(!File.Exists(_filePath)) {
 			return false;
 		}
 
 		byte[] encrypted = null;
-		using(FileStream fs = new FileStream(_dirPath,FileMode.Open,FileAccess.Read)) {
+		using(FileStream fs = new FileStream(_filePath,FileMode.Open,FileAccess.Read)) {
 			encrypted = new byte[fs.Length];
 			fs.Read(encrypted,0,encrypted.Length);
 		}
@@ -99,7 +99,7 @@ public class UserSettings
 				adjustMemoryStreamPosition(msw);
 
 				storeMemoryStreamStatus(msw);
-				_stickerz.fromMemoryStream(msw);
+				_sticker.fromMemoryStream(msw);
 				adjustMemoryStreamPosition(msw);
 			}
 			msw.Close();
@@ -115,7 +115,7 @@ public class UserSettings
 		// A fresh instance built without autoload supplies default values for every field, so the
 		// defaults live in one place.
 		UserSettings initial = new UserSettings(userId.id,false);
-		_dirPath = initial._dirPath;
+		_filePath = initial._filePath;
 		_loadFaild = initial._loadFaild;
 		_nextBlockPositionOfMemoryStream = initial._nextBlockPositionOfMemoryStream;
 		_header = initial._header;
@@ -124,7 +124,7 @@ public class UserSettings
 		_mapPuzzle = initial.mapPuzzle;
 		_flagFlash = initial.flagFlash;
 		_flagQuiz = initial._flagQuiz;
-		_stickerz = initial._stickerz;
+		_sticker = initial._sticker;
 
 		// The new UserId has no pending image change, so Synchronize would not remove the photo.
 		// It is deleted here explicitly.
@@ -164,7 +164,7 @@ public class UserSettings
 	{
 		// If loading failed, writing is blocked so the unread file survives. Writing is allowed
 		// when no file exists yet.
-		if(File.Exists(_dirPath) && _loadFaild) {
+		if(File.Exists(_filePath) && _loadFaild) {
 			return false;
 		}
 
@@ -202,7 +202,7 @@ public class UserSettings
 				msw.WriteInt32(bytes.Length);
 				msw.WriteByte(bytes);
 			}
-			using(MemoryStream block = _stickerz.toMemoryStream()) {
+			using(MemoryStream block = _sticker.toMemoryStream()) {
 				byte[] bytes = block.ToArray();
 				msw.WriteInt32(bytes.Length);
 				msw.WriteByte(bytes);
@@ -216,7 +216,7 @@ public class UserSettings
 		}
 
 		// FileMode.Create truncates any existing file, so the whole file is replaced on each save.
-		using(FileStream fs = new FileStream(_dirPath,FileMode.Create,FileAccess.Write)) {
+		using(FileStream fs = new FileStream(_filePath,FileMode.Create,FileAccess.Write)) {
 			fs.Write(encrypted,0,encrypted.Length);
 		}
 
@@ -245,7 +245,7 @@ public class UserSettings
 	public MapPuzzle mapPuzzle	{ get { return _mapPuzzle; } }
 	public FlagQuiz flagQuiz	{ get { return _flagQuiz; } }
 	public FlagFlash flagFlash	{ get { return _flagFlash; } }
-	public Sticker sticker		{ get { return _stickerz; } }
+	public Sticker sticker		{ get { return _sticker; } }
 
 	/// 文字列に変換する.
 	public override string ToString()
