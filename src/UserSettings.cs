@@ -415,9 +415,7 @@ public class UserSettings
 			// LoadImage resizes the texture to the decoded image, so the 0x0 starting size doesn't
 			// matter.
 			var tex	= new Texture2D(0,0);
-			bool ret = tex.LoadImage(blob);
-			
-			return ret ? tex : null;
+			return tex.LoadImage(blob) ? tex : null;
 		}
 
 		/// コンストラクタ.
@@ -1074,7 +1072,7 @@ public class UserSettings
 			msw.WriteInt32(_version);
 			msw.WriteInt32(_stickers.Count);
 			for(int i=0;i<_stickers.Count;i++) {
-				msw.WriteInt32((int)_stickers[i]);
+				msw.WriteInt32(_stickers[i]);
 			}
 			msw.Close();
 			
