@@ -564,14 +564,14 @@ public class UserSettings
 
 		
 		// ステージ攻略状況リスト.
-		private List<ProgressStatus> _progressions = new List<ProgressStatus>(25);
+		private List<ProgressStatus> _progressions = new List<ProgressStatus>((int)ProgressCategory.MAX);
 		
 		/// コンストラクタ.
 		public MapQuiz()
 		{
 			// Makes every category index valid before anything is loaded, so Change and
 			// CategoryProgressStatus don't throw.
-			for(int i=0;i<25;i++) {
+			for(int i=0;i<(int)ProgressCategory.MAX;i++) {
 				_progressions.Add(ProgressStatus.UnAccomplished);
 			}
 		}
@@ -703,13 +703,13 @@ public class UserSettings
 		
 		
 		// ステージ攻略状況リスト.
-		private List<ProgressStatus> _progressions = new List<ProgressStatus>(25);
+		private List<ProgressStatus> _progressions = new List<ProgressStatus>((int)ProgressCategory.MAX);
 		
 		/// コンストラクタ.
 		public MapPuzzle()
 		{
 			// Makes every category index valid before anything is loaded.
-			for(int i=0;i<25;i++) {
+			for(int i=0;i<(int)ProgressCategory.MAX;i++) {
 				_progressions.Add(ProgressStatus.UnAccomplished);
 			}
 		}
@@ -840,13 +840,13 @@ public class UserSettings
 		
 		
 		// ステージ攻略状況リスト.
-		private List<ProgressStatus> _progressions = new List<ProgressStatus>(25);
+		private List<ProgressStatus> _progressions = new List<ProgressStatus>((int)ProgressCategory.MAX);
 		
 		/// コンストラクタ.
 		public FlagQuiz()
 		{
 			// Makes every category index valid before anything is loaded.
-			for(int i=0;i<25;i++) {
+			for(int i=0;i<(int)ProgressCategory.MAX;i++) {
 				_progressions.Add(ProgressStatus.UnAccomplished);
 			}
 		}
