@@ -38,25 +38,25 @@ namespace Stamp {
 
 		public static bool IsCompleteMP(CountryArea area) {
 			UserSettings.MapPuzzle mapPuzzle = SharedSettings.currentUser.mapPuzzle;
-			// ALL_ASIA is enum index 20 and the ALL_ entries follow in order, so 20 plus the
+			// The ALL_ entries follow ALL_ASIA in order, so ALL_ASIA plus the
 			// area's value selects a region-wide category. This matches only while CountryArea's
 			// values follow that order.
-			UserSettings.MapPuzzle.ProgressCategory category = (UserSettings.MapPuzzle.ProgressCategory)(20 + (int)area);
+			UserSettings.MapPuzzle.ProgressCategory category = (UserSettings.MapPuzzle.ProgressCategory)((int)UserSettings.MapPuzzle.ProgressCategory.ALL_ASIA + (int)area);
 			return (mapPuzzle.CategoryProgressStatus(category) == UserSettings.MapPuzzle.ProgressStatus.Accomplished);
 		}
 
 		public static bool IsCompleteMQ(CountryArea area) {
 			UserSettings.MapQuiz mapQuiz = SharedSettings.currentUser.mapQuiz;
-			// Same mapping as the map puzzle: index 20 plus the area's value gives a region-wide
+			// Same mapping as the map puzzle: ALL_ASIA plus the area's value gives a region-wide
 			// MapQuiz category.
-			UserSettings.MapQuiz.ProgressCategory category = (UserSettings.MapQuiz.ProgressCategory)(20 + (int)area);
+			UserSettings.MapQuiz.ProgressCategory category = (UserSettings.MapQuiz.ProgressCategory)((int)UserSettings.MapQuiz.ProgressCategory.ALL_ASIA + (int)area);
 			return (mapQuiz.CategoryProgressStatus(category) == UserSettings.MapQuiz.ProgressStatus.Accomplished);
 		}
 
 		public static bool IsCompleteFQ(CountryArea area) {
 			UserSettings.FlagQuiz flagQuiz = SharedSettings.currentUser.flagQuiz;
-			// Same mapping: index 20 plus the area's value gives a region-wide FlagQuiz category.
-			UserSettings.FlagQuiz.ProgressCategory category = (UserSettings.FlagQuiz.ProgressCategory)(20 + (int)area);
+			// Same mapping: ALL_ASIA plus the area's value gives a region-wide FlagQuiz category.
+			UserSettings.FlagQuiz.ProgressCategory category = (UserSettings.FlagQuiz.ProgressCategory)((int)UserSettings.FlagQuiz.ProgressCategory.ALL_ASIA + (int)area);
 			return (flagQuiz.CategoryProgressStatus(category) == UserSettings.FlagQuiz.ProgressStatus.Accomplished);
 		}
 	}
