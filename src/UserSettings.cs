@@ -507,7 +507,6 @@ public class UserSettings
 		}
 	}
 
-	// #04fix ステージ攻略状況データベースのクラスを追加
 	// MapQuizのマップ攻略状況クラス.
 	public class MapQuiz
 	{
@@ -648,8 +647,6 @@ public class UserSettings
 		
 	}
 
-	// #04fix ステージ攻略状況データベースのクラスを追加
-	// #6894 ステージ名の変更
 	// MapPuzzleのマップ攻略状況クラス.
 	public class MapPuzzle
 	{
@@ -784,7 +781,6 @@ public class UserSettings
 		
 	}
 
-	// #04fix ステージ攻略状況データベースのクラスを追加
 	/// FlagQuizのマップ攻略状況クラス.
 	public class FlagQuiz
 	{
@@ -1016,7 +1012,6 @@ public class UserSettings
 		}
 	}
 
-	// #04fix ステージ攻略状況データベースのクラスを追加
 	/// ステッカーのマップ攻略状況クラス.
 	public class Sticker
 	{

@@ -69,7 +69,7 @@ public class SGFlagObject : MonoBehaviour {
 	// alpha effect
 	private float _alphaValue = 0.0f;
 	
-	// ------ values of F301 ----------
+	// ------ fade while a flag is pressed; default collider size ----------
 	private float _eventAlpha = 1f;
 	private static readonly Vector3 _basicSize				= new Vector3(1f, 1f, 0.1f);
 	private static float _globalEventAlpha = 1f;

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System;
 
-/// #6884 全てのステッカーを取ったかどうか
-/// #6894 全てのステッカーステージをクリアしたかどうか
+/// 全てのステッカーを取ったかどうか
+/// 全てのステッカーステージをクリアしたかどうか
 namespace Stamp {
 	public enum GameCode {
 		MP,
