@@ -161,7 +161,7 @@ public class TitleController : MonoBehaviour
         _fadeAudio = FadeAudioSource.GetThisComponent(gameObject);
 
         // ロゴ
-        bool isJapaness = (commonSettings.language == SystemLanguage.Japanese ? true : false);
+        bool isJapaness = commonSettings.language == SystemLanguage.Japanese;
         if (_objectList[(int)ObjectType.LogoEn])
         {
             _objectList[(int)ObjectType.LogoEn].SetActive(!isJapaness);
@@ -581,7 +581,7 @@ public class TitleController : MonoBehaviour
                     commonSettings.language = _language;
                     commonSettings.Synchronize();
                     CountriesInfo.SharedInstance.SetLanguageFromSettings();
-                    bool isJapanese = (_language == SystemLanguage.Japanese ? true : false);
+                    bool isJapanese = _language == SystemLanguage.Japanese;
                     if (_objectList[(int)ObjectType.LogoEn])
                     {
                         _objectList[(int)ObjectType.LogoEn].SetActive(!isJapanese);
@@ -669,7 +669,7 @@ public class TitleController : MonoBehaviour
         }
 
         // MPの時の地域切り替えボタンはここでそのまま地域が変わる。
-        else if ((int)buttonID >= 0 && (int)buttonID <= 4)
+        else if (buttonID >= TitleSelectAreaView.ButtonID.AreaPart01 && buttonID <= TitleSelectAreaView.ButtonID.AreaPart05)
         {
             switch (mode)
             {
@@ -766,7 +766,7 @@ public class TitleController : MonoBehaviour
             int showTrankId = (int)currUserSetting.userId.caseColor;
             // TrankW, TrankB and TrankP must stay next to each other in ObjectType. caseColor 0..2
             // selects which one is shown, and any other value hides all three.
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < (int)UserSettings.UserId.CaseColor.Max; i++)
             {
                 _objectList[i + (int)ObjectType.TrankW].SetActive(i == showTrankId);
             }
@@ -791,8 +791,8 @@ public class TitleController : MonoBehaviour
 
     private void CloseNewFeatureDialogButtonOnClick()
     {
-        GameObject gameObject = _objectList[(int)ObjectType.NewFeatureDialog];
-        if (gameObject == null)
+        GameObject newFeatureDialog = _objectList[(int)ObjectType.NewFeatureDialog];
+        if (newFeatureDialog == null)
         {
             return;
         }

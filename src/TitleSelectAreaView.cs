@@ -171,33 +171,33 @@ public class TitleSelectAreaView : MonoBehaviour {
         _objectList[(int) ObjectType.BackBtn].SetActive(true);
 
         // 各オブジェクトのリフレッシュ
-        GameObject regionBtn = _objectList[(int) ObjectType.RegionSelect];
-        GameObject partBtn = _objectList[(int) ObjectType.PartSelect];
+        GameObject regionPanel = _objectList[(int) ObjectType.RegionSelect];
+        GameObject partPanel = _objectList[(int) ObjectType.PartSelect];
         
-        regionBtn.SetActive(true);
+        regionPanel.SetActive(true);
         
         // Slide only on a Part to Area change; from None, or in immediate mode, move the panels at
         // once so nothing animates in from a stale place.
         if ( _mode != SelectMode.Part || immediatelyMode ) {
-            partBtn.SetActive(false);
+            partPanel.SetActive(false);
             
-            Vector3 pos = partBtn.transform.position;
+            Vector3 pos = partPanel.transform.position;
             // 1500 puts the part panel off screen to the right; SetModeSelectPart uses the same
             // value in reverse for the region panel.
             pos.x = 1500;
-            partBtn.transform.position = pos;
+            partPanel.transform.position = pos;
             
-            pos = regionBtn.transform.position;
+            pos = regionPanel.transform.position;
             pos.x = 0;
-            regionBtn.transform.position = pos;
+            regionPanel.transform.position = pos;
         } else {
             // SpringPosition moves each panel toward target once enabled, which gives the slide
             // between the two pickers.
-            SpringPosition spr = partBtn.GetComponent<SpringPosition>();
+            SpringPosition spr = partPanel.GetComponent<SpringPosition>();
             spr.target.x = 1500;
             spr.enabled = true;
 
-            spr = regionBtn.GetComponent<SpringPosition>();
+            spr = regionPanel.GetComponent<SpringPosition>();
             spr.target.x = 0;
             spr.enabled = true;
         }
@@ -275,7 +275,7 @@ public class TitleSelectAreaView : MonoBehaviour {
                 }
                 // 地域内の完了フラグを加味し、地域クリア済みかどうかを判定(MPは専用のフラグがある)
                 isClearedArea = settings.mapPuzzle.CategoryProgressStatus(
-                    (UserSettings.MapPuzzle.ProgressCategory) (20 + areaIndex)
+                    (UserSettings.MapPuzzle.ProgressCategory) ((int)UserSettings.MapPuzzle.ProgressCategory.ALL_ASIA + areaIndex)
                 ) == UserSettings.MapPuzzle.ProgressStatus.Accomplished;
 				break;
 			case TitleController.GameType.MQ:
@@ -327,7 +327,7 @@ public class TitleSelectAreaView : MonoBehaviour {
             	areaTrs.Find("ProgressMarkTitle/ProgressTitleJP").gameObject.SetActive(!isClearedArea && isJP);
 			}
 			
-			if ( areaIndex != 4 ) {
+			if ( areaIndex != (int)CountryArea.Oceania ) {
     			for ( int partIndex = 0 ; partIndex < 4 ; partIndex ++ ) {
     				// Marks are numbered from the far end, so partIndex 0 of a 4-part area uses
     				// ProgressMarks4.
@@ -379,29 +379,29 @@ public class TitleSelectAreaView : MonoBehaviour {
 		_objectList[(int) ObjectType.BackBtn].SetActive(true);
 
         // 各オブジェクトのリフレッシュ
-        GameObject regionBtn = _objectList[(int) ObjectType.RegionSelect];
-        GameObject partBtn = _objectList[(int) ObjectType.PartSelect];
+        GameObject regionPanel = _objectList[(int) ObjectType.RegionSelect];
+        GameObject partPanel = _objectList[(int) ObjectType.PartSelect];
         
-        partBtn.SetActive(true);
+        partPanel.SetActive(true);
         
         // Slide only on an Area to Part change; otherwise snap, mirroring SetModeSelectArea with
         // the region panel sent to -1500.
         if ( _mode != SelectMode.Area || immediatelyMode ) {
-            regionBtn.SetActive(false);
+            regionPanel.SetActive(false);
             
-            Vector3 pos = regionBtn.transform.position;
+            Vector3 pos = regionPanel.transform.position;
             pos.x = -1500f;
-            regionBtn.transform.position = pos;
+            regionPanel.transform.position = pos;
             
-            pos = partBtn.transform.position;
+            pos = partPanel.transform.position;
             pos.x = 0f;
-            partBtn.transform.position = pos;
+            partPanel.transform.position = pos;
         } else {
-            SpringPosition spr = regionBtn.GetComponent<SpringPosition>();
+            SpringPosition spr = regionPanel.GetComponent<SpringPosition>();
             spr.target.x = -1500f;
             spr.enabled = true;
 
-            spr = partBtn.GetComponent<SpringPosition>();
+            spr = partPanel.GetComponent<SpringPosition>();
             spr.target.x = 0f;
             spr.enabled = true;
         }
@@ -459,9 +459,9 @@ public class TitleSelectAreaView : MonoBehaviour {
 		    
 		    GameObject partObj = _objectList[(int) ObjectType.Part1BtnSet + partIndex];
 		    // A missing ClearMedal child is skipped rather than treated as an error.
-		    Transform stamp = partObj.transform.Find("ClearMedal");
-		    if ( stamp != null ) {
-			    stamp.gameObject.SetActive( isClear );
+		    Transform clearMedal = partObj.transform.Find("ClearMedal");
+		    if ( clearMedal != null ) {
+			    clearMedal.gameObject.SetActive( isClear );
             }
         }
     
@@ -475,22 +475,21 @@ public class TitleSelectAreaView : MonoBehaviour {
 
         if ( _mode != SelectMode.None )
         {
-            // Indexes are ObjectType values: EN title at odd 1,3,5,7 and JP at the next even
-            // number; -1 hides every title.
+            // Indexes are ObjectType values; -1 hides every title.
             int titleIndex = -1;
             switch ( _gameType )
             {
             case TitleController.GameType.FF:
-                titleIndex = isJP ? 2 : 1;
+                titleIndex = isJP ? (int)ObjectType.TitleFFJP : (int)ObjectType.TitleFFEN;
                 break;
             case TitleController.GameType.FQ:
-                titleIndex = isJP ? 4 : 3;
+                titleIndex = isJP ? (int)ObjectType.TitleFQJP : (int)ObjectType.TitleFQEN;
                 break;
             case TitleController.GameType.MP:
-                titleIndex = isJP ? 6 : 5;
+                titleIndex = isJP ? (int)ObjectType.TitleMPJP : (int)ObjectType.TitleMPEN;
                 break;
             case TitleController.GameType.MQ:
-                titleIndex = isJP ? 8 : 7;
+                titleIndex = isJP ? (int)ObjectType.TitleMQJP : (int)ObjectType.TitleMQEN;
                 break;
             }
             
