@@ -4,10 +4,10 @@ using UnityEngine;
 public static class SGCountryOmitter
 {
 	/// <summary>
-	/// Returns true when the country number is in the list, so the check is kept, not skipped.
+	/// Returns true when the country number is not in the list, so the flag is skipped; listed countries keep it.
 	/// </summary>
 	public static bool isOmit(Country country){
-		int[] removeArray = {119,
+		int[] keptCountryNumbers = {119,
 			43,
 			101,
 			19,
@@ -30,6 +30,6 @@ public static class SGCountryOmitter
 		};
 		
 		// Note the negation: listed numbers return false.
-		return !(Array.Exists(removeArray,id=>{ return id==country.countryNumber;}));
+		return !(Array.Exists(keptCountryNumbers,id=>{ return id==country.countryNumber;}));
 	}
 }
