@@ -63,14 +63,14 @@ public class PGParentalGate : MonoBehaviour
 	public static GameObject AddInstance( Transform tronsform )
 	{
 		// Resource load
-		Object _resouceObj = ResourcesEx.Load("ParentalGate/PGDialog", typeof(Object) );
+		Object prefab = ResourcesEx.Load("ParentalGate/PGDialog", typeof(Object) );
 		
-		if( _resouceObj != null )
+		if( prefab != null )
 		{
-			GameObject _anotherPanel = (GameObject)Instantiate( _resouceObj );
-			_anotherPanel.transform.parent = tronsform;
+			GameObject gate = (GameObject)Instantiate( prefab );
+			gate.transform.parent = tronsform;
 			
-			return _anotherPanel;
+			return gate;
 		}
 		
 		else
@@ -171,7 +171,7 @@ public class PGParentalGate : MonoBehaviour
 		int answerNumber = -1;
 		if (int.TryParse(answerNumberStr, out answerNumber))
 		{
-			string inputNumberStr = _requestNumber.Substring(_countOfCorrectAnswers, 1);
+			string expectedDigit = _requestNumber.Substring(_countOfCorrectAnswers, 1);
 			
 			// Add space if there are letters
 			if( _inputNumberLabel.text.Length <= 0 )
@@ -184,7 +184,7 @@ public class PGParentalGate : MonoBehaviour
 			}
 			
 			// Is correct answer ?
-			if( answerNumberStr == inputNumberStr )
+			if( answerNumberStr == expectedDigit )
 			{
 				// Is finished ?
 				if( ++_countOfCorrectAnswers >= _requestNumber.Length )
@@ -316,13 +316,13 @@ public class PGParentalGate : MonoBehaviour
 			int currentInenx = (int)(_vibrationTimer / 0.035f);
 			
 			// The amplitude fades linearly to zero over the shake.
-			float currentKf = 1.0f - _vibrationTimer / interval;			// decrease
-			float nextCurrentKf = ( _vibrationTimer - currentInenx * 0.035f ) / 0.035f;	// increase
+			float amplitude = 1.0f - _vibrationTimer / interval;			// decrease
+			float keyframeT = ( _vibrationTimer - currentInenx * 0.035f ) / 0.035f;	// increase
 			
 			_transform.localPosition = (Vector3)(_baseLocalPosition
-			+ CYREVIK.Tween.InterpVector2(CYREVIK.TweenF.CurveSineEaseInOut, nextCurrentKf,
+			+ CYREVIK.Tween.InterpVector2(CYREVIK.TweenF.CurveSineEaseInOut, keyframeT,
 			                          _vibrationPositions[currentInenx % _vibrationPositions.Length],
-			                          _vibrationPositions[(currentInenx + 1) % _vibrationPositions.Length]) * currentKf);
+			                          _vibrationPositions[(currentInenx + 1) % _vibrationPositions.Length]) * amplitude);
 		}
 	}
 	
