@@ -9,10 +9,10 @@ namespace Passport
 		/// <summary>
 		/// A single shared draft holds the popup edits until Apply or Reset.
 		/// </summary>
-		static PassportTemporarySettings _this = new PassportTemporarySettings();
+		static PassportTemporarySettings _shared = new PassportTemporarySettings();
 		public static PassportTemporarySettings shared
 		{
-			get { return _this; }
+			get { return _shared; }
 		}
 
 		public string name { get; set; }
