@@ -62,14 +62,14 @@ public class PassportDialog : MonoBehaviour
 		PassportSceneHirarchy.ChangeBtn().gameObject.SetActive(false);
 
 		// In _Update mode the popup opens at page10; otherwise it opens at page0.
-		var addPageIndex = PassportTemporarySettings.createMode == CreateMode._Update ? 10 : 0;
+		var firstPageIndex = PassportTemporarySettings.createMode == CreateMode._Update ? 10 : 0;
 
 		// ポップアップを表示
 		PassportSceneHirarchy.Popup().gameObject.SetActive(true);
 		// In Create mode there is no close button, so the popup can only be left by creating the
 		// booklet.
 		PassportSceneHirarchy.PopupCloseButton().gameObject.SetActive(PassportTemporarySettings.createMode != CreateMode.Create);
-		PassportSceneHirarchy.PopupPage(addPageIndex).gameObject.SetActive(true);
+		PassportSceneHirarchy.PopupPage(firstPageIndex).gameObject.SetActive(true);
 
 		PassportSceneHirarchy.BackButton().gameObject.SetActive(false);
 
