@@ -70,9 +70,9 @@ public class PassportPageTurn : MonoBehaviour
 		// showing.
 		if (_page == 0 && _isFrontSide)
 		{
-			var rotation = _passport.FindChild("Page0");
+			var pageTransform = _passport.FindChild("Page0");
 			StopAllCoroutines();
-			StartCoroutine(DoTurn(_duration, rotation, null, true));
+			StartCoroutine(DoTurn(_duration, pageTransform, null, true));
 			
 			_page = 1;
 			_isFrontSide = true;
@@ -100,7 +100,7 @@ public class PassportPageTurn : MonoBehaviour
         if (_page == 0)
             return;
 
-        Transform rotation = null;
+        Transform pageTransform = null;
         Camera camera = null;
 
         if (forward && HasNextPage())
@@ -108,9 +108,9 @@ public class PassportPageTurn : MonoBehaviour
             camera = _camera;
             if (_isFrontSide)
             {
-                // Only a front side turns a physical page forward. On a back side, rotation stays
+                // Only a front side turns a physical page forward. On a back side, pageTransform stays
                 // null and only the camera moves.
-                rotation = _passport.FindChild("Page" + _page);
+                pageTransform = _passport.FindChild("Page" + _page);
             }
         }
 
@@ -119,17 +119,17 @@ public class PassportPageTurn : MonoBehaviour
             camera = _camera;
             if (!_isFrontSide)
             {
-                rotation = _passport.FindChild("Page" + _page);
+                pageTransform = _passport.FindChild("Page" + _page);
             }
         }
 
         // If neither a page nor the camera moves, nothing happens and the state is left unchanged.
-        if (!rotation && !camera)
+        if (!pageTransform && !camera)
             return;
 
 
         StopAllCoroutines();
-        StartCoroutine(DoTurn(_duration, rotation, camera, forward));
+        StartCoroutine(DoTurn(_duration, pageTransform, camera, forward));
 
         // State is updated right after the coroutine starts; DoTurn waits one frame first, so its
         // start event already sees the new _page and side.
@@ -147,7 +147,7 @@ public class PassportPageTurn : MonoBehaviour
         UpdateButton();
     }
 
-    IEnumerator DoTurn(float duration, Transform rotation, Camera camera, bool forward)
+    IEnumerator DoTurn(float duration, Transform pageTransform, Camera camera, bool forward)
     {
         _isTurning = true;
 
@@ -156,7 +156,7 @@ public class PassportPageTurn : MonoBehaviour
             OnStartPageTurn(_page, _isFrontSide, forward);
         }
 
-        // These defaults are used only when rotation or camera is null; the matching branches
+        // These defaults are used only when pageTransform or camera is null; the matching branches
         // below skip them then.
         var fromRot = Quaternion.identity;
         var toRot = Quaternion.identity;
@@ -165,11 +165,11 @@ public class PassportPageTurn : MonoBehaviour
         var fromCameraPos = Vector3.zero;
         var toCameraPos = Vector3.zero;
 
-        if (rotation)
+        if (pageTransform)
         {
-            fromRot = rotation.localRotation;
+            fromRot = pageTransform.localRotation;
             toRot = forward ? Quaternion.Euler(new Vector3(-180.0f, 0, 0)) : Quaternion.identity;
-            fromPos = rotation.localPosition;
+            fromPos = pageTransform.localPosition;
             toPos = fromPos;
             // Flipping z mirrors the page to the other side of the spine during the turn.
             toPos.z = -toPos.z;
@@ -181,10 +181,10 @@ public class PassportPageTurn : MonoBehaviour
             toCameraPos = fromCameraPos;
             // The camera goes up when a page turns forward or when a camera-only step goes back;
             // otherwise it goes down.
-            toCameraPos.y = (forward && rotation != null || !forward && rotation == null) ? _upperYCamera : _lowerYCamera;
+            toCameraPos.y = (forward && pageTransform != null || !forward && pageTransform == null) ? _upperYCamera : _lowerYCamera;
         }
 
-        if (rotation == null)
+        if (pageTransform == null)
         {
             // A camera-only move takes half the time, for example 1 second for the default 2.0.
             duration *= 0.5f;
@@ -204,10 +204,10 @@ public class PassportPageTurn : MonoBehaviour
             if (t >= 1.0f)
                 break;
 
-            if (rotation)
+            if (pageTransform)
             {
-                rotation.localRotation = Quaternion.Slerp(fromRot, toRot, t);
-                rotation.localPosition = Vector3.Lerp(fromPos, toPos, t);
+                pageTransform.localRotation = Quaternion.Slerp(fromRot, toRot, t);
+                pageTransform.localPosition = Vector3.Lerp(fromPos, toPos, t);
 
                 // The turn sound plays once, halfway through a page rotation; camera-only moves
                 // are silent.
@@ -227,10 +227,10 @@ public class PassportPageTurn : MonoBehaviour
         }
 
         // The loop stops before t reaches 1, so the final pose is set exactly here.
-        if (rotation)
+        if (pageTransform)
         {
-            rotation.localRotation = toRot;
-            rotation.localPosition = toPos;
+            pageTransform.localRotation = toRot;
+            pageTransform.localPosition = toPos;
         }
 
         if (camera)
