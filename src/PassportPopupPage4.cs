@@ -110,14 +110,14 @@ public class PassportPopupPage4 : PassportPopupPageBase
         // scale and +1 offset used for the preview.
         if (isWebCameraFlipping)
         {
-            var current = new Color[colors.Length];
-            var lastIndex = current.Length - 1;
+            var reversed = new Color[colors.Length];
+            var lastIndex = reversed.Length - 1;
             foreach (var color in colors)
             {
-                current[lastIndex] = color;
+                reversed[lastIndex] = color;
                 lastIndex -= 1;
             }
-            tex.SetPixels(current);
+            tex.SetPixels(reversed);
         }
         else
         {
