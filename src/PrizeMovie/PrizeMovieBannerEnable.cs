@@ -18,22 +18,22 @@ namespace PrizeMovie {
 
 		// Update is called once per frame
 		void Update () {
-			var ins = Chizuko.theInstance;
+			var chizuko = Chizuko.theInstance;
 			// With no Chizuko instance the dialog counts as hidden.
-			bool b = ins == null ? true : ! ins.isShow;
-			if (b) {
-				b = ! PrizeMovieLoader.isMovieEventMode;
+			bool showBanner = chizuko == null ? true : ! chizuko.isShow;
+			if (showBanner) {
+				showBanner = ! PrizeMovieLoader.isMovieEventMode;
 			}
-			if (b) {
-				b = SceneHierarchy.sceeenBack.gameObject.activeSelf;
+			if (showBanner) {
+				showBanner = SceneHierarchy.sceeenBack.gameObject.activeSelf;
 			}
 
 			// Only writes SetActive when the result changes, not every frame.
-			if (b == _prevBannerActive) {
+			if (showBanner == _prevBannerActive) {
 				return;
 			}
 
-			_prevBannerActive = b;
+			_prevBannerActive = showBanner;
 			_banner.SetActive(_prevBannerActive);
 		}
 	}
