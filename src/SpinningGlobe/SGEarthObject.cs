@@ -53,8 +53,8 @@ namespace SpinningGlobe
 		
 		private SGMainCameraController _cameraController;
 
-		private Material _earthMateria1;
-		private Material _earthMateria2;
+		private Material _realMaterial;
+		private Material _borderMaterial;
 
 		// Use this for initialization
 		void Start ()
@@ -65,8 +65,8 @@ namespace SpinningGlobe
 		}
 
 		private void adjustPlatform(){
-			if(_earthMateria1 == null){
-				_earthMateria1 = renderer.sharedMaterial;
+			if(_realMaterial == null){
+				_realMaterial = renderer.sharedMaterial;
 			}
 			ChangeMaterial(MaterialType.Real);
 
@@ -177,14 +177,14 @@ namespace SpinningGlobe
 
 			switch(materialType){
 				case MaterialType.Real:
-					renderer.material = _earthMateria1;
+					renderer.material = _realMaterial;
 					break;
 
 				case MaterialType.NationalBorder:
-					if(_earthMateria2 == null){
-						_earthMateria2 = ResourcesEx.Load("SG/EarthMap_B") as Material;	
+					if(_borderMaterial == null){
+						_borderMaterial = ResourcesEx.Load("SG/EarthMap_B") as Material;	
 					}
-					renderer.material = _earthMateria2;
+					renderer.material = _borderMaterial;
 
 					break;
 			}
