@@ -14,7 +14,7 @@ namespace SpinningGlobe
 		private SGFlagObject[] _flagObjArray;
 
 		
-		private List<int> _generateCountryIDArray = new List<int>();
+		private List<int> _firstPassCountryNumbers = new List<int>();
 
 		// Use this for initialization
 		void Start ()
@@ -55,14 +55,14 @@ namespace SpinningGlobe
 
 				// Only countries within 30 degrees of the starting view longitude are made in the
 				// first pass; 0 vs 360 wrapping is not handled by this difference.
-				float l1 =  CYREVIK.MathfEx.RoundAngle360(180.0f - country.longitude);
-				float l2 =  CYREVIK.MathfEx.RoundAngle360(SGEarthObject.defaultAngleY);
+				float flagLongitude =  CYREVIK.MathfEx.RoundAngle360(180.0f - country.longitude);
+				float viewLongitude =  CYREVIK.MathfEx.RoundAngle360(SGEarthObject.defaultAngleY);
 
-				if(Mathf.Abs(l1 - l2) > 30.0f){
+				if(Mathf.Abs(flagLongitude - viewLongitude) > 30.0f){
 					continue;
 				}
 
-				_generateCountryIDArray.Add(country.countryNumber);
+				_firstPassCountryNumbers.Add(country.countryNumber);
 				instantiateFlag(country, flagIndex);
 			}
 
@@ -78,7 +78,7 @@ namespace SpinningGlobe
 				Country country = CountriesInfo.SharedInstance.GetCountryWithID(flagIndex);
 				// Skips flags the first pass already made; culled countries made here are hidden,
 				// not skipped.
-				if(_generateCountryIDArray.Contains(country.countryNumber)){
+				if(_firstPassCountryNumbers.Contains(country.countryNumber)){
 					continue;
 				}
 				
