@@ -7,7 +7,7 @@ using UnityEngine;
 public static class MapCommonControls
 {
 	// Get the AABB mesh size
-	public static Vector3 GetMeshSize( GameObject objectName){
+	public static Vector3 GetMeshSize( GameObject root){
 		Vector3 rMaxV3 = Vector3.zero;
 		Vector3 rMinV3 = Vector3.zero;
 		Vector3 rMaxV3Ex = Vector3.zero;
@@ -16,8 +16,8 @@ public static class MapCommonControls
 		
 		// Each direct child needs a MeshFilter somewhere beneath it; only children with vertices
 		// widen the box.
-		for(int i = 0; i < objectName.transform.childCount; ++i){
-			GameObject i_obj = objectName.transform.GetChild(i).gameObject;
+		for(int i = 0; i < root.transform.childCount; ++i){
+			GameObject i_obj = root.transform.GetChild(i).gameObject;
 			Mesh iMesh = i_obj.GetComponentInChildren<MeshFilter>().mesh;
 			if(iMesh.vertices.Length <= 0){		// If there is not a mesh, skip the object
 				continue;
@@ -58,35 +58,35 @@ public static class MapCommonControls
 		return rV3;
 	}
 	
-	public static void setSplineColor( GameObject objectName, Color _setColor ){
-		RageSpline[] aC_RS = objectName.GetComponentsInChildren<RageSpline>();
+	public static void setSplineColor( GameObject root, Color _setColor ){
+		RageSpline[] splines = root.GetComponentsInChildren<RageSpline>();
 		
-		for(int i = 0; i < aC_RS.Length; i++ ) {
+		for(int i = 0; i < splines.Length; i++ ) {
 			// Splines on layer 16 keep their fill colour.
-			if( aC_RS[i].gameObject.layer != 16 )/*Ignore RaycastPlane-userinfo_set1*/ {
-				aC_RS[i].gameObject.GetComponent<RageSpline>().SetFillColor1( _setColor );
-				aC_RS[i].gameObject.GetComponent<RageSpline>().RefreshMesh();
+			if( splines[i].gameObject.layer != 16 )/*Ignore RaycastPlane-userinfo_set1*/ {
+				splines[i].gameObject.GetComponent<RageSpline>().SetFillColor1( _setColor );
+				splines[i].gameObject.GetComponent<RageSpline>().RefreshMesh();
 			}
 		}
 		
 	}
 	
-	public static void setSplineAlpha( GameObject objectName, float _alpha)
+	public static void setSplineAlpha( GameObject root, float _alpha)
 	{
-		RageSpline[] aC_RS = objectName.GetComponentsInChildren<RageSpline>();
+		RageSpline[] splines = root.GetComponentsInChildren<RageSpline>();
 		
-		for(int i = 0; i < aC_RS.Length; i++ ) 
+		for(int i = 0; i < splines.Length; i++ ) 
 		{
 			//-- color
-			Color _col = aC_RS[i].gameObject.GetComponent<RageSpline>().fillColor1;
+			Color _col = splines[i].gameObject.GetComponent<RageSpline>().fillColor1;
 			
 			// Only alpha changes; the existing fill colour is kept, and unlike setSplineColor no
 			// layer is skipped.
 			_col.a = _alpha;
 			
 			
-			aC_RS[i].gameObject.GetComponent<RageSpline>().SetFillColor1( _col );
-			aC_RS[i].gameObject.GetComponent<RageSpline>().RefreshMesh();
+			splines[i].gameObject.GetComponent<RageSpline>().SetFillColor1( _col );
+			splines[i].gameObject.GetComponent<RageSpline>().RefreshMesh();
 		}
 	}
 	
