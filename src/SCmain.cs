@@ -83,7 +83,7 @@ public class SCmain : MonoBehaviour {
 	float timeMarkerB;
 	private bool sceneChangeSwitchOn;
 
-	public static AudioListener mInstance;
+	public static AudioListener audioListener;
 	
 	
 	void Awake () {
@@ -247,10 +247,10 @@ public class SCmain : MonoBehaviour {
 				if ( Input.GetMouseButtonDown(0) ){
 					Vector3    mousePosition = Input.mousePosition;
 					//	タップ位置のスクリーン座標をワールド座標に変換
-					Ray        worldMousePos = SuitecaseCamera.ScreenPointToRay( mousePosition );
+					Ray        ray = SuitecaseCamera.ScreenPointToRay( mousePosition );
 					RaycastHit hit;
 					//	オブジェクトが存在すれば
-					if( Physics.Raycast( worldMousePos, out hit ) ){
+					if( Physics.Raycast( ray, out hit ) ){
 						selectedGameObjectName = hit.collider.gameObject.name;
 						// The two buttons are skipped so that a tap on them is left to the
 						// buttons' own handlers.
@@ -310,10 +310,10 @@ public class SCmain : MonoBehaviour {
 				if ( Input.GetMouseButtonDown(0) ){
 					Vector3    mousePosition = Input.mousePosition;
 					//	タップ位置のスクリーン座標をワールド座標に変換
-					Ray        worldMousePos = SuitecaseCamera.ScreenPointToRay( mousePosition );
+					Ray        ray = SuitecaseCamera.ScreenPointToRay( mousePosition );
 					RaycastHit hit;
 					//	オブジェクトが存在すれば
-					if( Physics.Raycast( worldMousePos, out hit ) ){
+					if( Physics.Raycast( ray, out hit ) ){
 						selectedGameObjectName = hit.collider.gameObject.name;
 						if(selectedGameObjectName !="GoCaseBtn" & selectedGameObjectName != "BackGameBtn") {
 							if( dispStickerInfo() ) {
@@ -417,11 +417,11 @@ public class SCmain : MonoBehaviour {
 		//	StickersにないステッカーのGameOBjectはNON_ACTIVE
 		for(int i=0;i<totalStickerNum;i++) {
 			string targetStickerObjName = "Sticker" + SCContext.StickerCollectionCountries[i];
-			GameObject tgso = GameObject.Find(targetStickerObjName);
+			GameObject stickerObj = GameObject.Find(targetStickerObjName);
 			// GameObject.Find only returns active objects, so this lookup works only while every
 			// sticker is still active. It runs once. After that, stickedCheck reaches the stickers
 			// through transform.FindChild, which also finds inactive children.
-			tgso.SetActive(false);
+			stickerObj.SetActive(false);
 			//ためしに入ってる分数をカウント
 			if(SharedSettings.currentUser.sticker.existsCountryIdInStcikers(SCContext.StickerCountryId[i])) {
 				collectedStickerNum++;
@@ -443,9 +443,9 @@ public class SCmain : MonoBehaviour {
 		stickerTwinkle.SetActive(false);
 		// Only the scale tween starts here. The twinkle appears later, when dispTwinkle is invoked
 		// and moves step 1 on to 2.
-		TweenScale nsTs = stickerObject.GetComponent<TweenScale>();
-		nsTs.Play(true);
-		nsTs.Reset();
+		TweenScale scaleTween = stickerObject.GetComponent<TweenScale>();
+		scaleTween.Play(true);
+		scaleTween.Reset();
 		//	枚数表示をインクリメント
 		stickerCollectNumLabel.GetComponent<UILabel>().text = collectedStickerNum.ToString();
 		
@@ -459,9 +459,9 @@ public class SCmain : MonoBehaviour {
 	
 	//ステッカーフレームアウト
 	private void gottenStickerFrameOut() {
-		TweenPosition nsTp = stickerObject.GetComponent<TweenPosition>();
-		nsTp.Play(true);
-		nsTp.Reset();
+		TweenPosition positionTween = stickerObject.GetComponent<TweenPosition>();
+		positionTween.Play(true);
+		positionTween.Reset();
 	}
 	
 	//ステッカー情報取得
@@ -472,8 +472,8 @@ public class SCmain : MonoBehaviour {
 		float h = (atlas.GetSprite(spritesName).outer.height);
 		float w = (atlas.GetSprite(spritesName).outer.width);
 		stickerSprites.transform.localScale = new Vector3(w, h, 1);
-      	Country conObj = CountriesInfo.SharedInstance.GetCountryWithCode(countryCode);
-    	stickerNameLabel.GetComponent<UILabel>().text = conObj.sticker;
+      	Country country = CountriesInfo.SharedInstance.GetCountryWithCode(countryCode);
+    	stickerNameLabel.GetComponent<UILabel>().text = country.sticker;
 	}
 	
 	//スーツケースの情報取得
@@ -498,8 +498,8 @@ public class SCmain : MonoBehaviour {
 		for(int i=0;i<totalStickerNum;i++) {
 			if(SharedSettings.currentUser.sticker.existsCountryIdInStcikers(SCContext.StickerCountryId[i])) {
 				string targetStickerObjName = "Sticker" + SCContext.StickerCollectionCountries[i];
-				GameObject tgso = stickerOnSuitcase.transform.FindChild(targetStickerObjName).gameObject;
-				tgso.SetActive(true);
+				GameObject stickerObj = stickerOnSuitcase.transform.FindChild(targetStickerObjName).gameObject;
+				stickerObj.SetActive(true);
 			}
 		}
 	}
@@ -688,13 +688,13 @@ public class SCmain : MonoBehaviour {
 		// step counter from moving twice.
 		if(!opencloseFlag) return;
 
-		TweenRotation nsra = suitecaseFront.GetComponent<TweenRotation>();
-		if(nsra == null) {
-			nsra = suitecaseFront.AddComponent<TweenRotation>();
+		TweenRotation lidTween = suitecaseFront.GetComponent<TweenRotation>();
+		if(lidTween == null) {
+			lidTween = suitecaseFront.AddComponent<TweenRotation>();
 		}
 		if(SCContext.suitecaseClosed) {
-			nsra.from = new Vector3(-0.01f,0,0);
-			nsra.to = new Vector3(-120,0,0);
+			lidTween.from = new Vector3(-0.01f,0,0);
+			lidTween.to = new Vector3(-120,0,0);
 			openButtonObject.transform.FindChild("Label").GetComponent<UILocalize>().key = "SC_Close";
 			openButtonLabel.text= Localization.instance.Get("SC_Close");
 			SCContext.suitecaseClosed = false;
@@ -702,19 +702,19 @@ public class SCmain : MonoBehaviour {
 			// therefore works only while the lid is closed.
 			stickerEventProc++;
 		}else{
-			nsra.from = new Vector3(-120,0,0);
-			nsra.to = new Vector3(0,0,0);
+			lidTween.from = new Vector3(-120,0,0);
+			lidTween.to = new Vector3(0,0,0);
 			openButtonObject.transform.FindChild("Label").GetComponent<UILocalize>().key = "SC_Open";
 			openButtonLabel.text = Localization.instance.Get("SC_Open");
 			SCContext.suitecaseClosed = true;
 			stickerEventProc--;
 		}
 		
-		nsra.eventReceiver = SuitecaseControl;
-		nsra.callWhenFinished = "caseOpenClosed";
-		nsra.duration = 0.4f;
-		nsra.Play(true);
-		nsra.Reset();
+		lidTween.eventReceiver = SuitecaseControl;
+		lidTween.callWhenFinished = "caseOpenClosed";
+		lidTween.duration = 0.4f;
+		lidTween.Play(true);
+		lidTween.Reset();
 		opencloseFlag = false;
 	}
 	
@@ -728,7 +728,7 @@ public class SCmain : MonoBehaviour {
 		if(selectedGameObjectName == null || selectedGameObjectName.Substring(0,7) != "Sticker") {
 			return false;
 		}
-		Vector3 nsVector3;
+		Vector3 dialogPos;
 		float arrowPosX = 0;
 		// Screen width is converted to units of a 480-high screen. At 1024x768 this gives
 		// 1024*480/768 = 640, so the dialog centre is clamped to ±410.
@@ -737,44 +737,44 @@ public class SCmain : MonoBehaviour {
 		float limitHolizontalPos = scrWidth - 230;
 		int nLen = selectedGameObjectName.Length;
 		// The last three characters of the tapped object's name are taken as the country code.
-		string nsStr = selectedGameObjectName.Substring(nLen-3);
-		Country co = CountriesInfo.SharedInstance.GetCountryWithCode(nsStr);
+		string countryCode = selectedGameObjectName.Substring(nLen-3);
+		Country country = CountriesInfo.SharedInstance.GetCountryWithCode(countryCode);
 		
-		GameObject tgtStkr = GameObject.Find(selectedGameObjectName);
+		GameObject tappedSticker = GameObject.Find(selectedGameObjectName);
 		
-		stickerNameDialog.transform.FindChild ("FindCountryNameLabel").GetComponent<UILabel> ().text = co.countryName;
-		stickerNameDialog.transform.FindChild ("StickerNameLabel").GetComponent<UILabel> ().text = co.sticker;
-		Vector3 stickerPos = tgtStkr.transform.localPosition;
+		stickerNameDialog.transform.FindChild ("FindCountryNameLabel").GetComponent<UILabel> ().text = country.countryName;
+		stickerNameDialog.transform.FindChild ("StickerNameLabel").GetComponent<UILabel> ().text = country.sticker;
+		Vector3 stickerPos = tappedSticker.transform.localPosition;
 		Vector3 tmpStkrPos = stickerPos * 480 / 430;
-		Vector2 stickerScale = tgtStkr.transform.FindChild ("Sprite").transform.localScale;
+		Vector2 stickerScale = tappedSticker.transform.FindChild ("Sprite").transform.localScale;
 		Vector2 offset = new Vector2(454,166);
 		// Vertical distance from the sticker to the dialog centre. It uses half of (sprite height
 		// plus dialog height 166), plus a 30 gap. A sprite height of 100 gives (100+166)/2+30 =
 		// 163.
 		float dialogOffsetY = (stickerScale.y + offset.y) / 2 + 30;
 		if(tmpStkrPos.x > limitHolizontalPos) {
-			nsVector3.x = limitHolizontalPos;
+			dialogPos.x = limitHolizontalPos;
 			// When the dialog is clamped, the arrow moves by the clamped amount so that it still
 			// points at the sticker.
 			arrowPosX = tmpStkrPos.x - limitHolizontalPos;
 		}else if(tmpStkrPos.x < -limitHolizontalPos) {
-			nsVector3.x = -limitHolizontalPos;
+			dialogPos.x = -limitHolizontalPos;
 			arrowPosX = tmpStkrPos.x + limitHolizontalPos;
 		}else {
-			nsVector3.x = tmpStkrPos.x;
+			dialogPos.x = tmpStkrPos.x;
 			arrowPosX = 0;
 		}
 		stickerNameDialogArrow.transform.localPosition = new Vector3(arrowPosX, 0, 0);
 		//下にはみ出すときは上に出して、それ以外は下に出す
 		if(tmpStkrPos.y - dialogOffsetY < -200) {
-			nsVector3.y = tmpStkrPos.y + dialogOffsetY;
+			dialogPos.y = tmpStkrPos.y + dialogOffsetY;
 			stickerNameDialogArrow.transform.eulerAngles = new Vector3(0,0,0);
 		}else {
-			nsVector3.y = tmpStkrPos.y - dialogOffsetY;
+			dialogPos.y = tmpStkrPos.y - dialogOffsetY;
 			stickerNameDialogArrow.transform.eulerAngles = new Vector3(0, 0, 180);
 		}
-		nsVector3.z = -10;
-		stickerNameDialog.transform.localPosition = nsVector3;
+		dialogPos.z = -10;
+		stickerNameDialog.transform.localPosition = dialogPos;
 		return true;
 	}
 
@@ -816,24 +816,24 @@ public class SCmain : MonoBehaviour {
 	//	AUDIOターゲットがなければ作る
 	private void checkAudioListner() {
 		// AudioListenerが存在しない場合、自前のを作る
-		if( mInstance == null ) {
+		if( audioListener == null ) {
 			// シーン中を探す
-			mInstance = FindObjectOfType( typeof(AudioListener) ) as AudioListener;
+			audioListener = FindObjectOfType( typeof(AudioListener) ) as AudioListener;
 			
 			// それでもなければ自前で作る
-			if( mInstance == null ) {
+			if( audioListener == null ) {
 				GameObject temp	= new GameObject( "_AudioListener" );
-				mInstance = temp.AddComponent<AudioListener>();
+				audioListener = temp.AddComponent<AudioListener>();
 			}
 		}
 	}
 	
 	//	tween終了
-	private void tweensEnd( UITweener id ) {
+	private void tweensEnd( UITweener tween ) {
 		tweenEndFlag = true;
 		// The id is the name of the tweened object. The waiting steps compare it with
 		// "chizukoSet", "suitcaseSet" and "Sticker", so renaming those objects stalls the machine.
-		tweenEndId = id.transform.name;
+		tweenEndId = tween.transform.name;
 	}
 
     #region EventEnded
