@@ -480,12 +480,10 @@ public class SCmain : MonoBehaviour {
 	private void checkSuitcase() {
 		stickedCheck();
 		GameObject targetSticker = stickerOnSuitcase.transform.FindChild("Sticker" + nowCountryCode).gameObject;
-		Vector3 tmpVect3 = targetSticker.transform.localPosition;
 		// Slot coordinates are scaled by 480/430 into the flying sticker's space. For example, a
 		// slot at localPosition (215, 86) gives a target of (240, 96).
-		targetPos = tmpVect3 * 480 / 430;
-		Vector3 tmpVectScale = targetSticker.transform.localScale;
-		targetScale = tmpVectScale * 480 / 430;
+		targetPos = targetSticker.transform.localPosition * 480 / 430;
+		targetScale = targetSticker.transform.localScale * 480 / 430;
 		targetEuler = targetSticker.transform.localEulerAngles;
 		// The slot stays invisible while the sticker flies to it. Step 9 sets alpha back to 1 when
 		// the flight tween ends.
@@ -780,9 +778,7 @@ public class SCmain : MonoBehaviour {
 
 	// BACKボタンのオフセットをスクリーンの左端にそろえる
 	private void setBackButtonOffset() {
-		int nsWidth = Screen.width;
-		int nsHeight = Screen.height;
-		float backPosX = nsWidth * (480 / (float)nsHeight);
+		float backPosX = Screen.width * (480 / (float)Screen.height);
 		Vector3 bbPos = backButton.transform.localPosition;
 		bbPos.x =  60 - backPosX;
 		backButton.transform.localPosition = bbPos;
@@ -822,8 +818,7 @@ public class SCmain : MonoBehaviour {
 			
 			// それでもなければ自前で作る
 			if( audioListener == null ) {
-				GameObject temp	= new GameObject( "_AudioListener" );
-				audioListener = temp.AddComponent<AudioListener>();
+				audioListener = new GameObject( "_AudioListener" ).AddComponent<AudioListener>();
 			}
 		}
 	}
