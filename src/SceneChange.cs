@@ -150,31 +150,31 @@ public class SceneChange : MonoBehaviour {
 	void Start() 
 	{
 		string	path = "/Common Objects";
-		GameObject prefabs = GameObject.Find(path);
+		GameObject commonObjects = GameObject.Find(path);
 		
-		if (prefabs != null) {
-			DontDestroyOnLoad(prefabs);
+		if (commonObjects != null) {
+			DontDestroyOnLoad(commonObjects);
 			string	uiPath = "Loding UI Root(2D)";
-			Transform tr = prefabs.transform.Find(uiPath);
+			Transform loadingUIRoot = commonObjects.transform.Find(uiPath);
 	
-			if (tr != null) {
-				_loadingRoot = tr.gameObject;
+			if (loadingUIRoot != null) {
+				_loadingRoot = loadingUIRoot.gameObject;
 
 				if (_loadingRoot != null && !_loadingRoot.activeSelf) {
 					_loadingRoot.SetActive(true);
 				}
 
-				Transform tr2 = tr.Find("Loading");
+				Transform loadingTransform = loadingUIRoot.Find("Loading");
 				
-				if (tr2 != null) {
-					_loadingScreen = tr2.gameObject;
+				if (loadingTransform != null) {
+					_loadingScreen = loadingTransform.gameObject;
 					_loadingScreen.SetActive(false);
 				}
 				
-				Transform tr3 = tr.Find("BG");
+				Transform bgTransform = loadingUIRoot.Find("BG");
 	
-				if (tr3 != null) {
-					_loadingBG = tr3.gameObject;
+				if (bgTransform != null) {
+					_loadingBG = bgTransform.gameObject;
 				}
 			}
 		}
