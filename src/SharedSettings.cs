@@ -61,9 +61,9 @@ public class SharedSettings
 		get
 		{
 			CreateUserSettings();
-			var instance = new UserSettings[_userInstance.Length];
-			_userInstance.CopyTo(instance, 0);
-			return instance;
+			var copy = new UserSettings[_userInstance.Length];
+			_userInstance.CopyTo(copy, 0);
+			return copy;
 		}
 	}
 
