@@ -48,8 +48,7 @@ public class SharedSettings
 	{
 		get
 		{
-			int loginUserId = common.loginUserID;
-			return UserWithId(loginUserId);
+			return UserWithId(common.loginUserID);
 		}
 	}
 
