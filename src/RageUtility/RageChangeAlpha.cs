@@ -39,16 +39,16 @@ namespace RageUtility
 				RageSpline iRageSpl = _rageSplines[i];
 				Color col;
 				
-				col = (Color)iRageSpl.GetFillColor1();
+				col = iRageSpl.GetFillColor1();
 				_fill1AlphaList[i] = col.a;
 				
-				col = (Color)iRageSpl.GetFillColor2();
+				col = iRageSpl.GetFillColor2();
 				_fill2AlphaList[i] = col.a;
 				
-				col = (Color)iRageSpl.GetOutlineColor1();
+				col = iRageSpl.GetOutlineColor1();
 				_outline1AlphaList[i] = col.a;
 				
-				col = (Color)iRageSpl.GetOutlineColor2();
+				col = iRageSpl.GetOutlineColor2();
 				_outline2AlphaList[i] = col.a;
 			}
 		}
@@ -67,20 +67,20 @@ namespace RageUtility
 				RageSpline iRageSpl = _rageSplines[i];
 				Color col;
 				
-				col = (Color)iRageSpl.GetFillColor1();
+				col = iRageSpl.GetFillColor1();
 				// The stored alpha times the factor; 0.8 at 0.5 gives 0.4, and 1.0 restores it.
 				col.a = _fill1AlphaList[i] * alpha;
 				iRageSpl.SetFillColor1(col);
 				
-				col = (Color)iRageSpl.GetFillColor2();
+				col = iRageSpl.GetFillColor2();
 				col.a = _fill2AlphaList[i] * alpha;
 				iRageSpl.SetFillColor2(col);
 				
-				col = (Color)iRageSpl.GetOutlineColor1();
+				col = iRageSpl.GetOutlineColor1();
 				col.a = _outline1AlphaList[i] * alpha;
 				iRageSpl.SetOutlineColor1(col);
 				
-				col = (Color)iRageSpl.GetOutlineColor2();
+				col = iRageSpl.GetOutlineColor2();
 				col.a = _outline2AlphaList[i] * alpha;
 				iRageSpl.SetOutlineColor2(col);
 				
