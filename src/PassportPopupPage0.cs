@@ -124,7 +124,6 @@ public class PassportPopupPage0 : PassportPopupPageBase
         }
 
         var charCount = 0;
-        charCount = 0;
         foreach (char c in name.ToCharArray())
         {
             // Half-width characters count 1 and all others count 2, against a limit of 16. For
