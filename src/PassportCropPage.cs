@@ -61,8 +61,8 @@ public class PassportCropPage : PassportPopupPageBase
         var pscale = Vector3.one;
         // The guide covers 300x360 source pixels in canvas units, so the crop matches the output
         // texture's size.
-        pscale.x = scale.x * 300 / width_;
-        pscale.y = scale.y * 360 / height_;
+        pscale.x = scale.x * CameraImageCropSize.width / width_;
+        pscale.y = scale.y * CameraImageCropSize.height / height_;
         PhotoGuide.localScale = pscale;
         // The guide starts centred each time the page opens.
         PhotoGuide.localPosition = new Vector3(0, 0, PhotoGuide.localPosition.z);
@@ -160,17 +160,17 @@ public class PassportCropPage : PassportPopupPageBase
         fx = fx * oldWidth / CameraCanvas.localScale.x;
         fy = fy * oldHeight / CameraCanvas.localScale.y;
 
-        var tex = new Texture2D(300, 360, TextureFormat.RGB24, false);
+        var tex = new Texture2D(CameraImageCropSize.width, CameraImageCropSize.height, TextureFormat.RGB24, false);
         tex.filterMode = FilterMode.Trilinear;
         tex.wrapMode = TextureWrapMode.Clamp;
-        for (int y = 0; y < 360; ++y)
+        for (int y = 0; y < CameraImageCropSize.height; ++y)
         {
             // Texture rows run bottom-up, so row y counted from the top reads source row
             // oldHeight-1-(fy+y) and writes output row 359-y.
             var oldY = oldHeight - 1 - ((int)fy + y);
-            for (int x = 0; x < 300; ++x)
+            for (int x = 0; x < CameraImageCropSize.width; ++x)
             {
-                tex.SetPixel(x, 360 - 1 - y, PassportTemporarySettings.shared.rawTexture.GetPixel((int)fx + x, oldY));
+                tex.SetPixel(x, CameraImageCropSize.height - 1 - y, PassportTemporarySettings.shared.rawTexture.GetPixel((int)fx + x, oldY));
             }
         }
         tex.Apply();

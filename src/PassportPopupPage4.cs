@@ -185,8 +185,8 @@ public class PassportPopupPage4 : PassportPopupPageBase
 
             var pscale = Vector3.one;
             // The guide shows how much of the feed the 300x360 crop will cover.
-            pscale.x = scale.x * 300 / _webcamTexture.width;
-            pscale.y = scale.y * 360 / _webcamTexture.height;
+            pscale.x = scale.x * CameraImageCropSize.width / _webcamTexture.width;
+            pscale.y = scale.y * CameraImageCropSize.height / _webcamTexture.height;
             PhotoGuide.localScale = pscale;
         }
 
