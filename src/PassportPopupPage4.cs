@@ -110,14 +110,14 @@ public class PassportPopupPage4 : PassportPopupPageBase
         // scale and +1 offset used for the preview.
         if (isWebCameraFlipping)
         {
-            var current = new Color[colors.Length];
-            var lastIndex = current.Length - 1;
+            var reversed = new Color[colors.Length];
+            var lastIndex = reversed.Length - 1;
             foreach (var color in colors)
             {
-                current[lastIndex] = color;
+                reversed[lastIndex] = color;
                 lastIndex -= 1;
             }
-            tex.SetPixels(current);
+            tex.SetPixels(reversed);
         }
         else
         {
@@ -185,8 +185,8 @@ public class PassportPopupPage4 : PassportPopupPageBase
 
             var pscale = Vector3.one;
             // The guide shows how much of the feed the 300x360 crop will cover.
-            pscale.x = scale.x * 300 / _webcamTexture.width;
-            pscale.y = scale.y * 360 / _webcamTexture.height;
+            pscale.x = scale.x * CameraImageCropSize.width / _webcamTexture.width;
+            pscale.y = scale.y * CameraImageCropSize.height / _webcamTexture.height;
             PhotoGuide.localScale = pscale;
         }
 
