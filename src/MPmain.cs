@@ -76,8 +76,8 @@ public class MPmain : MonoBehaviour
 	private int clickType = 0;
 	private Vector3 offset = Vector3.zero;				// カメラ移動の始点からの偏り値
 	private string selectedGameObjectName = string.Empty;
-	private string _objType1 = string.Empty;
-	private string _objType2 = string.Empty;
+	private string _pieceBaseName = string.Empty;
+	private string _backButtonName = string.Empty;
 	private Vector2 positionRelease;
 	private Vector3 vectorVelocity = Vector3.zero;
 	private float friction = 0.9f;
@@ -103,12 +103,12 @@ public class MPmain : MonoBehaviour
     private GameObject _dialogYesBtn = null;
     private GameObject _dialogNoBtn = null;
     private UserSettings.MapPuzzle MPcurrentSetting;
-    private int pieceClear;
+    private int sceneState;
     private Vector2 snapArea = Vector2.zero;
-    private string[] countryCodeList;
-    private string[] _countryCodeList;
+    private string[] shuffledCountryCodes;
+    private string[] pieceCountryCodes;
     private bool tweenEndFlag = false;
-    private String tEndId = string.Empty;
+    private String finishedTweenName = string.Empty;
     private GameObject FC = null;
     private bool backFlag = false;
     private float timeMarkerA = 0.0f;
@@ -126,7 +126,7 @@ public class MPmain : MonoBehaviour
     private int partCountLimit;
 	private int areaMedalMax;
 	private int areaTotalCount;
-	private float aspect;
+	private float halfScreenWidth;
 	private int countryNameLengthLimit;
     private bool stickerFlag = false;
     private bool decided = false;
@@ -198,18 +198,18 @@ public class MPmain : MonoBehaviour
 
 		// Rest position of the dragged piece in the 2D panel; states 7 and removeWorldPiece return
 		// the piece here.
-		defaultPiecePos = new Vector3(aspect-190,-300,-10);
+		defaultPiecePos = new Vector3(halfScreenWidth-190,-300,-10);
 		// Base depth for zooming onto a piece; dividing it by the piece scale brings small
 		// countries closer, e.g. -624 / 2.5 = -249.6.
 		_targetPos.z = -624f;
 		areaTotalCount = 0;
-		pieceClear = 0;
+		sceneState = 0;
 		nowPiecePos = defaultPiecePos;
 		nowPos = _defaultCameraTop.position;
 		zoomOutLimitPos = _zoomOutLimit.position;
 		zoomInLimitPos = _zoomInLimit.position;
 		WorldMapSize = MapCommonControls.GetMeshSize(_mapBaseObject);
-        // Must run after the limits and WorldMapSize are read, because it also sets pieceClear to
+        // Must run after the limits and WorldMapSize are read, because it also sets sceneState to
         // 20, which starts the intro tween.
         initPuzzleMode(areaMode, areaPart);			// パズルの初期化
         timeMarkerA = Time.realtimeSinceStartup;
@@ -221,9 +221,9 @@ public class MPmain : MonoBehaviour
 		// The camera may have been moved by a tween since the last frame, so every gesture starts
 		// from its real position.
 		nowPos = _mainCameraObject.transform.position;
-		// pieceClear is the scene state: 0 takes input, 1 to 14 play one placed piece, 20 to 34
+		// 0 takes input, 1 to 14 play one placed piece, 20 to 34
 		// start a part, 40 to 45 run the break between parts, 50 to 53 finish the area.
-		switch(pieceClear){
+		switch(sceneState){
 			case 0:
 				if(Input.touchCount >= 2){
 					// A second finger during a one-finger gesture ends it: a held piece is dropped
@@ -284,10 +284,10 @@ public class MPmain : MonoBehaviour
 						ray = _2DCamera.ScreenPointToRay(vec);
 						if(Physics.Raycast(ray, out myhit)){
 							selectedGameObjectName = myhit.collider.gameObject.name;
-							if(selectedGameObjectName == _objType1){
+							if(selectedGameObjectName == _pieceBaseName){
 								clickType = 1;
 							}
-							if(selectedGameObjectName == _objType2){
+							if(selectedGameObjectName == _backButtonName){
 								clickType = 2;
 							}
 						}else{
@@ -444,10 +444,10 @@ public class MPmain : MonoBehaviour
 			case 1://ピースが収まった状態
 				// Waits for the snap tween on the dragged copy to end; that copy is named
 				// "selectedPuzzlePiece" in setWorldPiece.
-				if(tweenEndFlag & (tEndId == "selectedPuzzlePiece")){
+				if(tweenEndFlag & (finishedTweenName == "selectedPuzzlePiece")){
 					removeWorldPiece();
 					colorChangeCounter = 0;
-					pieceClear++;
+					sceneState++;
 				}
 
 				break;
@@ -465,7 +465,7 @@ public class MPmain : MonoBehaviour
 						colorChangeCounter++;
 					}
 				}else{
-					pieceClear++;
+					sceneState++;
 				}
 				break;
 
@@ -483,7 +483,7 @@ public class MPmain : MonoBehaviour
 				vMinThreshold = 0.2f;
 				fadeFlag = true;
 				voiceOK = true;
-				pieceClear++;
+				sceneState++;
 				break;
 
 			case 4:	// fade in ... musk the voice of a worldMap's pieces.
@@ -502,7 +502,7 @@ public class MPmain : MonoBehaviour
 					timeMarkerB = Time.realtimeSinceStartup;
 					timeLags = timeMarkerB - timeMarkerA;
 					if(timeLags >= 2.0f){
-						pieceClear++;
+						sceneState++;
 					}
 				}
 				break;
@@ -517,14 +517,14 @@ public class MPmain : MonoBehaviour
 					alphaCounter -= 1.5f * Time.deltaTime;
 				}else{
 					alphaCounter = 0f;
-					pieceClear++;
+					sceneState++;
 				}
 				_countryInfoDialog.GetComponent<UIPanel>().alpha = alphaCounter;
 				MapCommonControls.setSplineAlpha(_countryNameBase, alphaCounter);
 				break;
 
 			case 6:		// image brush
-				pieceClear++;
+				sceneState++;
 				break;
 
 			case 7:		// animation of Medal
@@ -540,7 +540,7 @@ public class MPmain : MonoBehaviour
 				setMapPieceColor(nowCountryCode, clearColor);
 				// A country with a sticker not yet owned goes to the sticker event first (9);
 				// state 14 then comes back to 8.
-				pieceClear = stickerFlag? 9 : 8;
+				sceneState = stickerFlag? 9 : 8;
 				break;
 
 			case 8:		// check for number of remaining pieces
@@ -552,23 +552,23 @@ public class MPmain : MonoBehaviour
 					// progressReset then clears the part flags there.
 					if(areaTotalCount >= areaMedalMax){
 						_backButtonObject.SetActive(false);
-						pieceClear = 50;
+						sceneState = 50;
 					}else{
 						MPcurrentSetting.ChangeCategoryProgress(clearFlags[(int)areaMode, areaPart-1], UserSettings.MapPuzzle.ProgressStatus.Accomplished);
 						SharedSettings.currentUser.Synchronize();
 						// The part is saved as accomplished before the break, so a quit from the
 						// break dialog resumes at the next part.
-						pieceClear = 40;//ショートカットのため、パート名表示を40ステートに残す。
+						sceneState = 40;//ショートカットのため、パート名表示を40ステートに残す。
 					}
 				}else{
-					pieceClear = 34;
+					sceneState = 34;
 				}
 				
 				break;
 
 			case 9:		// deactive mainCamera
 				_2DCameraObject.SetActive(false);
-            	pieceClear++;
+            	sceneState++;
 				break;
 
 			case 10:		// fadeOut
@@ -578,7 +578,7 @@ public class MPmain : MonoBehaviour
 					alphaCounter += 0.025f;
 					setScreenFader(alphaCounter);
 				}else{
-					pieceClear++;
+					sceneState++;
 				}
 				break;
 
@@ -591,7 +591,7 @@ public class MPmain : MonoBehaviour
 				// The sticker scene is loaded on top of this one; state 12 waits for it to set
 				// SCContext.eventEnded.
 				Application.LoadLevelAdditiveAsync ("SuiteCase");
-				pieceClear++;
+				sceneState++;
 				break;
 
 
@@ -599,7 +599,7 @@ public class MPmain : MonoBehaviour
 				if(SCContext.eventEnded){
 					SCContext.eventEnded = false;
 					_2DCameraObject.SetActive(true);
-					pieceClear++;
+					sceneState++;
 				}
 				break;
 
@@ -608,7 +608,7 @@ public class MPmain : MonoBehaviour
 					alphaCounter -= 0.025f;
 					setScreenFader(alphaCounter);
 				}else{
-					pieceClear++;
+					sceneState++;
 				}
 				break;
 
@@ -616,13 +616,13 @@ public class MPmain : MonoBehaviour
 				// Removes the object that the sticker event leaves in the scene, so it does not
 				// pile up over later stickers.
 				Destroy(GameObject.Find ("StickerAsset"));		// by sticker event
-				pieceClear = 8;
+				sceneState = 8;
 				break;
 
 			case 20:
-				if(tweenEndFlag & (tEndId == "Main Camera")){
+				if(tweenEndFlag & (finishedTweenName == "Main Camera")){
 					nowPos = _defaultTargetPos;
-					pieceClear++;
+					sceneState++;
 				}
 				break;
 
@@ -634,13 +634,13 @@ public class MPmain : MonoBehaviour
 						alphaCounter += 0.025f;
 						setScreenFader(alphaCounter);
 					}else{
-						pieceClear++;
+						sceneState++;
 					}
 				}else{
 					setDefaultTweenPosition(startBoard, 0);
 					startBoard.audio.PlayDelayed(0.25f);
 					initPlayPart();
-					pieceClear = 30;
+					sceneState = 30;
 				}
 				break;
 
@@ -656,7 +656,7 @@ public class MPmain : MonoBehaviour
     	        _dialogNoBtn.GetComponent<UIButtonMessage>().target   = _sceneManageObject;
     	        _dialogNoBtn.GetComponent<UIButtonMessage>().functionName = "pressNoButton";
             	setTweenPosition(teaBreakDialog, 0.1f, new Vector3(0, 0, -40));
-				pieceClear++;
+				sceneState++;
             	break;
 
 			// Waits for a dialog button; the Yes and No handlers move the state on.
@@ -664,7 +664,7 @@ public class MPmain : MonoBehaviour
 
 			case 24:
             	setTweenPosition(teaBreakDialog, 0.1f, new Vector3(0, 1000, -40));
-            	pieceClear++;
+            	sceneState++;
 				break;
 
 			case 25:
@@ -676,14 +676,14 @@ public class MPmain : MonoBehaviour
 					setScreenFader(0f);		// for safe
 					// After the continue dialog the next piece is dealt straight away;
 					// initPlayPart was already run by the button handler.
-					pieceClear = 34;
+					sceneState = 34;
 				}
 				break;
 
 			case 30:
-				if(tweenEndFlag & (tEndId == "StartBoard")){
+				if(tweenEndFlag & (finishedTweenName == "StartBoard")){
 					timeMarkerA = Time.realtimeSinceStartup;
-					pieceClear++;
+					sceneState++;
 				}
 				break;
 
@@ -691,35 +691,35 @@ public class MPmain : MonoBehaviour
 				timeMarkerB = Time.realtimeSinceStartup;
 				timeLags = timeMarkerB - timeMarkerA;
 				if(timeLags >= 2.0f){
-					pieceClear++;
+					sceneState++;
 				}
 				break;
 
 			case 32:
 				setDefaultTweenPosition(startBoard, 1);
-				pieceClear++;
+				sceneState++;
 				break;
 
 			case 33:
-				if(tweenEndFlag & (tEndId == "StartBoard")){
-					pieceClear++;
+				if(tweenEndFlag & (finishedTweenName == "StartBoard")){
+					sceneState++;
 				}
 				break;
 
 			case 34://ピースセット
             	// Deals the next shuffled country. The counters go up before the piece is placed,
             	// and state 8 relies on that.
-            	nowCountryCode = countryCodeList[puzzlePieceCounter];
+            	nowCountryCode = shuffledCountryCodes[puzzlePieceCounter];
             	puzzlePieceCounter++;
             	areaTotalCount++;
             	setWorldPiece(nowCountryCode);
             	targetSetAndZoom(_targetDefaultTransform[(int)areaMode]);
-				pieceClear = 0;
+				sceneState = 0;
 				break;
 
 			case 40:
 				targetSetAndZoom(_targetDefaultTransform[(int)areaMode]);
-				pieceClear++;
+				sceneState++;
 				break;
 
 			case 41:
@@ -727,7 +727,7 @@ public class MPmain : MonoBehaviour
 					alphaCounter += 0.025f;
 					setScreenFader(alphaCounter);
 				}else{
-					pieceClear++;
+					sceneState++;
 				}
 				break;
 
@@ -750,7 +750,7 @@ public class MPmain : MonoBehaviour
                 _dialogNoBtn.GetComponent<UIButtonMessage>().target   = _sceneManageObject;
                 _dialogNoBtn.GetComponent<UIButtonMessage>().functionName = "pressBackButton";
             	setTweenPosition(teaBreakDialog, 0.2f, new Vector3(0, 0, -40));
-				pieceClear++;
+				sceneState++;
             	break;
 
 			// Waits for a dialog button; Yes, No and Back all move the state on by one.
@@ -761,7 +761,7 @@ public class MPmain : MonoBehaviour
 				if(Lang == "EN"){
 					infoTextLabel.GetComponent<UILabel>().font.GetComponent<UIFont>().verticalSpacing = 0;
             	}
-            	pieceClear++;
+            	sceneState++;
 				break;
 
 			case 45:
@@ -774,23 +774,23 @@ public class MPmain : MonoBehaviour
 					initPlayPart();
 					// After the break the flow goes to 25 to fade back in and deal the first
 					// piece.
-					pieceClear = 25;
+					sceneState = 25;
 				}
 				break;
 
 			case 50:
 				setTweenPosition(_mainCameraObject, 2, _defaultTargetPos);
-				pieceClear++;
+				sceneState++;
 				break;
 
 			case 51:
-				if(tweenEndFlag & (tEndId == "Main Camera")){
+				if(tweenEndFlag & (finishedTweenName == "Main Camera")){
 					// Clears the part flags so the next visit to this area starts at part 1.
 					progressReset();
 					setDefaultTweenScale(completeBoard);
 					FC.audio.Play();
 					timeMarkerA = Time.realtimeSinceStartup;
-					pieceClear++;
+					sceneState++;
 				}
 				break;
 
@@ -817,13 +817,13 @@ public class MPmain : MonoBehaviour
 						}
 
 						Stamp.StampEventLoader.StartEvent (Stamp.GameCode.MP, areaMode);
-						pieceClear++;
+						sceneState++;
 					}else{
 						timeMarkerB = Time.realtimeSinceStartup;
 						timeLags = timeMarkerB - timeMarkerA;
 						if(timeLags >= 5.0f){
 							setBackFlag();
-							pieceClear++;
+							sceneState++;
 						}
 					}
 				}
@@ -853,10 +853,10 @@ public class MPmain : MonoBehaviour
 		if(Lang == "EN"){
 			infoTextLabel.GetComponent<UILabel>().font.GetComponent<UIFont>().verticalSpacing = 0;
 		}
-		// The return waits in Update for the button sound; pieceClear++ first moves the dialog out
+		// The return waits in Update for the button sound; sceneState++ first moves the dialog out
 		// (43 to 44).
 		backFlag = true;	// ここでは効かない
-		pieceClear++;		// まず、assetをtweenOutさせる
+		sceneState++;		// まず、assetをtweenOutさせる
 	}
 //--------------------------------------------------------------------------------------------------
 	void progressReset()
@@ -883,7 +883,7 @@ public class MPmain : MonoBehaviour
 			setPieceTweenPosition(piecesTweens[0]);
 			_pieceCountryName.SetActive(false);
 			piecesParentObject.audio.PlayDelayed(0.25f);
-			pieceClear++;
+			sceneState++;
 		}else{
 			// A missed drop shrinks the piece back to its idle size and sends it back to the tray.
 			pieceObject.transform.localScale = new Vector3(pieceObjectScale[1], pieceObjectScale[1], 1f);
@@ -893,10 +893,10 @@ public class MPmain : MonoBehaviour
 
     // 内部処理
     // 使われているtexture2Dの100%を代入用(100%代入の他にlerpに使うこともできる).
-    void setMapPieceColor(string countryCode, Color __setColor)
+    void setMapPieceColor(string countryCode, Color color)
     {
         mapPieceObject = _mapBaseObject.transform.FindChild("Pieces/" + countryCode).gameObject;
-        MapCommonControls.setSplineColor(mapPieceObject, __setColor);
+        MapCommonControls.setSplineColor(mapPieceObject, color);
     }
 
     void targetSetAndZoom(Transform _targetTransform)
@@ -908,8 +908,8 @@ public class MPmain : MonoBehaviour
 	public string tweensEnd(UITweener id)
 	{
 		tweenEndFlag = true;
-		tEndId = id.transform.name;
-		return tEndId;
+		finishedTweenName = id.transform.name;
+		return finishedTweenName;
 	}
 
 	void setScreenFader(float _alpha)
@@ -949,7 +949,7 @@ public class MPmain : MonoBehaviour
 		areaPart = 1;
 		progressReset();
 		initPlayPart();
-		pieceClear++;
+		sceneState++;
 	}
 
 	void pressYesButton()
@@ -959,11 +959,11 @@ public class MPmain : MonoBehaviour
 		_dialogYesBtn.audio.Play();
 		// In the break dialog (43) the next part is set up by state 45, so it is not set up here;
 		// the continue dialog sets it up and colours the parts already done.
-		if(pieceClear != 43){
+		if(sceneState != 43){
 			initPlayPart(); // 初期化
 			initClearedPart(); 
 		}
-		pieceClear++;
+		sceneState++;
 	}
 
 //--------------------------------------------------------------------------------------------------
@@ -991,19 +991,19 @@ public class MPmain : MonoBehaviour
 		    piecesTweens[i].callWhenFinished = "tweensEnd";
     	}
     	piecesTweens[0].to = new Vector3(0f,0,-10f);
-    	piecesTweens[1].to = new Vector3(aspect-190,-300f,-10f);
+    	piecesTweens[1].to = new Vector3(halfScreenWidth-190,-300f,-10f);
 		piecesTweens[0].duration = 0.3f;               piecesTweens[1].duration = 0.3f;
 		pieceObject.transform.localPosition = nowPiecePos;
 		pieceObjectSize = MapCommonControls.GetMeshSize(pieceObject);
 		pieceObjectSize.x = Mathf.Abs(pieceObjectSize.x);
 		pieceObjectSize.y = Mathf.Abs(pieceObjectSize.y);
-		Vector3 ppGap = Vector3.zero;
+		Vector3 fitScale = Vector3.zero;
 		pieceObjectScale = new float[]{1.0f, 0.8f, 1.0f};
        	// Scales the longer side of the piece to 250 units, held between 0.8 and 10; the tray size
        	// is 80% of that. For example, a 100-unit-wide piece gives scale 2.5 and 2.0 in the tray.
-       	ppGap.x = 250f / pieceObjectSize.x;
-    	ppGap.y = 250f / pieceObjectSize.y;
-    	pieceObjectScale[2] = (pieceObjectSize.x > pieceObjectSize.y)? ppGap.x : ppGap.y;
+       	fitScale.x = 250f / pieceObjectSize.x;
+    	fitScale.y = 250f / pieceObjectSize.y;
+    	pieceObjectScale[2] = (pieceObjectSize.x > pieceObjectSize.y)? fitScale.x : fitScale.y;
     	pieceObjectScale[2] = (pieceObjectScale[2] < 0.8f)? 0.8f : (pieceObjectScale[2] > 10f)? 10f : pieceObjectScale[2];
     	pieceObjectScale[1] = pieceObjectScale[2] * 0.8f;
     	snapArea.x = pieceObjectSize.x * pieceObjectScale[2] / 2;
@@ -1224,8 +1224,8 @@ public class MPmain : MonoBehaviour
 		_mainCameraObject.transform.localPosition = _defaultCameraTop.position;
        	setTweenPosition(_mainCameraObject, 0f, _defaultCameraTop.position);
 
-    	_objType1 = "MPPieceBase";
-    	_objType2 = "BackButton";
+    	_pieceBaseName = "MPPieceBase";
+    	_backButtonName = "BackButton";
     	friction = 0.9f;
 
     	// intro texts setup
@@ -1266,8 +1266,8 @@ public class MPmain : MonoBehaviour
 			float r = 120f;
 			// The slots cover 300 degrees, from -150 to +150, on a radius of 120; with 16 slots
 			// each one is 18.75 degrees.
-			float rad = 300f / countryNameLengthLimit;
-			float a = -(150 - (rad * i));
+			float slotAngle = 300f / countryNameLengthLimit;
+			float a = -(150 - (slotAngle * i));
 			textObj.transform.localPosition = new Vector3(r * Mathf.Sin(a * Mathf.Deg2Rad), r * Mathf.Cos(a * Mathf.Deg2Rad), -20);
 			Vector3 textRot = new Vector3(0,0,-a);
 			textObj.transform.eulerAngles = textRot;
@@ -1276,15 +1276,15 @@ public class MPmain : MonoBehaviour
 		int sw = Screen.width;	int sh = Screen.height;
 		// Half the screen width in 2D units when the height is 960, e.g. 1280x960 gives 640; the
 		// side buttons and the tray are placed from this.
-		aspect = (float)sw * (480f / (float)sh);
+		halfScreenWidth = (float)sw * (480f / (float)sh);
 		Vector3 OBackPos = _backButtonObject.transform.localPosition;
-		OBackPos.x = 60f - aspect;
+		OBackPos.x = 60f - halfScreenWidth;
 		_backButtonObject.transform.localPosition = OBackPos;
 		Vector3 PiecePos = _mapPieceBaseObject.transform.localPosition;
-		PiecePos.x = aspect - 190f;
+		PiecePos.x = halfScreenWidth - 190f;
 		_mapPieceBaseObject.transform.localPosition = PiecePos;
 		PiecePos = _pieceCountryName.transform.localPosition;
-		PiecePos.x = aspect - 190f;
+		PiecePos.x = halfScreenWidth - 190f;
 		_pieceCountryName.transform.localPosition = PiecePos;
 	}
 
@@ -1300,13 +1300,13 @@ public class MPmain : MonoBehaviour
 				countryList = CountriesInfo.SharedInstance.GetCountriesWithArea((CountryArea)i, j, false);
 				if((int)i == (int)_areaMode){
 					listCountMax = 0;
-					_countryCodeList = new string[countryList.Count];
+					pieceCountryCodes = new string[countryList.Count];
 					for(int k = 0; k < countryList.Count; k++){
 						if(countryList[k].isPieceExists){
-							_countryCodeList[listCountMax] = countryList[k].countryCode;
+							pieceCountryCodes[listCountMax] = countryList[k].countryCode;
 							// Sets every puzzle country of the area to white, so colours from an
 							// earlier play are gone.
-							setMapPieceColor(_countryCodeList[listCountMax],new Color(1, 1, 1, 1));
+							setMapPieceColor(pieceCountryCodes[listCountMax],new Color(1, 1, 1, 1));
 							listCountMax++;
 						}
 					}
@@ -1317,7 +1317,7 @@ public class MPmain : MonoBehaviour
 		}
 
 		_defaultTargetPos = _targetDefaultTransform[((int)areaMode)].position;
-		pieceClear = 20;		// tweenTo
+		sceneState = 20;		// tweenTo
 		setScreenFader(0f);
 
     	movingTimeStack = new float[16];
@@ -1333,18 +1333,18 @@ public class MPmain : MonoBehaviour
 		listCountMax = 0;
 		countryList = CountriesInfo.SharedInstance.GetCountriesWithArea(areaMode, areaPart, false);
 		int[] tempList = new int[countryList.Count];
-    	_countryCodeList = new string[countryList.Count];
+    	pieceCountryCodes = new string[countryList.Count];
 		for(int i = 0; i < countryList.Count; i++){
 			if(countryList[i].isPieceExists){
 				tempList[listCountMax] = listCountMax;
-				_countryCodeList[listCountMax] = countryList[i].countryCode;
+				pieceCountryCodes[listCountMax] = countryList[i].countryCode;
 				listCountMax++;
 			}
 		}
 		partCountLimit = listCountMax;
-		// Only countries with a piece are dealt; tempList indexes them, so countryCodeList has no
+		// Only countries with a piece are dealt; tempList indexes them, so shuffledCountryCodes has no
 		// empty slots.
-		countryCodeList = new string[partCountLimit];
+		shuffledCountryCodes = new string[partCountLimit];
 		
 		//Fisher Yates (Knuth) Shuffle
 		System.Random random = new System.Random();
@@ -1357,7 +1357,7 @@ public class MPmain : MonoBehaviour
             tempList[pn] = value;
         }
 		for(int i = 0; i < partCountLimit; i++){
-			countryCodeList[i] = _countryCodeList[tempList[i]];
+			shuffledCountryCodes[i] = pieceCountryCodes[tempList[i]];
 		}
 
         medalGetCount = ClearMedalAction.InitMedals(partCountLimit);
