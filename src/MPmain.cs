@@ -1062,7 +1062,7 @@ public class MPmain : MonoBehaviour
 		// Set only for countries listed in the sticker set that the user does not own yet.
 		for(int i = 0; i < SCContext.StickerCollectionCountries.Length; i++){
 			if(SCContext.StickerCollectionCountries[i] == countryCode){
-				stickerFlag = !SharedSettings.currentUser.sticker.existsCountryIdInStcikers((int)countryId);
+				stickerFlag = !SharedSettings.currentUser.sticker.existsCountryIdInStcikers(countryId);
 			}
 		}
 	}
@@ -1298,7 +1298,7 @@ public class MPmain : MonoBehaviour
 		for(int i = 0; i <= 4; i++){
 			for(int j = 1; j <= 4; j++){
 				countryList = CountriesInfo.SharedInstance.GetCountriesWithArea((CountryArea)i, j, false);
-				if((int)i == (int)_areaMode){
+				if(i == (int)_areaMode){
 					listCountMax = 0;
 					pieceCountryCodes = new string[countryList.Count];
 					for(int k = 0; k < countryList.Count; k++){
