@@ -1295,7 +1295,7 @@ public class MPmain : MonoBehaviour
 		areaTotalCount = 0;
 		// Adds up every part of the current area to get the total medal count. After the loop
 		// partCountLimit holds the last part only, and initPlayPart sets it again.
-		for(int i = 0; i <= 4; i++){
+		for(int i = 0; i <= (int)CountryArea.Oceania; i++){
 			for(int j = 1; j <= 4; j++){
 				countryList = CountriesInfo.SharedInstance.GetCountriesWithArea((CountryArea)i, j, false);
 				if(i == (int)_areaMode){
