@@ -69,13 +69,13 @@ public class MQmain : MonoBehaviour
 
 	private	CountryArea	areaMode;
 	private	int	areaPart;
-	private	int	quizCorrectCounter; //	問題数カウンタ
+	private	int	questionIndex; //	問題数カウンタ
 	private	int	maxQuizCounter; //	限界値カウンタ
 	private	GameObject	nowCountryMapObject;
 
 	private GameObject backButtonObject;
 
-	private GameObject errataSound, countryNameSound;
+	private GameObject judgeSound, countryNameSound;
 
 	private float	timeMarkerA, timeMarkerB;
 
@@ -100,7 +100,7 @@ public class MQmain : MonoBehaviour
 	private GameObject[] answerButtonObject;
 	private GameObject[] answerLabel;
 	private string[] answerSelectCode;
-	private List<bool> answerErrata;
+	private List<bool> isCorrectChoice;
 
 	private UILabel[] _answerLabel;
 
@@ -113,7 +113,7 @@ public class MQmain : MonoBehaviour
 	private int	yourSelect = 0;
 	
 	private bool	tweenEndFlag = false;
-	private	string	tEndId;
+	private	string	finishedTweenName;
 
 	private	bool	areaClear = false;
 
@@ -244,16 +244,16 @@ public class MQmain : MonoBehaviour
 				// The three marks sit at x = -400, 0 and 400, matching the three buttons left to
 				// right.
 				Vector3 dispPos = new Vector3(-400, 0, -2);
-				GameObject	tpgo;
-				tpgo = answerButtonObject[yourSelect].transform.FindChild("<Path1>").gameObject;
-				tpgo.GetComponent<RageSpline>().fillColor1 = selectedButtonColor;
-				tpgo.GetComponent<RageSpline>().RefreshMesh();
+				GameObject	buttonShape;
+				buttonShape = answerButtonObject[yourSelect].transform.FindChild("<Path1>").gameObject;
+				buttonShape.GetComponent<RageSpline>().fillColor1 = selectedButtonColor;
+				buttonShape.GetComponent<RageSpline>().RefreshMesh();
 				
 				for( int i=0;i<3;i++ )
 				{
 					// Exactly one choice is correct, so one circle and two crosses fill the three
 					// slots.
-					if( answerErrata[i] )
+					if( isCorrectChoice[i] )
 					{
 						answerMaruObject.transform.localPosition = dispPos;
 					}
@@ -273,27 +273,27 @@ public class MQmain : MonoBehaviour
 				#region 再生
 				// yourSelect is 0..2 here, because state 1 is entered only when the released
 				// button index is 0 or more.
-				if( answerErrata[yourSelect] == true )
+				if( isCorrectChoice[yourSelect] == true )
 				{
 					// ○
-					errataSound = _selectButtonObjectSrc.transform.FindChild("MaruSound").gameObject;
+					judgeSound = _selectButtonObjectSrc.transform.FindChild("MaruSound").gameObject;
 					
-					resultStatus[quizCorrectCounter] = true;
+					resultStatus[questionIndex] = true;
 					
 					AnswerAction.dispResult(0, 2);
-					ClearMedalAction.setGoodMedal(quizCorrectCounter);
+					ClearMedalAction.setGoodMedal(questionIndex);
 				}
 				else
 				{
 					// ×
-					errataSound = _selectButtonObjectSrc.transform.FindChild("BatsuSound").gameObject;
+					judgeSound = _selectButtonObjectSrc.transform.FindChild("BatsuSound").gameObject;
 					
-					resultStatus[quizCorrectCounter] = false;
+					resultStatus[questionIndex] = false;
 
 					AnswerAction.dispResult(1, 2);
-					ClearMedalAction.setBadMedal(quizCorrectCounter);
+					ClearMedalAction.setBadMedal(questionIndex);
 				}
-				errataSound.audio.Play();
+				judgeSound.audio.Play();
 				// This lowers the BGM toward 20% of its starting volume. When that floor is
 				// reached, bgmVolumeControl sets voiceOK, which lets state 2 play the country
 				// name.
@@ -334,16 +334,16 @@ public class MQmain : MonoBehaviour
 				break;
 
 			case 4:	// 国片戻し
-				quizCorrectCounter++;
+				questionIndex++;
 				// partCountLimit is the number of questions in this part, so every country with a
 				// map piece is asked exactly once.
-				if( quizCorrectCounter >= partCountLimit )
+				if( questionIndex >= partCountLimit )
 				{	// パート終了
 					areaClear = true;
 				}
 				else
 				{
-					ClearMedalAction.setMedalCursor(quizCorrectCounter);
+					ClearMedalAction.setMedalCursor(questionIndex);
 				}
 				setDefaultTweenPosition( _selectButtonObjectSrc, 1 );
 				quizClearProc = 5;
@@ -353,12 +353,12 @@ public class MQmain : MonoBehaviour
 			case 5:	// マップ縮小
 				// This resets the chosen button's fill every frame until the "Selection" tween
 				// ends. The marks are then hidden by zero scale.
-				tpgo = answerButtonObject[yourSelect].transform.FindChild("<Path1>").gameObject;
-				tpgo.GetComponent<RageSpline>().fillColor1 = selectButtonColor;
-				tpgo.GetComponent<RageSpline>().RefreshMesh();
-				// tweenEndFlag is set by whichever tween finishes. tEndId is what picks out the
+				buttonShape = answerButtonObject[yourSelect].transform.FindChild("<Path1>").gameObject;
+				buttonShape.GetComponent<RageSpline>().fillColor1 = selectButtonColor;
+				buttonShape.GetComponent<RageSpline>().RefreshMesh();
+				// tweenEndFlag is set by whichever tween finishes. finishedTweenName is what picks out the
 				// one this state waits for.
-				if( tweenEndFlag && tEndId == "Selection" )
+				if( tweenEndFlag && finishedTweenName == "Selection" )
 				{
 				answerMaruObject.transform.localScale = Vector3.zero;
 				for( int i=0;i<2;i++ )
@@ -376,7 +376,7 @@ public class MQmain : MonoBehaviour
 				break;
 
 			case 7:
-				if( tweenEndFlag && tEndId == "Main Camera" )
+				if( tweenEndFlag && finishedTweenName == "Main Camera" )
 				{
 					// Once the camera is back, a part clear goes to the fade-out and anything else
 					// asks the next question.
@@ -393,7 +393,7 @@ public class MQmain : MonoBehaviour
 				break;
 
 		case 10:
-			if( tweenEndFlag && tEndId == "Main Camera" )
+			if( tweenEndFlag && finishedTweenName == "Main Camera" )
 			{	// StartBoard Tween再生
 				setDefaultTweenPosition( startBoard, 0 );
 				startBoard.audio.PlayDelayed(0.25f);
@@ -402,7 +402,7 @@ public class MQmain : MonoBehaviour
 			}
 			break;
 		case 11:
-			if( tweenEndFlag && tEndId == "StartBoard" )
+			if( tweenEndFlag && finishedTweenName == "StartBoard" )
 			{	// ここまで戻った
 				quizClearProc = 12;
 			}
@@ -424,15 +424,14 @@ public class MQmain : MonoBehaviour
 			quizClearProc = 14;
 			break;
 		case 14:
-			if( tweenEndFlag && tEndId == "StartBoard" )
+			if( tweenEndFlag && finishedTweenName == "StartBoard" )
 			{	// ここまで戻った
 				quizClearProc = 15;
 			}
 			break;
 		case 15:
-			// quizCorrectCounter is the index of the question, not the number of correct answers.
 			// countryCodeList is already shuffled.
-			nowCountryCode = countryCodeList[quizCorrectCounter];
+			nowCountryCode = countryCodeList[questionIndex];
 
 			setQuestionCountry( nowCountryCode );
 
@@ -455,17 +454,17 @@ public class MQmain : MonoBehaviour
 
 		case 17:
 			#region 結果ダイアログ表示
-			int rCount = 0;
+			int correctCount = 0;
 			for( int i=0;i<partCountLimit;i++ )
 			{
-				if( resultStatus[i] == true ){rCount++;}
+				if( resultStatus[i] == true ){correctCount++;}
 			}
-			GameObject answeredbase = GameObject.Find("ResultDialog/rewardButtonSet");
-			GameObject throughBtn = GameObject.Find("ResultDialog/BackBtn");
+			GameObject rewardButtonSet = GameObject.Find("ResultDialog/rewardButtonSet");
+			GameObject backBtn = GameObject.Find("ResultDialog/BackBtn");
 			
 			// The reward path opens only on a perfect score and only while this part is still
 			// LockedWithPuzzle, so a part is marked Accomplished only once.
-			if( ( rCount == partCountLimit )
+			if( ( correctCount == partCountLimit )
 			 && ( SharedSettings.currentUser.mapQuiz.CategoryProgressStatus(clearFlags[(int) areaMode,areaPart-1]) == UserSettings.MapQuiz.ProgressStatus.LockedWithPuzzle ) )
 			{
 				SharedSettings.currentUser.mapQuiz.ChangeCategoryProgress(
@@ -476,22 +475,22 @@ public class MQmain : MonoBehaviour
 				
 				// 初めてのエリアクリア（4/4）をすると、イベントの分岐が発生する
 				bool	firstAllPartClear = isFirstCompleteAllPart();
-				answeredbase.transform.FindChild("CommonBtn0L").GetComponent<UIButtonMessage>().target = _sceneManageObject;
+				rewardButtonSet.transform.FindChild("CommonBtn0L").GetComponent<UIButtonMessage>().target = _sceneManageObject;
 				if( firstAllPartClear )
 				{	// 初めてのエリアクリア、スタンプコレクション付き写真イベントシーン遷移
-					answeredbase.transform.FindChild("CommonBtn0L").GetComponent<UIButtonMessage>().functionName = "gotoImagePhotoEventAndStamp";
+					rewardButtonSet.transform.FindChild("CommonBtn0L").GetComponent<UIButtonMessage>().functionName = "gotoImagePhotoEventAndStamp";
 				}
 				else		// もうクリアしたエリア、
 				{
-					answeredbase.transform.FindChild("CommonBtn0L").GetComponent<UIButtonMessage>().functionName = "gotoImagePhotoEvent";
+					rewardButtonSet.transform.FindChild("CommonBtn0L").GetComponent<UIButtonMessage>().functionName = "gotoImagePhotoEvent";
 				}
-				answeredbase.SetActive(true);
-				throughBtn.SetActive(false);
+				rewardButtonSet.SetActive(true);
+				backBtn.SetActive(false);
 			}
 			else
 			{
-				answeredbase.SetActive(false);
-				throughBtn.SetActive(true);
+				rewardButtonSet.SetActive(false);
+				backBtn.SetActive(true);
 			}
 			backButtonObject.SetActive(false);
 			ResultDialog resultDialog = GameObject.Find("ResultDialog").GetComponent<ResultDialog>();
@@ -575,18 +574,18 @@ public class MQmain : MonoBehaviour
 	}
 	
 	// spline color control. シェイプのスプラインだけ取れる
-	private	void	setMapPieceColor(string countryCode, Color __setColor)
+	private	void	setMapPieceColor(string countryCode, Color color)
 	{
 		mapPieceObject = _mapBaseObject.transform.FindChild("Pieces/"+countryCode).gameObject;
-		MapCommonControls.setSplineColor(mapPieceObject, __setColor);
+		MapCommonControls.setSplineColor(mapPieceObject, color);
 	}
 	
 	// TWEEN CONTROL
 	private string tweensEnd(UITweener id)
 	{
 		tweenEndFlag = true;
-		tEndId = id.transform.name;
-		return tEndId;
+		finishedTweenName = id.transform.name;
+		return finishedTweenName;
 	}
 	private void setScreenFader(float _alpha)
 	{
@@ -644,29 +643,29 @@ public class MQmain : MonoBehaviour
 		// repeats from the rest of this part's countries. This needs at least 3 countries in the
 		// part.
 		answerSelectCode = new string[3];
-		answerErrata = new List<bool>(){false,false};
-		int sLabel = Random.Range(0,3);
-		answerErrata.Insert(sLabel, true);
+		isCorrectChoice = new List<bool>(){false,false};
+		int randomIndex = Random.Range(0,3);
+		isCorrectChoice.Insert(randomIndex, true);
 		_tempArray = new List<string>(countryCodeList);
 		_tempArray.Remove(nowCountryCode);
 		for( int loop=0; loop<3; loop++ )
 		{
-			if( answerErrata[loop] == true )
+			if( isCorrectChoice[loop] == true )
 			{
 				answerSelectCode[loop] = nowCountryCode;
 			}
 			else
 			{
-				sLabel = Random.Range(0,_tempArray.Count);
-				answerSelectCode[loop] = _tempArray[sLabel];
+				randomIndex = Random.Range(0,_tempArray.Count);
+				answerSelectCode[loop] = _tempArray[randomIndex];
 				_tempArray.Remove(answerSelectCode[loop]);
 			}
 		}
 		#endregion
 		#region 回答の選択肢の国名音声
-		AudioClip setQuestionSE = ResourcesEx.Load("Sound/CountryName/"+Lang+"/"+nowCountryCode) as AudioClip;
+		AudioClip countryNameClip = ResourcesEx.Load("Sound/CountryName/"+Lang+"/"+nowCountryCode) as AudioClip;
 		
-		countryNameSound.audio.clip = setQuestionSE;
+		countryNameSound.audio.clip = countryNameClip;
 		
 		Country _country = new Country(0, 0, 0, string.Empty, 0.0f, 0.0f, Vector3.zero);
 		for( int i=0; i<3; i++ )
@@ -676,13 +675,13 @@ public class MQmain : MonoBehaviour
 			// The printed width is scaled by the base scale. If it exceeds lineWidth, the scale
 			// shrinks in proportion. For example, base 48 with a width of 300 in a line of 200
 			// gives 32.
-			Vector2 tm = _answerLabel[i].font.CalculatePrintedSize(_country.countryName, true, UIFont.SymbolStyle.Colored);	// true でエンコードしないの注意
-			float tlbs = _selectLabelbaseScale*tm.x;
-			float tmw = _answerLabel[i].lineWidth;
-			if( tlbs > tmw )
+			Vector2 printedSize = _answerLabel[i].font.CalculatePrintedSize(_country.countryName, true, UIFont.SymbolStyle.Colored);	// true でエンコードしないの注意
+			float scaledWidth = _selectLabelbaseScale*printedSize.x;
+			float lineWidth = _answerLabel[i].lineWidth;
+			if( scaledWidth > lineWidth )
 			{
-				float tds = _selectLabelbaseScale*tmw/tlbs;
-				answerLabel[i].transform.localScale = new Vector2(tds,tds);
+				float fittedScale = _selectLabelbaseScale*lineWidth/scaledWidth;
+				answerLabel[i].transform.localScale = new Vector2(fittedScale,fittedScale);
 			}
 			else
 			{
@@ -776,12 +775,12 @@ public class MQmain : MonoBehaviour
 		this._2DCamera = GameObject.Find("2DCamera").GetComponent<Camera>();
 		this.backButtonObject = GameObject.Find("2D/Controls/BackButton");
 
-		GameObject	bscreen = GameObject.Find("2D/FaderCurtain");
-		this.MR = bscreen.GetComponents<MeshRenderer>();
+		GameObject	faderCurtain = GameObject.Find("2D/FaderCurtain");
+		this.MR = faderCurtain.GetComponents<MeshRenderer>();
 		#endregion
 		#region Answer
 		this._selectButtonObjectSrc = GameObject.Find("Selection");
-		Transform sto = this._selectButtonObjectSrc.transform;
+		Transform selectionTransform = this._selectButtonObjectSrc.transform;
 		
 		this.answerLabel = new GameObject[3];
 		this._answerLabel = new UILabel[3];
@@ -799,22 +798,22 @@ public class MQmain : MonoBehaviour
 		// These are copies of the scene templates, parented under Selection, so they move with the
 		// answer panel.
 		this.answerMaruObject = (GameObject)Object.Instantiate(goMaru) as GameObject;
-		this.answerMaruObject.transform.parent = sto;
+		this.answerMaruObject.transform.parent = selectionTransform;
 
 		GameObject goBatsu = GameObject.Find("ansSignBatsu");
 		this.answerBatsuObject = new GameObject[2];		// グループ値も配置できる仕立てにする
 		for( int i=0;i<2;i++ )
 		{
 			this.answerBatsuObject[i] = (GameObject)Object.Instantiate(goBatsu) as GameObject;
-			this.answerBatsuObject[i].transform.parent = sto;
+			this.answerBatsuObject[i].transform.parent = selectionTransform;
 			this.answerBatsuObject[i].transform.name = "ansSignBatsu"+i;
 		}
 		#endregion
 		#region Start
 
-			string _obj = "BillboardText/StartTxt"+Lang;
+			string startTextPath = "BillboardText/StartTxt"+Lang;
 		this.startBoard = GameObject.Find("2D/StartBoard");
-		GameObject goStart = (GameObject)Object.Instantiate(ResourcesEx.Load(_obj)) as GameObject;
+		GameObject goStart = (GameObject)Object.Instantiate(ResourcesEx.Load(startTextPath)) as GameObject;
 		goStart.transform.parent = this.startBoard.transform;
 		goStart.transform.localPosition = Vector3.zero;
 		
@@ -834,13 +833,13 @@ public class MQmain : MonoBehaviour
 		
 		#region 2Dオフセット
 		int sw = Screen.width;
-		int sb = Screen.height;
-		// This is the screen width in a 480-high virtual space. For example, 1136x640 gives 852,
+		int sh = Screen.height;
+		// This is half the screen width in a 960-high virtual space. For example, 1136x640 gives 852,
 		// so x = 60-852 = -792.
-		float spw = sw*(480.0f/sb);
+		float halfScreenWidth = sw*(480.0f/sh);
 		
 		Vector3 tv = backButtonObject.transform.localPosition;
-		tv.x = 60.0f-spw;
+		tv.x = 60.0f-halfScreenWidth;
 		backButtonObject.transform.localPosition = tv;
 		#endregion
 		#endregion
@@ -930,7 +929,7 @@ public class MQmain : MonoBehaviour
 		
 		// The quiz begins at 10 and waits for the camera tween to the area's start position.
 		this.quizClearProc     = 10;
-		this.quizCorrectCounter= 0;
+		this.questionIndex     = 0;
 		
 		this.areaClear         = false;
 		
