@@ -533,7 +533,7 @@ public class MQmain : MonoBehaviour
 		// This relies on the per-area "ALL" categories being consecutive in CountryArea order,
 		// starting at ASIA_CFP_ALL.
 		UserSettings.MapQuiz.ProgressCategory accomplishFlag =
-			(UserSettings.MapQuiz.ProgressCategory)( UserSettings.MapQuiz.ProgressCategory.ASIA_CFP_ALL + (int)areaMode );
+			UserSettings.MapQuiz.ProgressCategory.ASIA_CFP_ALL + (int)areaMode;
 		if( mapQuiz.CategoryProgressStatus( accomplishFlag )
 		 == UserSettings.MapQuiz.ProgressStatus.Accomplished
 		) return false;
@@ -748,7 +748,7 @@ public class MQmain : MonoBehaviour
 		this._mapBaseObject = GameObject.Find("mapBase");
 		// The piece set is chosen by areaMode and renamed "Pieces", because every country lookup
 		// uses the path "Pieces/<code>".
-		GameObject pieces = (GameObject)Object.Instantiate((Object)ResourcesEx.Load(mapPieceObjectPath[(int)areaMode]))as GameObject;
+		GameObject pieces = (GameObject)Object.Instantiate(ResourcesEx.Load(mapPieceObjectPath[(int)areaMode]));
 		
 		pieces.transform.parent = this._mapBaseObject.transform;
 		pieces.transform.name = "Pieces";
@@ -790,21 +790,21 @@ public class MQmain : MonoBehaviour
 		{
 			this.answerButtonObject[i] = _selectButtonObjectSrc.transform.FindChild("SelectButton"+i).gameObject;
 			this.answerLabel[i] = this.answerButtonObject[i].transform.FindChild("SelectLabel").gameObject;
-			this._answerLabel[i] =  (UILabel)this.answerLabel[i].transform.gameObject.GetComponent<UILabel>();
+			this._answerLabel[i] =  this.answerLabel[i].GetComponent<UILabel>();
 		}
 		
 		// object required instance.
 		GameObject goMaru   = GameObject.Find("ansSignMaru");
 		// These are copies of the scene templates, parented under Selection, so they move with the
 		// answer panel.
-		this.answerMaruObject = (GameObject)Object.Instantiate(goMaru) as GameObject;
+		this.answerMaruObject = (GameObject)Object.Instantiate(goMaru);
 		this.answerMaruObject.transform.parent = selectionTransform;
 
 		GameObject goBatsu = GameObject.Find("ansSignBatsu");
 		this.answerBatsuObject = new GameObject[2];		// グループ値も配置できる仕立てにする
 		for( int i=0;i<2;i++ )
 		{
-			this.answerBatsuObject[i] = (GameObject)Object.Instantiate(goBatsu) as GameObject;
+			this.answerBatsuObject[i] = (GameObject)Object.Instantiate(goBatsu);
 			this.answerBatsuObject[i].transform.parent = selectionTransform;
 			this.answerBatsuObject[i].transform.name = "ansSignBatsu"+i;
 		}
@@ -813,7 +813,7 @@ public class MQmain : MonoBehaviour
 
 			string startTextPath = "BillboardText/StartTxt"+Lang;
 		this.startBoard = GameObject.Find("2D/StartBoard");
-		GameObject goStart = (GameObject)Object.Instantiate(ResourcesEx.Load(startTextPath)) as GameObject;
+		GameObject goStart = (GameObject)Object.Instantiate(ResourcesEx.Load(startTextPath));
 		goStart.transform.parent = this.startBoard.transform;
 		goStart.transform.localPosition = Vector3.zero;
 		
