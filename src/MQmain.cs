@@ -852,7 +852,7 @@ public class MQmain : MonoBehaviour
 		maxQuizCounter = 0;
 		// This walks every area and part. listCountMax is reset per part, and maxQuizCounter adds
 		// up the piece counts of the chosen area only.
-		for( int i=0; i<=4; i++ )
+		for( int i=0; i<=(int)CountryArea.Oceania; i++ )
 		{
 			for( int j=1;j<=4;j++ )
 			{
