@@ -680,16 +680,16 @@ public class HPmain : MonoBehaviour {
         contentsDialog.transform.localScale = new Vector3(0, 0, 1);
 
         // 「初期化する」「設定を変更する」ボタンを画面半分にずらす
-        var orthographicSize = (Screen.width / (Screen.height / 480.0f));
+        var halfScreenWidth = (Screen.width / (Screen.height / 480.0f));
         var pos = backButton.transform.localPosition;
-        pos.x = 60 - orthographicSize;
+        pos.x = 60 - halfScreenWidth;
         backButton.transform.localPosition = pos;
 
         pos = resetAllButton.transform.localPosition;
-        pos.x = orthographicSize - 200;
+        pos.x = halfScreenWidth - 200;
         resetAllButton.transform.localPosition = pos;
         // コンテンツのサイズ調整
-        var size = new Vector3(orthographicSize*2.0f, 960, 1);
+        var size = new Vector3(halfScreenWidth*2.0f, 960, 1);
         contentsDialog.GetComponent<BoxCollider>().size = size;
         attentionDialog.GetComponent<BoxCollider>().size = size;
         resetAllDialog.GetComponent<BoxCollider>().size = size;
