@@ -14,12 +14,12 @@ public class FQDebug : MonoBehaviour {
 		}
 
 		GUI.color = Color.black;
-		float startX = 150;
+		float startY = 150;
 		float height = 32;
-		float o_Y = startX;
+		float y = startY;
 		
 		// Labels stack 32 px apart, starting 150 px from the top.
-		GUI.Label(new Rect(0, o_Y, 480, height), string.Format("Contry name: {0}", contryName));o_Y+=height;
-		GUI.Label(new Rect(0, o_Y, 480, height), string.Format("correnct pos: {0}", correctPosition));o_Y+=height;
+		GUI.Label(new Rect(0, y, 480, height), string.Format("Contry name: {0}", contryName));y+=height;
+		GUI.Label(new Rect(0, y, 480, height), string.Format("correnct pos: {0}", correctPosition));y+=height;
 	}
 }
