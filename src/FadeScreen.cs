@@ -43,7 +43,7 @@ public class FadeScreen : MonoBehaviour
 	private bool		_isStarted;
 	private bool		_isFinished;
 	
-	private Texture2D	_blackTexture;
+	private Texture2D	_whiteTexture;
 	private Color		_texColor;		
 	
 #endregion
@@ -107,10 +107,10 @@ public class FadeScreen : MonoBehaviour
 	}
 	
     private void CreateTexture() {
-        if (_blackTexture == null) { 
-          _blackTexture		= new Texture2D(1, 1, TextureFormat.ARGB32, false);
-	      _blackTexture.SetPixel(0, 0, Color.white);
-	      _blackTexture.Apply();
+        if (_whiteTexture == null) { 
+          _whiteTexture		= new Texture2D(1, 1, TextureFormat.ARGB32, false);
+	      _whiteTexture.SetPixel(0, 0, Color.white);
+	      _whiteTexture.Apply();
 		}
 	}
 	
@@ -179,7 +179,7 @@ public class FadeScreen : MonoBehaviour
         if (_alpha > 0) {
         	_texColor.a = _alpha;
 	    	GUI.color = _texColor;
-	    	GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), _blackTexture);
+	    	GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), _whiteTexture);
 	    	GUI.color = Color.white;
 		}
 
