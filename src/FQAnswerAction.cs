@@ -50,18 +50,18 @@ public class FQAnswerAction : MonoBehaviour {
 		// One localized board per answer type; the index order must follow the FQAnswerType values
 		// Correct and Incorrect.
 		string[] answerResourceName = new string[] { "BillboardText/CorrectTxt"+langID, "BillboardText/IncorrectTxt"+langID};
-		GameObject currectIndicater = GameObject.Find("2D/ResultBoard");
-		Transform alphaTweenTemplete = currectIndicater.transform.FindChild("ResultTextTween");
+		GameObject resultBoard = GameObject.Find("2D/ResultBoard");
+		Transform tweenTemplate = resultBoard.transform.FindChild("ResultTextTween");
 		for(int i = 0; i < answerResourceName.Length; ++i){
 			_boardResult[i] = Instantiate(ResourcesEx.Load(answerResourceName[i])) as GameObject;
 			_boardResult[i].SetActive(false);
-			_boardResult[i].transform.parent = currectIndicater.transform;
-			_boardResult[i].layer = currectIndicater.layer;
+			_boardResult[i].transform.parent = resultBoard.transform;
+			_boardResult[i].layer = resultBoard.layer;
 
 			TweenAlpha alpha = _boardResult[i].AddComponent<TweenAlpha>();
-			TweenUtility.CopyAlphaTween(ref alpha, alphaTweenTemplete.GetComponent<TweenAlpha>());
+			TweenUtility.CopyAlphaTween(ref alpha, tweenTemplate.GetComponent<TweenAlpha>());
 			TweenPosition position = _boardResult[i].AddComponent<TweenPosition>();
-			TweenUtility.CopyPositionTween(ref position, alphaTweenTemplete.GetComponent<TweenPosition>());
+			TweenUtility.CopyPositionTween(ref position, tweenTemplate.GetComponent<TweenPosition>());
 		}
 	}
 
