@@ -134,10 +134,10 @@ public class LegacyDBConverter
 		try
 		{
 			string query = "SELECT rowid, * FROM common";
-			var common = this._db.Query<Common>(query);
-			if (common.Count > 0)
+			var rows = this._db.Query<Common>(query);
+			if (rows.Count > 0)
 			{
-				var c = common[0];
+				var c = rows[0];
 				commonSettings.common.loginUserID = c.loginuserid;
 				commonSettings.common.doneTutorial = (c.tutorial!=0?true:false);
 				// Legacy language 0 is Japanese; any other value becomes English.
@@ -160,14 +160,14 @@ public class LegacyDBConverter
 		try
 		{
 			string query = "SELECT rowid, * FROM userid";
-			var user = this._db.Query<UserID>(query);
-			if (user.Count >= usersSettings.Length)
+			var users = this._db.Query<UserID>(query);
+			if (users.Count >= usersSettings.Length)
 			{
 				for (int i=0;i<usersSettings.Length;i++)
 				{
-					usersSettings[i].userId.name = user[i].name;
-					usersSettings[i].userId.gender = (UserSettings.UserId.Gender)user[i].gender;
-					usersSettings[i].userId.caseColor = (UserSettings.UserId.CaseColor)user[i].casecolor;
+					usersSettings[i].userId.name = users[i].name;
+					usersSettings[i].userId.gender = (UserSettings.UserId.Gender)users[i].gender;
+					usersSettings[i].userId.caseColor = (UserSettings.UserId.CaseColor)users[i].casecolor;
 					
 					string photopath = LegacyDBConverter.legacyPhotoPath(i);
 					if (File.Exists(photopath))
@@ -200,10 +200,10 @@ public class LegacyDBConverter
 		try
 		{
 			string query = "SELECT rowid, * FROM mapquiz";
-			var simpleDB = this._db.CreateCommand(query).ExecuteQueryGeneric();
+			var table = this._db.CreateCommand(query).ExecuteQueryGeneric();
 
 			int userIndex = 0;
-			foreach(var row in simpleDB.rows)
+			foreach(var row in table.rows)
 			{
 				if (userIndex >= usersSettings.Length) break;
 				// Two leading columns are skipped, e.g. a row with 20 fields yields 18 categories
@@ -232,10 +232,10 @@ public class LegacyDBConverter
 		try
 		{
 			string query = "SELECT rowid, * FROM mappuzzle";
-			var simpleDB = this._db.CreateCommand(query).ExecuteQueryGeneric();
+			var table = this._db.CreateCommand(query).ExecuteQueryGeneric();
 			
 			int userIndex = 0;
-			foreach(var row in simpleDB.rows)
+			foreach(var row in table.rows)
 			{
 				if (userIndex >= usersSettings.Length) break;
 				int numOfItems = System.Math.Min(row.fields.Count-2,25);
@@ -261,10 +261,10 @@ public class LegacyDBConverter
 		try
 		{
 			string query = "SELECT rowid, * FROM flagquiz";
-			var simpleDB = this._db.CreateCommand(query).ExecuteQueryGeneric();
+			var table = this._db.CreateCommand(query).ExecuteQueryGeneric();
 			
 			int userIndex = 0;
-			foreach(var row in simpleDB.rows)
+			foreach(var row in table.rows)
 			{
 				if (userIndex >= usersSettings.Length) break;
 				int numOfItems = System.Math.Min(row.fields.Count-2,25);
@@ -327,17 +327,17 @@ public class LegacyDBConverter
 			if (countriesInfo == null) return false;
 
 			string query = "SELECT rowid, * FROM sticker";
-			var simpleDB = this._db.CreateCommand(query).ExecuteQueryGeneric();
+			var table = this._db.CreateCommand(query).ExecuteQueryGeneric();
 			
 			int userIndex = 0;
-			foreach(var row in simpleDB.rows)
+			foreach(var row in table.rows)
 			{
 				if (userIndex >= usersSettings.Length) break;
 				UserSettings userSettingToUpdate = usersSettings[userIndex];
 				
 				for (int i=2;i<row.fields.Count;i++)
 				{
-					string countryCode = simpleDB.columns[i].name;
+					string countryCode = table.columns[i].name;
 					var country = countriesInfo.GetCountryWithCode(countryCode);
 					if (country == null) continue;
 					int val = (int)row[i];
