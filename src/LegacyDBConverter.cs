@@ -139,7 +139,7 @@ public class LegacyDBConverter
 			{
 				var c = rows[0];
 				commonSettings.common.loginUserID = c.loginuserid;
-				commonSettings.common.doneTutorial = (c.tutorial!=0?true:false);
+				commonSettings.common.doneTutorial = c.tutorial != 0;
 				// Legacy language 0 is Japanese; any other value becomes English.
 				commonSettings.common.language = (c.language==0?SystemLanguage.Japanese:SystemLanguage.English);
 			}
@@ -298,11 +298,11 @@ public class LegacyDBConverter
 			{
 				for (int i=0;i<System.Math.Min(flagList.Count,usersSettings.Length);i++)
 				{
-					usersSettings[i].flagFlash.autoMotion = (flagList[i].motion!=0?true:false);
+					usersSettings[i].flagFlash.autoMotion = flagList[i].motion != 0;
 					usersSettings[i].flagFlash.cardSpeed = (UserSettings.FlagFlash.CardSpeed)(flagList[i].speed);
-					usersSettings[i].flagFlash.enableSpeech = (flagList[i].read!=0?true:false);
-					usersSettings[i].flagFlash.enableDisplayCountryName = (flagList[i].show!=0?true:false);
-					usersSettings[i].flagFlash.isRandomOrder = (flagList[i].ordertype!=0?true:false);
+					usersSettings[i].flagFlash.enableSpeech = flagList[i].read != 0;
+					usersSettings[i].flagFlash.enableDisplayCountryName = flagList[i].show != 0;
+					usersSettings[i].flagFlash.isRandomOrder = flagList[i].ordertype != 0;
 				}
 			}
 			return true;
@@ -340,8 +340,7 @@ public class LegacyDBConverter
 					string countryCode = table.columns[i].name;
 					var country = countriesInfo.GetCountryWithCode(countryCode);
 					if (country == null) continue;
-					int val = (int)row[i];
-					if (val!=0)
+					if ((int)row[i] != 0)
 					{
 						userSettingToUpdate.sticker.AddCountryIdToStickers(country.countryNumber);
 					}
