@@ -208,7 +208,7 @@ public class LegacyDBConverter
 				if (userIndex >= usersSettings.Length) break;
 				// Two leading columns are skipped, e.g. a row with 20 fields yields 18 categories
 				// and one with 40 fields yields 25.
-				int numOfItems = System.Math.Min(row.fields.Count-2,25);
+				int numOfItems = System.Math.Min(row.fields.Count-2,(int)UserSettings.MapQuiz.ProgressCategory.MAX);
 				UserSettings userSettingToUpdate = usersSettings[userIndex];
 
 				for (int i=0;i<numOfItems;i++)
@@ -238,7 +238,7 @@ public class LegacyDBConverter
 			foreach(var row in table.rows)
 			{
 				if (userIndex >= usersSettings.Length) break;
-				int numOfItems = System.Math.Min(row.fields.Count-2,25);
+				int numOfItems = System.Math.Min(row.fields.Count-2,(int)UserSettings.MapPuzzle.ProgressCategory.MAX);
 				UserSettings userSettingToUpdate = usersSettings[userIndex];
 				
 				for (int i=0;i<numOfItems;i++)
@@ -267,7 +267,7 @@ public class LegacyDBConverter
 			foreach(var row in table.rows)
 			{
 				if (userIndex >= usersSettings.Length) break;
-				int numOfItems = System.Math.Min(row.fields.Count-2,25);
+				int numOfItems = System.Math.Min(row.fields.Count-2,(int)UserSettings.FlagQuiz.ProgressCategory.MAX);
 				UserSettings userSettingToUpdate = usersSettings[userIndex];
 				
 				for (int i=0;i<numOfItems;i++)
