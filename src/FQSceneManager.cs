@@ -121,7 +121,7 @@ public class FQSceneManager : MonoBehaviour
 		
 		for (int i=0; i<_flagDlg.Length; i++) {
 			_flagDlg[i] = FQSceneObject.CountryFlagDialog(i).GetComponent<FQCountryFlagDialog>();
-			_flagDlg[i].didAppearDelegate += new FQCountryFlagDialog.DidAppearDelegate(DidAppearDialog);
+			_flagDlg[i].didAppearDelegate += DidAppearDialog;
 		}
 		for (int i=0; i<_selection.Length; i++) {
 			_selection[i] = FQSceneObject.SelectButton(i).GetComponent<FQSelection>();
