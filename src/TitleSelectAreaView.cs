@@ -275,7 +275,7 @@ public class TitleSelectAreaView : MonoBehaviour {
                 }
                 // 地域内の完了フラグを加味し、地域クリア済みかどうかを判定(MPは専用のフラグがある)
                 isClearedArea = settings.mapPuzzle.CategoryProgressStatus(
-                    (UserSettings.MapPuzzle.ProgressCategory) ((int)UserSettings.MapPuzzle.ProgressCategory.ALL_ASIA + areaIndex)
+                    UserSettings.MapPuzzle.ProgressCategory.ALL_ASIA + areaIndex
                 ) == UserSettings.MapPuzzle.ProgressStatus.Accomplished;
 				break;
 			case TitleController.GameType.MQ:

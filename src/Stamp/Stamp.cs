@@ -41,7 +41,7 @@ namespace Stamp {
 			// The ALL_ entries follow ALL_ASIA in order, so ALL_ASIA plus the
 			// area's value selects a region-wide category. This matches only while CountryArea's
 			// values follow that order.
-			UserSettings.MapPuzzle.ProgressCategory category = (UserSettings.MapPuzzle.ProgressCategory)((int)UserSettings.MapPuzzle.ProgressCategory.ALL_ASIA + (int)area);
+			UserSettings.MapPuzzle.ProgressCategory category = UserSettings.MapPuzzle.ProgressCategory.ALL_ASIA + (int)area;
 			return (mapPuzzle.CategoryProgressStatus(category) == UserSettings.MapPuzzle.ProgressStatus.Accomplished);
 		}
 
@@ -49,14 +49,14 @@ namespace Stamp {
 			UserSettings.MapQuiz mapQuiz = SharedSettings.currentUser.mapQuiz;
 			// Same mapping as the map puzzle: ALL_ASIA plus the area's value gives a region-wide
 			// MapQuiz category.
-			UserSettings.MapQuiz.ProgressCategory category = (UserSettings.MapQuiz.ProgressCategory)((int)UserSettings.MapQuiz.ProgressCategory.ALL_ASIA + (int)area);
+			UserSettings.MapQuiz.ProgressCategory category = UserSettings.MapQuiz.ProgressCategory.ALL_ASIA + (int)area;
 			return (mapQuiz.CategoryProgressStatus(category) == UserSettings.MapQuiz.ProgressStatus.Accomplished);
 		}
 
 		public static bool IsCompleteFQ(CountryArea area) {
 			UserSettings.FlagQuiz flagQuiz = SharedSettings.currentUser.flagQuiz;
 			// Same mapping: ALL_ASIA plus the area's value gives a region-wide FlagQuiz category.
-			UserSettings.FlagQuiz.ProgressCategory category = (UserSettings.FlagQuiz.ProgressCategory)((int)UserSettings.FlagQuiz.ProgressCategory.ALL_ASIA + (int)area);
+			UserSettings.FlagQuiz.ProgressCategory category = UserSettings.FlagQuiz.ProgressCategory.ALL_ASIA + (int)area;
 			return (flagQuiz.CategoryProgressStatus(category) == UserSettings.FlagQuiz.ProgressStatus.Accomplished);
 		}
 	}
