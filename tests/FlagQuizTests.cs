@@ -61,6 +61,11 @@ public class FlagQuizTests : GameTest
 		Assert.True(PrizeMovie.PrizeMovieLoader.isMovieEventMode);
 		Assert.Equal("User1", GameObject.Find("2D/DVDCase/DVD/Oceania/Oceania_Open/MVNameLabel").GetComponent<UILabel>().text);
 		Assert.False(Active("2D/BannerSet/Banner"));
+
+		Assert.Null(Scenes.Tap("2D/DVDCase/DVD"));
+		Assert.True(GameObject.Find("2D/DVDCase/DVD").animation.IsPlaying("MVTapDvd"));
+		Tap("2D/BackButton");
+		WaitForScene("Title");
 	}
 
 	[Fact]

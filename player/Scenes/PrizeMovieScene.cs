@@ -7,6 +7,7 @@ public static class PrizeMovieScene
 	public static void Create()
 	{
 		GameObject root = Build.Go("2D");
+		Build.InterfaceCamera("Camera", root);
 		Build.Go("ScreenBack", root);
 
 		GameObject discCase = Build.Go("DVDCase", root);
