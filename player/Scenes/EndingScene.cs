@@ -42,8 +42,7 @@ public static class EndingScene
 		GameObject panel = Build.Go("Panel", ui, 0f, 330f);
 		Build.Add<UIPanel>(panel);
 		Build.Label("CountOfCountriesLabel", panel);
-		GameObject back = Build.Button("BackTitleBtn", ui, null, "pressBackButton");
-		back.transform.localPosition = new Vector3(-450f, 330f, 0f);
+		GameObject back = Build.Button("BackTitleBtn", ui, null, "pressBackButton", -450f, 330f);
 		Build.Add<backToTitle>(back);
 
 		// Debug overlays: the last log lines and the frame rate.

@@ -91,13 +91,9 @@ public static class FlagQuizScene
 	{
 		GameObject dialog = Build.Go("ResultDialog", Build.Go("MessageDlg"), 0f, 1500f);
 		Build.Audio(dialog);
-		TweenPosition appear = Build.Add<TweenPosition>(dialog);
-		appear.from = new Vector3(0f, 1500f, 0f);
-		appear.to = Vector3.zero;
-		appear.duration = 0.5f;
+		TweenPosition appear = Build.Slide(dialog, new Vector3(0f, 1500f, 0f), Vector3.zero, 0.5f);
 		appear.eventReceiver = dialog;
 		appear.callWhenFinished = "OnAppeared";
-		appear.enabled = false;
 		Build.Add<ResultDialog>(dialog);
 		for (int i = 0; i < 14; i++)
 		{

@@ -97,11 +97,9 @@ public static class MapPuzzleScene
 	public static void CreateControls(GameObject panel)
 	{
 		GameObject controls = Build.Go("Controls", panel);
-		GameObject back = Build.Go("BackButton", controls, 0f, 400f);
-		Build.Add<BoxCollider>(back).size = new Vector3(100f, 100f, 1f);
+		GameObject back = Build.Button("BackButton", controls, null, "pressBackButton", 0f, 400f);
+		back.GetComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
 		Build.Add<backToTitle>(back);
-		UIButtonMessage message = Build.Add<UIButtonMessage>(back);
-		message.functionName = "pressBackButton";
 		Build.Audio(back);
 		GameObject medals = Build.Go("ClearMedalsArea", controls, 0f, 430f);
 		Build.Add<ClearMedalAction>(medals);

@@ -23,10 +23,7 @@ public static class MapQuizScene
 		// The answer board rises a little and fades out along the curve.
 		GameObject board = Build.Go("ResultBoard", panel, 0f, 0f);
 		Build.Add<AnswerAction>(board);
-		TweenPosition rise = Build.Add<TweenPosition>(board);
-		rise.from = new Vector3(0f, 0f, -35f);
-		rise.to = new Vector3(0f, 100f, -35f);
-		rise.enabled = false;
+		Build.Slide(board, new Vector3(0f, 0f, -35f), new Vector3(0f, 100f, -35f), 1f);
 		TweenAlpha fade = Build.Add<TweenAlpha>(board);
 		fade.animationCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.7f, 1f), new Keyframe(1f, 0f));
 		fade.enabled = false;

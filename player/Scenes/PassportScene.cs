@@ -106,8 +106,8 @@ public static class PassportScene
 	static void CreatePage0(GameObject pages)
 	{
 		GameObject page = Page<PassportPopupPage0>(pages, 0);
-		Build.Button("GenderBtnM", page, page, "OnClickMale").transform.localPosition = new Vector3(-100f, -100f, 0f);
-		Build.Button("GenderBtnF", page, page, "OnClickFemale").transform.localPosition = new Vector3(100f, -100f, 0f);
+		Build.Button("GenderBtnM", page, page, "OnClickMale", -100f, -100f);
+		Build.Button("GenderBtnF", page, page, "OnClickFemale", 100f, -100f);
 		GameObject frame = Build.Go("GenderSelectFrame", page);
 		TweenPosition tween = Build.Add<TweenPosition>(frame);
 		tween.duration = 0.2f;

@@ -79,11 +79,7 @@ public static class SpinningGlobeScene
 		alpha.to = 1f;
 		alpha.duration = 0.5f;
 		alpha.enabled = false;
-		TweenPosition position = Build.Add<TweenPosition>(label.gameObject);
-		position.from = new Vector3(100f, y, 0f);
-		position.to = new Vector3(0f, y, 0f);
-		position.duration = 0.5f;
-		position.enabled = false;
+		Build.Slide(label.gameObject, new Vector3(100f, y, 0f), new Vector3(0f, y, 0f), 0.5f);
 	}
 
 	public static void RegisterPrefabs()
@@ -144,10 +140,7 @@ public static class SpinningGlobeScene
 
 		foreach (string close in new[] { "closeBtn01", "closeBtn02" })
 		{
-			GameObject button = Build.Button(close, dialog, dialog, "willDisappearDialog");
-			UIButtonMessage hide = Build.Add<UIButtonMessage>(button);
-			hide.target = dialog;
-			hide.functionName = "hideDialog";
+			Build.Message(Build.Button(close, dialog, dialog, "willDisappearDialog"), dialog, "hideDialog");
 		}
 		return dialog;
 	}

@@ -23,14 +23,13 @@ public static class SuiteCaseScene
 		camera.farClipPlane = 2000f;
 
 		GameObject ui = Build.Go("2D", asset);
-		GameObject back = Build.Button("BackButton", ui, null, "pressBackButton");
-		back.transform.localPosition = new Vector3(-580f, 400f, 0f);
+		GameObject back = Build.Button("BackButton", ui, null, "pressBackButton", -580f, 400f);
 		Build.Add<backToTitle>(back);
-		Build.LocalizedLabel("Label", Button("openButton", ui, control, "openCloseSuitecase", 500f, -400f), "SC_Open");
+		Build.LocalizedLabel("Label", Build.Button("openButton", ui, control, "openCloseSuitecase", 500f, -400f), "SC_Open");
 		GameObject contents = Build.Go("ContentsBG", ui);
-		Button("AlbumBtn", contents, control, "openAlbum", 500f, 300f);
-		Button("PassportBtn", contents, control, "openPassport", 500f, 150f);
-		Button("HandyCamBtn", contents, control, "openHandyCam", 500f, 0f);
+		Build.Button("AlbumBtn", contents, control, "openAlbum", 500f, 300f);
+		Build.Button("PassportBtn", contents, control, "openPassport", 500f, 150f);
+		Build.Button("HandyCamBtn", contents, control, "openHandyCam", 500f, 0f);
 
 		GameObject suitcase = Build.Go("suitcaseSet", ui, 0f, -1000f);
 		Build.Add<TweenPosition>(suitcase).enabled = false;
@@ -69,10 +68,10 @@ public static class SuiteCaseScene
 		GameObject buttons = Build.Go("buttons", ui, 0f, -700f);
 		Build.Slide(buttons, new Vector3(0f, -700f, 0f), new Vector3(0f, -380f, 0f), 0.5f);
 		Build.Slide(buttons, new Vector3(0f, -380f, 0f), new Vector3(0f, -700f, 0f), 0.5f);
-		GameObject forward = Button("GoCaseBtn", buttons, control, "pushForwardButton", 200f, 0f);
+		GameObject forward = Build.Button("GoCaseBtn", buttons, control, "pushForwardButton", 200f, 0f);
 		Build.Audio(forward);
 		Build.Add<UILocalize>(Build.Label("CommonBtn0Label", forward).gameObject);
-		Build.Audio(Button("BackGameBtn", buttons, control, "pushBackButton", -200f, 0f));
+		Build.Audio(Build.Button("BackGameBtn", buttons, control, "pushBackButton", -200f, 0f));
 
 		GameObject ribbon = Build.Go("AllCorectRibon", ui, 0f, 700f);
 		Build.Slide(ribbon, new Vector3(0f, 700f, 0f), new Vector3(0f, 300f, 0f), 0.5f);
@@ -133,13 +132,6 @@ public static class SuiteCaseScene
 			string c = colour;
 			Host.RegisterPrefab("SuiteCase/SC" + c, () => CreateCase(c));
 		}
-	}
-
-	static GameObject Button(string name, GameObject parent, GameObject target, string function, float x, float y)
-	{
-		GameObject button = Build.Button(name, parent, target, function);
-		button.transform.localPosition = new Vector3(x, y, 0f);
-		return button;
 	}
 
 }

@@ -55,14 +55,14 @@ public static class TitleScene
 			Build.Anim(Build.Button(game + "Btn", ui, control, game + "BtnTap"), "TT" + game + "BtnMove", "TTBtnPop");
 		}
 		GameObject forParents = Build.Button("ForParentsBtn", ui, main, "ClickForParent");
-		AddMessage(forParents, control, "ForParentsBtnTap");
+		Build.Message(forParents, control, "ForParentsBtnTap");
 		Build.Go("TapParticle", ui);
 
 		GameObject userContents = Build.Go("UserContents", ui);
 		AnimationClip suitcase = new AnimationClip("TTSuitCaseMove", 0.45f);
 		Build.Add<Animation>(userContents).AddClip(suitcase, "TTSuitCaseMove");
 		GameObject changeUser = Build.Button("ChangeUserBtn", userContents, main, "ClickChangeUser");
-		AddMessage(changeUser, control, "ChangeUserBtnTap");
+		Build.Message(changeUser, control, "ChangeUserBtnTap");
 		Build.Button("SuitCaseBtn", userContents, main, "ClickSuiteCase");
 		Build.Button("UserContentsColider", ui, control, "showUserContents");
 
@@ -79,13 +79,6 @@ public static class TitleScene
 		CreateReviewDialog(root, gate);
 
 		if (freeEdition) CreateFreeEditionSwitcher();
-	}
-
-	static void AddMessage(GameObject button, GameObject target, string function)
-	{
-		UIButtonMessage message = Build.Add<UIButtonMessage>(button);
-		message.target = target;
-		message.functionName = function;
 	}
 
 	static void CreateSelectView(GameObject root)
@@ -224,19 +217,12 @@ public static class TitleScene
 		}
 		Build.Button("CloseBtn", gate, gate, "CloseButtonOnClick");
 		GameObject panel = Build.Go("Panel", gate);
-		TweenPosition open = Build.Add<TweenPosition>(panel);
-		open.from = new Vector3(0f, -800f, 0f);
-		open.to = Vector3.zero;
-		open.duration = 0.3f;
+		TweenPosition open = Build.Slide(panel, new Vector3(0f, -800f, 0f), Vector3.zero, 0.3f, true);
 		open.eventReceiver = gate;
 		open.callWhenFinished = "TweenFinished";
-		TweenPosition close = Build.Add<TweenPosition>(panel);
-		close.from = Vector3.zero;
-		close.to = new Vector3(0f, -800f, 0f);
-		close.duration = 0.3f;
+		TweenPosition close = Build.Slide(panel, open.to, open.from, 0.3f);
 		close.eventReceiver = gate;
 		close.callWhenFinished = "TweenFinished";
-		close.enabled = false;
 		return gate;
 	}
 
