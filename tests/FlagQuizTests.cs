@@ -59,7 +59,7 @@ public class FlagQuizTests : GameTest
 		WaitForScene("PrizeMovie");
 		Assert.Equal(CountryArea.Oceania, PrizeMovie.PrizeMovieLoader.recentCountryArea);
 		Assert.True(PrizeMovie.PrizeMovieLoader.isMovieEventMode);
-		Assert.Equal("User1", GameObject.Find("2D/DVDCase/DVD/Oceania/Oceania_Open/MVNameLabel").GetComponent<UILabel>().text);
+		Assert.Equal("User1", Text("2D/DVDCase/DVD/Oceania/Oceania_Open/MVNameLabel"));
 		Assert.False(Active("2D/BannerSet/Banner"));
 
 		Assert.Null(Scenes.Tap("2D/DVDCase/DVD"));
@@ -73,7 +73,7 @@ public class FlagQuizTests : GameTest
 	{
 		StartQuiz(CountryArea.Oceania, 1);
 		Answer(4);
-		Assert.Equal("You got 13 right!\nGreat job!", GameObject.Find(Dialog + "/AllCorrectTxt/ResultTextLabel").GetComponent<UILabel>().text);
+		Assert.Equal("You got 13 right!\nGreat job!", Text(Dialog + "/AllCorrectTxt/ResultTextLabel"));
 		Assert.False(Active(Dialog + "/AllCorrectTxt/AllCorrectTxtEN"));
 		Assert.True(Active(Dialog + "/ClearMedal4/ClearMedalBad"));
 		Assert.True(Active(Dialog + "/BackBtn"));

@@ -66,6 +66,12 @@ public abstract class GameTest : IDisposable
 		Start(scene);
 	}
 
+	/// <summary>The text of the label at the path.</summary>
+	protected static string Text(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
 	/// <summary>A tap on the active object at the path, then a second of play.</summary>
 	protected static void Tap(string path)
 	{

@@ -6,11 +6,6 @@ using Xunit;
 // The help pages for parents: documents, links, settings, reset all, back.
 public class HelpPagesTests : GameTest
 {
-	static string Text(string path)
-	{
-		return GameObject.Find(path).GetComponent<UILabel>().text;
-	}
-
 	static float MenuAlpha(string button)
 	{
 		return GameObject.Find(button).GetComponent<RageSpline>().fillColor1.a;

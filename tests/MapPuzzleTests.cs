@@ -21,7 +21,7 @@ public class MapPuzzleTests : GameTest
 	{
 		Assert.True(Host.RunUntil(() => Piece() != null && !ReferenceEquals(Piece(), previous), 20f), "no piece dealt");
 		Host.Wait(0.5f);
-		string name = GameObject.Find("MPCountryNameLabel").GetComponent<UILabel>().text;
+		string name = Text("MPCountryNameLabel");
 		for (int id = 0; ; id++)
 		{
 			Country country = CountriesInfo.SharedInstance.GetCountryWithID(id);
@@ -121,7 +121,7 @@ public class MapPuzzleTests : GameTest
 		SharedSettings.currentUser.Synchronize();
 		Start("MapPuzzle");
 		Assert.True(Host.RunUntil(() => GameObject.Find("2D/MPDialogAssets").transform.localPosition == new Vector3(0f, 0f, -40f), 10f));
-		Assert.Equal(Localization.instance.Get("MP_ContinueTxt"), GameObject.Find("MPInfoTextLabel").GetComponent<UILabel>().text);
+		Assert.Equal(Localization.instance.Get("MP_ContinueTxt"), Text("MPInfoTextLabel"));
 		Tap("2D/MPDialogAssets/MPDialog/" + (yes ? "YesBtn" : "NoBtn"));
 		string code = NextPiece(null);
 

@@ -9,7 +9,7 @@ public class MapQuizTests : GameTest
 
 	static bool SelectionShown() { return GameObject.Find("Selection").transform.localPosition == shown; }
 
-	static string Label(int i) { return GameObject.Find("Selection/SelectButton" + i + "/SelectLabel").GetComponent<UILabel>().text; }
+	static string Label(int i) { return Text("Selection/SelectButton" + i + "/SelectLabel"); }
 
 	/// <summary>The country the quiz asks: the one coloured on the map.</summary>
 	static Country Asked(List<Country> part)

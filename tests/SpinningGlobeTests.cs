@@ -27,11 +27,6 @@ public class SpinningGlobeTests : GameTest
 		Tap(at.x + "," + at.y);
 	}
 
-	static string Text(string path)
-	{
-		return GameObject.Find(path).GetComponent<UILabel>().text;
-	}
-
 	[Fact]
 	public void DragTheGlobeThenOpenAndCloseBrazilsCard()
 	{

@@ -15,8 +15,6 @@ public class StampSuiteCaseTests : GameTest
 		Host.Wait(0.5f);
 	}
 
-	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
-
 	[Fact]
 	public void MapPuzzleOceaniaStampsThePageThenGoesBack()
 	{
