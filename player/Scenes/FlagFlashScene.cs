@@ -20,10 +20,7 @@ public static class FlagFlashScene
 		UIFont font = Host.Prefab(() => Build.Add<UIFont>(Build.Go("FFFont")).gameObject).GetComponent<UIFont>();
 		for (int i = 0; i < 2; i++) CreateFlagDialog(root, i, font);
 
-		GameObject fader = Build.Go("FaderScreen", root);
-		Build.Add<MeshFilter>(fader);
-		Build.Add<MeshRenderer>(fader);
-		Build.Add<FFFaderScreen>(fader);
+		CreateFader(root);
 
 		GameObject dialogs = Build.Go("MessageDlg", root);
 		GameObject start = CreateMessageDialog("StartDlg", dialogs, "FF_StartTitle", "FF_StartInfo", "FF_StartDetail", new[] { null, "FF_BtnStart", null });
@@ -68,6 +65,15 @@ public static class FlagFlashScene
 		Build.Add<RageSpline>(Build.Go("NameBalloon", names));
 		NameLabel("FFCountryNameLabel", names, font, 600);
 		NameLabel("FFFullCountryNameLabel", names, font, 800);
+	}
+
+	/// <summary>The screen that FFFaderScreen fades, shared by the scenes that fade with it.</summary>
+	internal static void CreateFader(GameObject parent)
+	{
+		GameObject fader = Build.Go("FaderScreen", parent);
+		Build.Add<MeshFilter>(fader);
+		Build.Add<MeshRenderer>(fader);
+		Build.Add<FFFaderScreen>(fader);
 	}
 
 	static void NameLabel(string name, GameObject parent, UIFont font, int lineWidth)

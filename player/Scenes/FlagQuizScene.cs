@@ -43,10 +43,7 @@ public static class FlagQuizScene
 			Build.Add<UISprite>(Build.Go("FlagImg", flag));
 		}
 
-		GameObject fader = Build.Go("FaderScreen", root);
-		Build.Add<MeshFilter>(fader);
-		Build.Add<MeshRenderer>(fader);
-		Build.Add<FFFaderScreen>(fader);
+		FlagFlashScene.CreateFader(root);
 
 		GameObject medals = Build.Go("ClearMedalsArea", root, 0f, 300f);
 		Build.Add<FQClearMedal>(medals);

@@ -14,10 +14,7 @@ public static class HelpPagesScene
 		GameObject main = Build.Go("HPControl");
 
 		GameObject assets = Build.Go("HelpAssets");
-		GameObject fader = Build.Go("FaderScreen", assets);
-		Build.Add<MeshFilter>(fader);
-		Build.Add<MeshRenderer>(fader);
-		Build.Add<FFFaderScreen>(fader);
+		FlagFlashScene.CreateFader(assets);
 		Build.LocalizedLabel("HPTitleLabel", assets, "HP_Title");
 
 		for (int i = 0; i < menu.Length; i++)
