@@ -17,12 +17,7 @@ namespace FarseerPhysics.Dynamics
 		public BodyType BodyType;
 		/// <summary>Moved by the world step: dynamic and kinematic bodies only.</summary>
 		public FVector2 LinearVelocity;
-		/// <summary>Radians per second, turning the transform about z (shapes stay axis-aligned).</summary>
-		public float AngularVelocity;
-		/// <summary>Scales the world's gravity for this body (dynamic bodies only).</summary>
-		public float GravityScale = 1f;
 		public readonly List<FSFixture> FixtureList = new List<FSFixture>();
-		public object UserData;
 
 		internal World world;
 
@@ -35,20 +30,11 @@ namespace FarseerPhysics.Dynamics
 
 		internal GameObject gameObject { get { return transform.gameObject; } }
 
-		public bool IsStatic { get { return BodyType == BodyType.Static; } }
-
 		/// <summary>The GameObject's world position, x and y.</summary>
 		public FVector2 Position
 		{
 			get { Vector3 p = transform.position; return new FVector2(p.x, p.y); }
 			set { SetTransform(value, rotation); }
-		}
-
-		/// <summary>Radians about z.</summary>
-		public float Rotation
-		{
-			get { return rotation; }
-			set { SetTransform(Position, value); }
 		}
 
 		/// <summary>Moves the body, and its GameObject's x and y (z is kept), and sets its angle.</summary>
@@ -64,11 +50,10 @@ namespace FarseerPhysics.Dynamics
 			}
 		}
 
-		/// <summary>Stops the body: linear and angular velocity become zero.</summary>
+		/// <summary>Stops the body: its linear velocity becomes zero.</summary>
 		public void ResetDynamics()
 		{
 			LinearVelocity = FVector2.Zero;
-			AngularVelocity = 0f;
 		}
 
 		/// <summary>Adds the handler to (or removes it from) each fixture the body has now.</summary>
@@ -95,9 +80,8 @@ namespace FarseerPhysics.Dynamics
 		internal void Integrate(float dt, FVector2 gravity)
 		{
 			if (BodyType == BodyType.Static) return;
-			if (BodyType == BodyType.Dynamic) LinearVelocity += gravity * (GravityScale * dt);
+			if (BodyType == BodyType.Dynamic) LinearVelocity += gravity * dt;
 			if (LinearVelocity != FVector2.Zero) Position = Position + LinearVelocity * dt;
-			if (AngularVelocity != 0f) Rotation = rotation + AngularVelocity * dt;
 		}
 	}
 }

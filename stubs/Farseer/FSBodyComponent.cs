@@ -48,7 +48,6 @@ public class FSBodyComponent : MonoBehaviour
 
 	void Update()
 	{
-		FSBody b = PhysicsBody;
 		FSWorldComponent.StepOncePerFrame();
 	}
 

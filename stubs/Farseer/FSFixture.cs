@@ -21,7 +21,6 @@ namespace FarseerPhysics.Dynamics
 		internal readonly int id = ++nextId;
 
 		public OnCollisionEventHandler OnCollision;
-		public object UserData;
 
 		internal FSFixture(FSBody body, Kind kind, FVector2 halfSize, float radius, FVector2 offset)
 		{

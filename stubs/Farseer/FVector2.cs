@@ -9,12 +9,10 @@ namespace Microsoft.Xna.Framework
 		public float Y;
 
 		public FVector2(float x, float y) { X = x; Y = y; }
-		public FVector2(float value) { X = value; Y = value; }
 
 		public static FVector2 Zero { get { return new FVector2(0f, 0f); } }
 
 		public float Length() { return (float)Math.Sqrt(X * X + Y * Y); }
-		public float LengthSquared() { return X * X + Y * Y; }
 		public static float Dot(FVector2 a, FVector2 b) { return a.X * b.X + a.Y * b.Y; }
 
 		public static FVector2 operator +(FVector2 a, FVector2 b) { return new FVector2(a.X + b.X, a.Y + b.Y); }

@@ -25,8 +25,6 @@ namespace FarseerPhysics.Dynamics
 
 		public World(FVector2 gravity) { Gravity = gravity; }
 
-		public IEnumerable<Contact> ContactList { get { return contacts.Values; } }
-
 		internal void Add(FSBody body)
 		{
 			if (body.world == this) return;
@@ -75,7 +73,7 @@ namespace FarseerPhysics.Dynamics
 						foreach (FSFixture fb in b.FixtureList)
 						{
 							var key = fa.id < fb.id ? (fa, fb) : (fb, fa);
-							if (!Collide(key.Item1, key.Item2, out FVector2 n, out float depth, out FixedArray2<FVector2> pts)) continue;
+							if (!Collide(key.Item1, key.Item2, out FVector2 n, out float _, out FixedArray2<FVector2> pts)) continue;
 							seen.Add(key);
 							if (!contacts.TryGetValue(key, out Contact c))
 							{
@@ -84,9 +82,7 @@ namespace FarseerPhysics.Dynamics
 								begun.Add(c);
 							}
 							c.normal = n;
-							c.depth = depth;
 							c.points = pts;
-							c.touching = true;
 						}
 					}
 				}

@@ -9,8 +9,6 @@ namespace FarseerPhysics.Dynamics.Contacts
 	{
 		internal FVector2 normal;
 		internal FixedArray2<FVector2> points;
-		internal float depth;
-		internal bool touching;
 
 		internal Contact(FSFixture a, FSFixture b)
 		{
@@ -24,8 +22,6 @@ namespace FarseerPhysics.Dynamics.Contacts
 		/// <summary>False when a collision handler cancelled it: the bodies then pass through each other
 		/// until they part.</summary>
 		public bool Enabled { get; set; } = true;
-
-		public bool IsTouching() { return touching; }
 
 		/// <summary>The unit normal from FixtureA to FixtureB, and the two ends of the touching edge (the same
 		/// point twice where a circle touches), in world coordinates, as found by the last step.</summary>
