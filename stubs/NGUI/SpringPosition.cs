@@ -3,25 +3,22 @@ using UnityEngine;
 
 /// <summary>
 /// While enabled, each frame closes the gap to <see cref="target"/> by 1 - e^(-strength * dt),
-/// in local space unless <see cref="worldSpace"/>. Close enough, it lands on the target and
-/// disables itself. <see cref="target"/> is a field, so callers can set one axis in place.
+/// in local space. Close enough, it lands on the target and disables itself. <see cref="target"/>
+/// is a field, so callers can set one axis in place.
 /// </summary>
 public class SpringPosition : MonoBehaviour
 {
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
-	public bool worldSpace = false;
-	public bool ignoreTimeScale = false;
 
 	void Update()
 	{
-		float delta = ignoreTimeScale && Time.timeScale > 0f ? Time.deltaTime / Time.timeScale : Time.deltaTime;
-		Vector3 pos = worldSpace ? transform.position : transform.localPosition;
+		float delta = Time.deltaTime;
+		Vector3 pos = transform.localPosition;
 		pos += (target - pos) * (1f - (float)System.Math.Exp(-strength * delta));
 		bool arrived = (target - pos).magnitude < 0.01f;
 		if (arrived) pos = target;
-		if (worldSpace) transform.position = pos;
-		else transform.localPosition = pos;
+		transform.localPosition = pos;
 		if (arrived) enabled = false;
 	}
 }

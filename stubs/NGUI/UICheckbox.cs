@@ -23,11 +23,10 @@ public class UICheckbox : MonoBehaviour
 	public string functionName = "OnActivate";
 
 	bool mChecked = true;
-	bool mStarted;
 
 	public bool isChecked
 	{
-		get { return mStarted ? mChecked : startsChecked; }
+		get { return started ? mChecked : startsChecked; }
 		set
 		{
 			// Only a group that may be empty lets a checked member be unchecked directly.
@@ -39,14 +38,12 @@ public class UICheckbox : MonoBehaviour
 	internal override void ResetClone()
 	{
 		base.ResetClone();
-		mStarted = false;
 		mChecked = startsChecked;
 	}
 
 	void Start()
 	{
 		mChecked = startsChecked;
-		mStarted = true;
 		UpdateSprite();
 	}
 
@@ -57,7 +54,7 @@ public class UICheckbox : MonoBehaviour
 
 	void Set(bool state)
 	{
-		if (!mStarted)
+		if (!started)
 		{
 			// Before Start the state is taken quietly, and Start keeps it.
 			startsChecked = state;
