@@ -1,12 +1,10 @@
-// Stand-in for the engine's legacy Animation, AnimationState, AnimationClip, AnimationEvent, WrapMode, AnimationCurve and Keyframe.
+// Stand-in for the engine's legacy Animation, AnimationState, AnimationClip, AnimationEvent, AnimationCurve and Keyframe.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
 	/// <summary>A message sent to the animated object when play passes <see cref="time"/>.</summary>
 	public sealed class AnimationEvent
 	{
@@ -37,7 +35,6 @@ namespace UnityEngine
 		}
 
 		public float length { get { return _length; } }
-		public WrapMode wrapMode { get; set; }
 
 		/// <summary>Keeps a copy of the event, as the engine does; events stay in time order.</summary>
 		public void AddEvent(AnimationEvent evt)
@@ -71,9 +68,8 @@ namespace UnityEngine
 		public AnimationClip clip { get { return _clip; } }
 		public float length { get { return _clip != null ? _clip.length : 0f; } }
 		public float speed { get; set; } = 1f;
-		public WrapMode wrapMode { get; set; }
 
-		/// <summary>Seconds into the clip (for a looping clip it keeps growing past the length).</summary>
+		/// <summary>Seconds into the clip.</summary>
 		public float time
 		{
 			get { return _time; }
@@ -122,13 +118,11 @@ namespace UnityEngine
 			fromInclusive = true;
 			generation++;
 		}
-
-		internal WrapMode Effective { get { return wrapMode == WrapMode.Default ? WrapMode.Once : wrapMode; } }
 	}
 
 	/// <summary>
 	/// Legacy animation: clips by name, played in simulated time (scaled by each state's speed).
-	/// A Once clip stops at its end (and rewinds), Loop and PingPong go on, ClampForever holds the end.
+	/// A clip plays once: it stops at its end (and rewinds).
 	/// The engine's sampling of curves is not rebuilt; events are sent as messages when play passes
 	/// their time. A state that starts in a frame first moves in the next one.
 	/// </summary>
@@ -139,7 +133,6 @@ namespace UnityEngine
 		List<AnimationState> states = new List<AnimationState>();
 		List<AnimationState> queue = new List<AnimationState>();
 		AnimationClip _clip;
-		WrapMode _wrapMode;
 		bool awakeHandled;
 		int lastSeen = -1;
 
@@ -154,17 +147,6 @@ namespace UnityEngine
 				Observe();
 				_clip = value;
 				if (value != null && Find(value.name) == null) AddClip(value, value.name);
-			}
-		}
-
-		/// <summary>Sets the wrap mode of every state, and of states added later whose clip has none.</summary>
-		public WrapMode wrapMode
-		{
-			get { return _wrapMode; }
-			set
-			{
-				_wrapMode = value;
-				foreach (AnimationState s in states) s.wrapMode = value;
 			}
 		}
 
@@ -191,14 +173,12 @@ namespace UnityEngine
 				return;
 			}
 			AnimationState existing = Find(newName);
-			WrapMode mode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : _wrapMode;
 			if (existing != null)
 			{
 				existing._clip = clip;
-				existing.wrapMode = mode;
 				return;
 			}
-			states.Add(new AnimationState(this, newName, clip) { wrapMode = mode });
+			states.Add(new AnimationState(this, newName, clip));
 		}
 
 		public AnimationClip GetClip(string name)
@@ -309,7 +289,7 @@ namespace UnityEngine
 			List<AnimationState> copies = new List<AnimationState>();
 			foreach (AnimationState s in states)
 			{
-				copies.Add(new AnimationState(this, s.name, s.clip) { speed = s.speed, wrapMode = s.wrapMode });
+				copies.Add(new AnimationState(this, s.name, s.clip) { speed = s.speed });
 			}
 			states = copies;
 			queue = new List<AnimationState>();
@@ -373,69 +353,27 @@ namespace UnityEngine
 			float to = from + dt * s.speed;
 			bool inclusive = s.fromInclusive;
 			s.fromInclusive = false;
-			WrapMode mode = s.Effective;
-			float period = 0f;
-			if (mode == WrapMode.Loop) period = length;
-			else if (mode == WrapMode.PingPong) period = 2f * length;
-
-			if (mode == WrapMode.Loop || mode == WrapMode.PingPong)
-			{
-				s._time = to;
-			}
-			else if (mode == WrapMode.ClampForever)
+			bool ended = s.speed > 0f ? to >= length - Tolerance : (s.speed < 0f && to <= Tolerance);
+			if (ended)
 			{
 				to = Math.Max(0f, Math.Min(to, length));
-				s._time = to;
+				// Stopped (and rewound) before its events go out, so that they may play it again.
+				s.Halt();
 			}
-			else
-			{
-				bool ended = s.speed > 0f ? to >= length - Tolerance : (s.speed < 0f && to <= Tolerance);
-				if (ended)
-				{
-					to = Math.Max(0f, Math.Min(to, length));
-					// Stopped (and rewound) before its events go out, so that they may play it again.
-					s.Halt();
-				}
-				else s._time = to;
-			}
-			Fire(s, from, to, inclusive, mode == WrapMode.PingPong, period);
+			else s._time = to;
+			Fire(s, from, to, inclusive);
 		}
 
 		// Sends the events whose time lies between from and to (from itself only when inclusive),
-		// in the order play meets them; with a period, every repetition in between counts.
-		void Fire(AnimationState s, float from, float to, bool inclusive, bool pingPong, float period)
+		// in the order play meets them.
+		void Fire(AnimationState s, float from, float to, bool inclusive)
 		{
 			AnimationClip clip = s.clip;
 			if (clip == null || clip.events.Count == 0 || from == to && !inclusive) return;
 			int generation = s.generation;
 			List<KeyValuePair<double, AnimationEvent>> due = new List<KeyValuePair<double, AnimationEvent>>();
 			bool forward = to >= from;
-			double lo = Math.Min(from, to), hi = Math.Max(from, to);
-			if (period <= 0f)
-			{
-				if (period == 0f && (s.Effective == WrapMode.Loop || s.Effective == WrapMode.PingPong))
-				{
-					// A looping clip of no length: each event once a frame.
-					foreach (AnimationEvent e in clip.events) due.Add(new KeyValuePair<double, AnimationEvent>(0, e));
-				}
-				else
-				{
-					foreach (AnimationEvent e in clip.events) Consider(due, e, e.time, from, to, inclusive);
-				}
-			}
-			else
-			{
-				long first = (long)Math.Floor(lo / period), last = (long)Math.Floor(hi / period);
-				if (last - first > 1000) first = last - 1000;
-				for (long k = first; k <= last; k++)
-				{
-					foreach (AnimationEvent e in clip.events)
-					{
-						Consider(due, e, k * (double)period + e.time, from, to, inclusive);
-						if (pingPong && e.time > 0f && e.time < period / 2f) Consider(due, e, k * (double)period + period - e.time, from, to, inclusive);
-					}
-				}
-			}
+			foreach (AnimationEvent e in clip.events) Consider(due, e, e.time, from, to, inclusive);
 			due.Sort((a, b) => forward ? a.Key.CompareTo(b.Key) : b.Key.CompareTo(a.Key));
 			foreach (KeyValuePair<double, AnimationEvent> pair in due)
 			{
