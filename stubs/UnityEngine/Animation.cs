@@ -10,10 +10,6 @@ namespace UnityEngine
 	{
 		public float time { get; set; }
 		public string functionName { get; set; }
-		public string stringParameter { get; set; }
-		public float floatParameter { get; set; }
-		public int intParameter { get; set; }
-		public Object objectReferenceParameter { get; set; }
 
 		internal AnimationEvent Copy() { return (AnimationEvent)MemberwiseClone(); }
 	}
@@ -390,7 +386,9 @@ namespace UnityEngine
 			if (inside) due.Add(new KeyValuePair<double, AnimationEvent>(at, e));
 		}
 
-		// Sends the event to the object's scripts with the parameter that the receiving method takes.
+		// Sends the event to the object's scripts with the parameter that the receiving method takes:
+		// the event for an AnimationEvent, 0 for a float or an int, else null (the engine's event
+		// parameters are not rebuilt, as nothing sets them).
 		// Where the animated object has no receiver, the nearest parent that has one gets it: scene
 		// builders hang an animated button under the script that handles its clip's events.
 		void Send(AnimationEvent e)
@@ -413,11 +411,9 @@ namespace UnityEngine
 			if (ps.Length == 1)
 			{
 				Type t = ps[0].ParameterType;
-				if (t == typeof(float)) value = e.floatParameter;
-				else if (t == typeof(int)) value = e.intParameter;
-				else if (t == typeof(string)) value = e.stringParameter;
+				if (t == typeof(float)) value = 0f;
+				else if (t == typeof(int)) value = 0;
 				else if (t == typeof(AnimationEvent)) value = e;
-				else if (typeof(Object).IsAssignableFrom(t)) value = e.objectReferenceParameter;
 			}
 			Messages.Send(target, e.functionName, value, SendMessageOptions.DontRequireReceiver);
 		}
