@@ -142,7 +142,6 @@ namespace UnityEngine
 				_loop = value;
 			}
 		}
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 
 		static float Now { get { return Time.realtimeSinceStartup; } }
