@@ -31,27 +31,25 @@ namespace SimpleSQL
 			catch (SQLite.SQLiteException e) { throw new SQLiteException(e.Message, e); }
 		}
 
-		public SQLiteCommand CreateCommand(string sql, params object[] args)
+		public SQLiteCommand CreateCommand(string sql)
 		{
-			return new SQLiteCommand(connection, sql, args);
+			return new SQLiteCommand(connection, sql);
 		}
 
 		/// <summary>Closes the database file.</summary>
 		public void Close() { connection.Close(); }
 	}
 
-	/// <summary>A statement with its arguments, bound to '?' parameters in order.</summary>
+	/// <summary>A statement without arguments.</summary>
 	public class SQLiteCommand
 	{
 		readonly SQLite.SQLiteConnection connection;
 		readonly string sql;
-		readonly object[] args;
 
-		internal SQLiteCommand(SQLite.SQLiteConnection connection, string sql, object[] args)
+		internal SQLiteCommand(SQLite.SQLiteConnection connection, string sql)
 		{
 			this.connection = connection;
 			this.sql = sql;
-			this.args = args ?? new object[0];
 		}
 
 		/// <summary>Runs the query and returns every row as untyped values: INTEGER as Int32, REAL as double,
@@ -63,7 +61,6 @@ namespace SimpleSQL
 			if (rc != raw.SQLITE_OK) throw new SQLiteException(raw.sqlite3_errmsg(db).utf8_to_string());
 			try
 			{
-				for (int i = 0; i < args.Length; i++) Bind(db, stmt, i + 1, args[i]);
 				SimpleDataTable table = new SimpleDataTable();
 				int count = raw.sqlite3_column_count(stmt);
 				for (int c = 0; c < count; c++)
@@ -97,26 +94,6 @@ namespace SimpleSQL
 				case raw.SQLITE_BLOB: return raw.sqlite3_column_blob(stmt, column).ToArray();
 				default: return null;
 			}
-		}
-
-		static void Bind(sqlite3 db, sqlite3_stmt stmt, int index, object value)
-		{
-			int rc;
-			switch (value)
-			{
-				case null: rc = raw.sqlite3_bind_null(stmt, index); break;
-				case bool b: rc = raw.sqlite3_bind_int(stmt, index, b ? 1 : 0); break;
-				case int n: rc = raw.sqlite3_bind_int(stmt, index, n); break;
-				case long l: rc = raw.sqlite3_bind_int64(stmt, index, l); break;
-				case short s: rc = raw.sqlite3_bind_int(stmt, index, s); break;
-				case byte u: rc = raw.sqlite3_bind_int(stmt, index, u); break;
-				case float f: rc = raw.sqlite3_bind_double(stmt, index, f); break;
-				case double d: rc = raw.sqlite3_bind_double(stmt, index, d); break;
-				case byte[] bytes: rc = raw.sqlite3_bind_blob(stmt, index, bytes); break;
-				case Enum e: rc = raw.sqlite3_bind_int64(stmt, index, Convert.ToInt64(e)); break;
-				default: rc = raw.sqlite3_bind_text(stmt, index, value.ToString()); break;
-			}
-			if (rc != raw.SQLITE_OK) throw new SQLiteException(raw.sqlite3_errmsg(db).utf8_to_string());
 		}
 	}
 
