@@ -138,17 +138,14 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			bool any = false;
-			foreach (GameObject go in Host.SceneObjects())
+			foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
 			{
-				if (!go.activeInHierarchy) continue;
-				foreach (Component c in go.components)
+				Collider col = (Collider)o;
+				RaycastHit h = new RaycastHit();
+				if (col.enabled && !col.destroyed && col.Hit(ray, distance, ref h) && (!any || h.distance < hitInfo.distance))
 				{
-					RaycastHit h = new RaycastHit();
-					if (c is Collider col && col.enabled && !col.destroyed && col.Hit(ray, distance, ref h) && (!any || h.distance < hitInfo.distance))
-					{
-						hitInfo = h;
-						any = true;
-					}
+					hitInfo = h;
+					any = true;
 				}
 			}
 			return any;
